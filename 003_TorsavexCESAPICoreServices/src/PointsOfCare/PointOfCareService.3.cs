@@ -1,0 +1,319 @@
+using Torsavex.CES.API.Core.Data.Entities.Addresses;
+using Torsavex.CES.API.Core.Data.Entities.Contacts;
+using Torsavex.CES.API.Core.Data.Entities.Languages;
+using Torsavex.CES.API.Core.Data.Entities.LifeCycles;
+using Torsavex.CES.API.Core.Data.Entities.Organizations;
+using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
+using Torsavex.CES.API.Core.Data.Entities.Services;
+using Torsavex.CES.API.Core.Data.Functions;
+using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
+using Torsavex.CES.API.Core.Data.Procedures;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Extensions;
+using Torsavex.CES.API.Core.Domain.Filters;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Addresses;
+using Torsavex.CES.API.Core.Domain.Models.Contacts;
+using Torsavex.CES.API.Core.Domain.Models.Languages;
+using Torsavex.CES.API.Core.Domain.Models.Lists;
+using Torsavex.CES.API.Core.Domain.Models.Organizations;
+using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
+using Torsavex.CES.API.Core.Domain.Models.TreeView;
+using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Torsavex.CES.API.Core.Services.PointsOfCare
+{
+    public partial class PointOfCareService : IPointOfCareService
+    {
+
+        #region "Methods"
+
+        /// <summary>
+        /// Creates the point as version 1 of a new draft, with its id taken from the point-of-care
+        /// sequence and a freshly generated code. The parent organization is optional: without one,
+        /// the point is saved with no organization link.
+        /// </summary>
+        public async Task<GenericApiResponse> CreateAsync(PointOfCareCreateModel model)
+        {
+
+            // Create new POC
+            Data.Entities.PointsOfCare.PointsOfCare poc = new Data.Entities.PointsOfCare.PointsOfCare
+            {
+                PkPointOfCareId = await fnSequenceRepository.GetNextValueAsync("pointofcare_sequence"),
+                PkPointOfCareVersion = 1,
+                Code = await GenerateNewCode(),
+                Name = model.Texts?.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name,
+                FkRecordStateTypeId = (int)RecordStatesEnum.Draft,
+                PointOfCareTexts = model.Texts?.Select(t => new PointOfCareText
+                {
+                    Language = t.Language,
+                    Name = t.Name,
+                    Description = t.Description,
+                    Abreviation = t.Abreviation,
+                    Keywords = t.Keywords,
+                    PreConditions = t.PreConditions,
+                    VersionComments = t.VersionComments,
+                    OpeningHours = t.OpeningHours,
+                    AttendanceRestrictions = t.AttendanceRestrictions,
+                }).ToList(),
+                StartDate = model.StartDate,
+                FkCreatedBy = model.UserIdentity.Id,
+                FkOrganizationParentId = model.Organization?.Id,
+                FkOrganizationParentVersion = model.Organization?.Version
+            };
+
+            // The point is saved on its own first. The link row below goes out in a second save,
+            // so if that save fails, the draft remains without its organization link.
+            await pointOfCareRepository.AddAsync(poc, true);
+
+            // Assign POC to organization
+            if (model.Organization?.Id is not null
+            && model.Organization?.Version is not null)
+            {
+                // The link is added only when both id and version are given. Its own state and its
+                // parent's state are always set to Published, even though the point itself is a
+                // Draft.
+                poc.PointsOfCareOrganizations.Add(new PointsOfCareOrganization
+                {
+                    FkPointOfCareId = poc.PkPointOfCareId,
+                    FkPointOfCareVersion = poc.PkPointOfCareVersion,
+                    FkOrganizationParentId = model.Organization.Id.Value,
+                    FkOrganizationParentVersion = model.Organization.Version.Value,
+                    FkRecordStateTypeId = (int)RecordStatesEnum.Published,
+                    FkParentRecordStateTypeId = (int)RecordStatesEnum.Published,
+                    CreatedDate = System.DateTime.Now,
+                });
+
+                // Save
+                await pointOfCareRepository.UpdateAsync(poc);
+            }
+
+            // Success
+            return new GenericApiResponse(ErrorCodes.None) { Data = new { poc.PkPointOfCareId, poc.PkPointOfCareVersion, poc.Code } };
+        }
+
+        public async Task<GenericApiResponse> DeleteAsync(PointOfCareDeleteModel model)
+        {
+            // The related collections and references are loaded together so the delete works on
+            // the whole graph of the point, not only its row.
+            Data.Entities.PointsOfCare.PointsOfCare poc = await pointOfCareRepository.Get().Include(x => x.ServicesPointsOfCares)
+                .Include(x => x.PointsOfCareOrganizations)
+                .Include(x => x.PointOfCareExternalSystems)
+                .Include(x => x.FkChannel)
+                .Include(x => x.PointOfCareTexts)
+                .Include(x => x.FkAddress)
+                .Include(x => x.Contacts)
+                .Include(x => x.FkOrganizationParent)
+                .FirstOrDefaultAsync(x => x.PkPointOfCareId == model.PointOfCareId
+                && x.PkPointOfCareVersion == model.PointOfCareVersion && !x.Deleted && x.Active && !x.InHistory);
+
+            if (poc is null)
+            {
+                return new GenericApiResponse(ErrorCodes.PointOfCare_PointOfCareDoesNotExist);
+            }
+
+            // Published or other non-draft versions must be kept, so only Draft may be removed.
+            if (poc.FkRecordStateTypeId is not (int)RecordStatesEnum.Draft)
+            {
+                // Only draft state can be deleted
+                return new GenericApiResponse(ErrorCodes.PointOfCare_OnlyDraftCanBeDeleted);
+            }
+
+            await pointOfCareRepository.DeleteAsync(poc);
+
+            return GenericApiResponse.Ok;
+        }
+
+        public async Task<GenericApiResponse> GetHistoryAsync(PointOfCareGetHistoryModel model)
+        {
+            // Validate Profile Users
+            var (errorCode, _) = await CacheManager.GetUserProfiles(model.UserIdentity.Id + model.UserIdentity.Username);
+
+            if (errorCode != ErrorCodes.None)
+            {
+                return new GenericApiResponse(ErrorCodes.PointOfCare_UserIdentityNotFound);
+            }
+
+            // Get approved versions
+            var pocHistory = pointOfCareRepository.Select().Where(x => x.PkPointOfCareId == model.PointOfCareId
+                                                                       // Approved record state
+                                                                       && x.ApprovedDate != null
+                                                                       // Its not deleted
+                                                                       && !x.Deleted
+                                                                       && x.Active);
+
+            var response = new GenericApiResponse(ErrorCodes.None) { Data = await pocHistory.Select(o => new PointOfCareGetHistoryResultModel{
+                PointOfCareId = o.PkPointOfCareId,
+                PointOfCareVersion = o.PkPointOfCareVersion,
+                PointOfCareApprovedDate = o.ApprovedDate.Value
+            }).ToListAsync()
+            };
+
+            // Success
+            return response;
+        }
+
+        public async Task<GenericApiResponse> CloneAsync(PointOfCareCloneModel model)
+        {
+            // The source is located by id and version. A null result means it was not found, and
+            // is reported as not existing.
+            var clone = await CreateDraftFrom(new IdVersion(model.PointOfCareId, model.PointOfCareVersion), model.UserIdentity.Id, true);
+
+            if (clone is null)
+            {
+                return new GenericApiResponse(ErrorCodes.PointOfCare_PointOfCareDoesNotExist);
+            }
+
+            // Success
+            return new GenericApiResponse(ErrorCodes.None) { Data = new { clone.PkPointOfCareId, clone.PkPointOfCareVersion, clone.Code } };
+        }
+
+        public async Task<GenericApiResponse> GetTreeBranchAsync(IdVersion pointOfCare)
+        {
+            List<TreeViewIdResultModel> ids = new();
+
+            // Any version state is accepted here, including deleted or inactive ones.
+            var poc = await pointOfCareRepository.Select()
+                .FirstOrDefaultAsync(s => s.PkPointOfCareId == pointOfCare.Id
+                                       && s.PkPointOfCareVersion == pointOfCare.Version);
+            if(poc is null)
+            {
+                return new GenericApiResponse(ErrorCodes.PointOfCare_PointOfCareDoesNotExist);
+            }
+
+            // The reverse tree returns the organizations above the point's parent. A parent is
+            // expected to appear before its children, so each row can be attached to a node
+            // already built.
+            foreach (var result in await spHierarchicalRepository.GetReverseTreeViewAsync(poc.FkOrganizationParentId, poc.FkOrganizationParentVersion))
+            {
+                // Extinguished organizations are left out. A child of one finds no parent and is
+                // therefore added as an extra root.
+                if (result.FKRecordStateTypeId == (int)RecordStatesEnum.Extinguished)
+                {
+                    continue;
+                }
+
+                // Search for parent
+                var parent = TreeView.TreeViewService.FindId(ids, result.FkOrganizationParentId, result.FkOrganizationParentVersion);
+
+                // Search for current item
+                var current = TreeView.TreeViewService.FindId(parent?.Children ?? ids, result.PkOrganizationId, result.PkOrganizationVersion);
+
+                // An existing node is reused so an organization seen twice is not duplicated.
+                current ??= new TreeViewIdResultModel
+                {
+                    Id = result.PkOrganizationId,
+                    Version = result.PkOrganizationVersion,
+                    Children = new(),
+                };
+
+                if (parent != null)
+                {
+                    // Contains compares by reference, which is enough because the node is either
+                    // the one found in this list or newly created.
+                    if (!parent.Children.Contains(current))
+                    {
+                        parent.Children.Add(current);
+                    }
+                }
+                else
+                {
+                    ids.Add(current);
+                }
+            }
+
+            // Add final node
+            TreeViewIdResultModel lastNode = new() { Id = poc.PkPointOfCareId, Version = poc.PkPointOfCareVersion };
+            // The point becomes a leaf under its own parent organization. With no organizations at
+            // all, the point alone is the tree.
+            if(ids.Any())
+            {
+                TreeView.TreeViewService.FindId(ids, poc.FkOrganizationParentId, poc.FkOrganizationParentVersion).Children.Add(lastNode);
+            }
+            else
+            {
+                ids.Add(lastNode);
+            }
+            // Only the first root is returned. Other roots, such as those left after extinguished
+            // organizations are skipped, are dropped.
+            return new GenericApiResponse() { Data = ids.FirstOrDefault() };
+        }
+
+        #region "Supporting methods"
+
+        // Method to verify if PoCs are valid to be Published
+        private async Task<(bool Success, string Message)> ValidatePointOfCare(Data.Entities.PointsOfCare.PointsOfCare poc)
+        {
+            // PointOfCare null
+            if (poc is null)
+            {
+                return (false, "Point Of Care object is null");
+            }
+
+            // Name
+            if (string.IsNullOrEmpty(poc.Name))
+            {
+                return (false, "Point Of Care Name is null or empty");
+            }
+            // Channel
+            if (poc.FkChannel is null || poc.FkChannel.FkChannelTypeId is null)
+            {
+                return (false, "Point Of Care Channel is null");
+            }
+
+            // Organization
+            if (poc.FkOrganizationParent is null)
+            {
+                return (false, "Point Of Care Organization Id is null");
+            }
+
+            // Publishing requires the parent organization itself to be published.
+            if (poc.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStatesEnum.Published)
+            {
+                return (false, "Organization Parent must be a published object");
+            }
+
+
+            // StartDate
+            if (poc.StartDate is null)
+            {
+                return (false, "Start Date is null");
+            }
+
+            // The point may not start before its parent organization. This compares full date-time
+            // values.
+            if (poc.StartDate.Value < poc.FkOrganizationParent.StartDate.Value)
+            {
+                return (false, "Start Date cannot be inferior than Organization StartDate");
+            }
+
+            if (poc.EndDate.HasValue)
+            {
+                // The end must fall strictly after the point's own start, so an equal end and
+                // start is rejected.
+                if (poc.EndDate.Value <= poc.StartDate.Value)
+                {
+                    return (false, "End Date cannot be inferior or equal than Organization StartDate");
+                }
+            }
+
+            return (true, string.Empty);
+        }
+
+        // Method to verify if POC is valid to be Extinguished
+        private async Task<bool> ValidateForExtinction(Data.Entities.PointsOfCare.PointsOfCare poc)
+        {
+            return true;
+        }
+
+        #endregion
+
+        #endregion
+    }
+}

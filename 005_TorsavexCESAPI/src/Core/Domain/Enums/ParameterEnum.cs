@@ -1,0 +1,34 @@
+using System.ComponentModel;
+using Torsavex.CES.API.Core.Domain.Attributes;
+
+namespace Torsavex.CES.API.Core.Domain.Enums;
+
+/// <summary>
+/// List of default parameters
+/// </summary>
+public enum ParameterEnum
+{
+    /// <summary>
+    /// Seeding stores the member name as Parameter.Name and looks rows up by it, so renaming a
+    /// member makes startup insert a second parameter row.
+    /// </summary>
+    [Lookup]
+    [Text(pt: "Excluir código de entidade em emails", en: "Exclude Organization Code in email")]
+    [Description("ExcludeOrganizationCode")]
+    ExcludeOrganizationCode = 1,
+
+    [Lookup]
+    [Text(pt: "Data mais antiga dos catálogos", en: "Outdated date of the catalog")]
+    [Description("OutdatedCatalog")]
+    OutdatedCatalog = 2,
+
+    [Lookup]
+    [Text(pt: "Porta do email interno", en: "Internal Mail Port")]
+    [Description("MailPort")]
+    MailPort = 3,
+
+    [Lookup]
+    [Text(pt: "Última execução do Job do Elasticsearch", en: "Last Run date of the Elasticsearch job")]
+    [Description("ElasticSearch_LastRun")]
+    ElasticSearchJobLastRun = 4,
+}

@@ -1,0 +1,11 @@
+#nullable disable
+using System.ComponentModel.DataAnnotations;
+
+namespace Torsavex.CES.API.Core.Domain.Models.Channels
+{
+    public class ChannelGetModel : UserRequester
+    {
+        [Required]
+        public int? ChannelId { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using Torsavex.CES.API.Core.Domain.Attributes;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace Torsavex.CES.API.Core.Domain.Models.Services.Settings;
+
+/// <summary>
+/// Criar instãncia em ServiceRelatedType
+/// </summary>
+public class ServiceRelatedTypeCreateModel : UserRequester
+{
+    /// <summary>
+    /// Lista com as descrições
+    /// </summary>
+    [Required]
+    [MinLength(1)]
+    [LanguageArray(true)]
+    public IEnumerable<TextModel> Texts { get; set; }
+}

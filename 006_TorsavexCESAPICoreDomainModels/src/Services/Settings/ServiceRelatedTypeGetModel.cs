@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Torsavex.CES.API.Core.Domain.Models.Services.Settings;
+
+/// <summary>
+/// Obter instãncia em ServiceRelatedType
+/// </summary>
+public class ServiceRelatedTypeGetModel : UserRequester
+{
+    /// <summary>
+    /// Identificador na tabela ServiceRelatedType
+    /// </summary>
+    [Required]
+    public int? ServiceRelatedTypeId { get; set; }
+}

@@ -1,0 +1,17 @@
+using Torsavex.CES.API.Core.Domain.Attributes;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+
+namespace Torsavex.CES.API.Core.Domain.Models.Settings.ResultTypes;
+
+public class ResultTypeCreateModel : UserRequester
+{
+    /// <summary>
+    /// Create needs at least one text; LanguageArray(true) is applied here, while updates use
+    /// false.
+    /// </summary>
+    [LanguageArray(true)]
+    [Required]
+    [MinLength(1)]
+    public IEnumerable<ResultTypeTextModel> Texts { get; set; }
+}

@@ -1,0 +1,16 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+{
+    public class AuthorizeAPIBearerAttribute : AuthorizeAttribute
+    {
+        #region Constructors
+
+        public AuthorizeAPIBearerAttribute()
+        {
+            AuthenticationSchemes = "Bearer";
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,14 @@
+namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class CompareIgnore : Attribute
+    {
+        #region Constructors
+
+        public CompareIgnore()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+using Microsoft.Extensions.Configuration;
+
+namespace Torsavex.LORVODOR.API.Core.Domain.Config
+{
+    public class GoogleRecaptcha
+    {
+        public GoogleRecaptcha(IConfiguration configuration)
+        {
+            SiteKey = configuration["GoogleRecaptcha:SiteKey"];
+            SecretKey = configuration["GoogleRecaptcha:SecretKey"];
+        }
+
+        public string SecretKey { get; set; }
+        public string SiteKey { get; set; }
+    }
+}

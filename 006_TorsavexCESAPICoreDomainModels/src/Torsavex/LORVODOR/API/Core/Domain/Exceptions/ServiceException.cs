@@ -1,0 +1,13 @@
+namespace Torsavex.LORVODOR.API.Core.Domain.Exceptions
+{
+    public class ServiceException : Exception
+    {
+        public ServiceException(string message) : base(message)
+        {
+        }
+
+        public ServiceException(Exception exception) : base(null, exception)
+        {
+        }
+    }
+}
