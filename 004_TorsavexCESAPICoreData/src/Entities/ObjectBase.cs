@@ -6,7 +6,7 @@ namespace Torsavex.CES.API.Core.Data.Entities
 {
     /// <summary>
     /// Shared fields for coded, named records that carry a record state, a validity period and
-    /// approval data.
+    /// approval data. ApprovedVersion starts at 1 on a new instance rather than null.
     /// </summary>
     public class ObjectBase : EntityBase, Interfaces.IObjectBase
     {
@@ -54,7 +54,7 @@ namespace Torsavex.CES.API.Core.Data.Entities
         public int? FkApprovedBy { get; set; }
 
         [Column("Approved_Version")]
-        public int? ApprovedVersion { get; set; }
+        public int? ApprovedVersion { get; set; } = 1;
 
         [Column("In_History")]
         public bool InHistory { get; set; }

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Channels;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Channels;
+
+public interface IChannelSchedulesDayRepository : IRepository<ChannelsSchedulesDay>
+{
+}

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Contacts;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Contacts;
+
+public interface IContactScopeRepository : IRepository<ContactScope>
+{
+}

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Costs;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Costs;
+
+public interface IRoundTypeRepository : IRepository<RoundType>
+{
+}

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Divisions;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Divisions;
+
+public interface IDivisionTypeTextRepository : IRepository<DivisionTypeText>
+{
+}

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Documents;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Documents;
+
+public interface IDocumentExternalSystemRepository : IRepository<DocumentExternalSystem>
+{
+}

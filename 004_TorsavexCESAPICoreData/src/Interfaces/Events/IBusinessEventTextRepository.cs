@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Events;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Events;
+
+public interface IBusinessEventTextRepository : IRepository<BusinessEventText>
+{
+}

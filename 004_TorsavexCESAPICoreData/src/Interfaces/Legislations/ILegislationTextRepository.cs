@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Legislations;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Legislations;
+
+public interface ILegislationTextRepository : IRepository<LegislationText>
+{
+}

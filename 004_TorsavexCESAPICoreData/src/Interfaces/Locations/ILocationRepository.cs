@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Locations;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Locations;
+
+public interface ILocationRepository : IRepository<Location>
+{
+}

@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Notifications;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Notifications;
+
+public interface INotificationRepository : IRepository<Notification>
+{
+}

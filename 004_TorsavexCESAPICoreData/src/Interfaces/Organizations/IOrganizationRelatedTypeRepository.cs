@@ -1,0 +1,7 @@
+using Torsavex.CES.API.Core.Data.Entities.Organizations;
+
+namespace Torsavex.CES.API.Core.Data.Interfaces.Organizations;
+
+public interface IOrganizationRelatedTypeRepository : IRepository<OrganizationRelatedType>
+{
+}
