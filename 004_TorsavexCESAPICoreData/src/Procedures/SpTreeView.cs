@@ -25,6 +25,7 @@ namespace Torsavex.CES.API.Core.Data.Procedures
         [Column("Group_Name")] public int? GroupName { get; set; }
         [Column("FK_Record_State_Type_Id")] public int FkRecordStateTypeId { get; set; }
         [Column("Organization_Active")] public bool? OrganizationActive { get; set; }
+        [Column("Tree_Order")] public int? TreeOrder { get; set; }
         [Column("Service_Id")] public int? ServiceId { get; set; }
         [Column("Service_Version")] public int? ServiceVersion { get; set; }
         [Column("Service_Name")] public string ServiceName { get; set; }

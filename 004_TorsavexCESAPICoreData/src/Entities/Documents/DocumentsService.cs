@@ -44,6 +44,12 @@ public class DocumentsService
     [Column("Obsoleted_Date", TypeName = "datetime")]
     public DateTime? ObsoletedDate { get; set; }
 
+    /// <summary>
+    /// The user who approved the link, set with ApprovedDate.
+    /// </summary>
+    [Column("FK_Approved_By")]
+    public int? ApprovedBy { get; set; }
+
     [ForeignKey("FkDocumentId,FkDocumentVersion")]
     [InverseProperty("DocumentsServices")]
     public virtual Document FkDocument { get; set; } = null!;

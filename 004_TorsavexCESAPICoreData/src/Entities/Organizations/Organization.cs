@@ -107,6 +107,11 @@ public class Organization: ObjectBase
     public bool? National { get; set; }
     [Column("Import_Id")]
     public int? ImportId { get; set; }
+    /// <summary>
+    /// Position among the children of the parent organization in the tree view.
+    /// </summary>
+    [Column("Tree_Order")]
+    public int? TreeOrder { get; set; }
 
     [ForeignKey("FkAddressId")]
     [InverseProperty("Organizations")]

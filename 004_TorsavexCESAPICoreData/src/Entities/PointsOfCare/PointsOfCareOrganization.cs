@@ -48,6 +48,11 @@ public class PointsOfCareOrganization
     /// </summary>
     [Column("Obsoleted_Date", TypeName = "datetime")]
     public DateTime? ObsoletedDate { get; set; }
+    /// <summary>
+    /// The user who approved the link, set with ApprovedDate.
+    /// </summary>
+    [Column("FK_Approved_By")]
+    public int? ApprovedBy { get; set; }
 
     [ForeignKey("FkOrganizationParentId,FkOrganizationParentVersion")]
     [InverseProperty("PointsOfCareOrganizations")]

@@ -33,6 +33,9 @@ public class Recipient : EntityBase
 
     public string? Description { get; set; }
 
+    [Column("Information_Level")]
+    public bool? InformationLevel { get; set; }
+
     [ForeignKey("FkServiceId,FkServiceVersion")]
     [InverseProperty("Recipients")]
     public virtual Service FkService { get; set; }

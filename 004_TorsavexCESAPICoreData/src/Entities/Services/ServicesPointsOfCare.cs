@@ -52,6 +52,11 @@ namespace Torsavex.CES.API.Core.Data.Entities.Services
         [Column("Obsoleted_Date", TypeName = "datetime")]
         public DateTime? ObsoletedDate { get; set; }
         /// <summary>
+        /// The user who approved the link, set with ApprovedDate.
+        /// </summary>
+        [Column("FK_Approved_By")]
+        public int? ApprovedBy { get; set; }
+        /// <summary>
         /// The creator is required and the updater stays null until the first update. Both refer to
         /// User, which is why each has a distinct inverse collection.
         /// </summary>
