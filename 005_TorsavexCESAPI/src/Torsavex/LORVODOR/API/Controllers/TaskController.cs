@@ -1,19 +1,19 @@
 using CorrelationId.Abstractions;
-using Torsavex.LORVODOR.API.Core.Domain.Attributes;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Lists;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Tasks;
+using Torsavex.CES.API.Core.Domain.Attributes;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Lists;
+using Torsavex.CES.API.Core.Domain.Models.Tasks;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Organizations;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Settings;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Tasks;
+using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
+using Torsavex.CES.API.Core.Services.Interfaces.Settings;
+using Torsavex.CES.API.Core.Services.Interfaces.Tasks;
 
-namespace Torsavex.LORVODOR.API.Controllers
+namespace Torsavex.CES.API.Controllers
 {
     /// <summary>
     /// Every action here carries the bearer check from this class attribute, and most add a

@@ -1,15 +1,15 @@
 using CorrelationId.Abstractions;
-using Torsavex.LORVODOR.API.Core.Domain.Attributes;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Models.TreeView;
+using Torsavex.CES.API.Core.Domain.Attributes;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Models.TreeView;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.TreeView;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Objects;
+using Torsavex.CES.API.Core.Services.Interfaces.TreeView;
+using Torsavex.CES.API.Core.Services.Interfaces.Objects;
 
-namespace Torsavex.LORVODOR.API.Controllers
+namespace Torsavex.CES.API.Controllers
 {
     /// <summary>
     /// Only updateOrder carries a permission check; the other tree actions rely on the class-level

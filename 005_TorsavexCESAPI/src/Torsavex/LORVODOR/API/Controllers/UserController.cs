@@ -1,19 +1,19 @@
 using CorrelationId.Abstractions;
-using Torsavex.LORVODOR.API.Core.Domain.Attributes;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Lists;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Users;
+using Torsavex.CES.API.Core.Domain.Attributes;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Lists;
+using Torsavex.CES.API.Core.Domain.Models.Users;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Organizations;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Profiles;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Users;
+using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
+using Torsavex.CES.API.Core.Services.Interfaces.Profiles;
+using Torsavex.CES.API.Core.Services.Interfaces.Users;
 
-namespace Torsavex.LORVODOR.API.Controllers
+namespace Torsavex.CES.API.Controllers
 {
     [Route("users")]
     [AuthorizeAPIBearer]

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Profiles;
-using Torsavex.LORVODOR.API.Core.Data.Interfaces.Profiles;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Helpers;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Profiles;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Profiles;
+using Torsavex.CES.API.Core.Data.Entities.Profiles;
+using Torsavex.CES.API.Core.Data.Interfaces.Profiles;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Profiles;
+using Torsavex.CES.API.Core.Services.Interfaces.Profiles;
 using Microsoft.EntityFrameworkCore;
 
-namespace Torsavex.LORVODOR.API.Core.Services.Profiles
+namespace Torsavex.CES.API.Core.Services.Profiles
 {
     /// <summary>
     /// Profiles Service

@@ -1,14 +1,14 @@
-using Torsavex.LORVODOR.API.Core.Data.Interfaces.Contacts;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Helpers;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Settings.ContactScopes;
+using Torsavex.CES.API.Core.Data.Interfaces.Contacts;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Settings.ContactScopes;
 
 
 using Microsoft.EntityFrameworkCore;
 
 
-namespace Torsavex.LORVODOR.API.Core.Services.Setttings;
+namespace Torsavex.CES.API.Core.Services.Setttings;
 
 public class ContactScopesService : Interfaces.Settings.IContactScopesService
 {

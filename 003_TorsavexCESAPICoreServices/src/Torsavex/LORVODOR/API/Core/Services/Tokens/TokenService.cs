@@ -2,18 +2,18 @@ using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 using System.Text;
 using System.Text.Json;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Auth;
-using Torsavex.LORVODOR.API.Core.Data.Interfaces.Users;
-using Torsavex.LORVODOR.API.Core.Domain.Config;
-using Torsavex.LORVODOR.API.Core.Domain.Helpers;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Parameters;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Tokens;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.TreeView;
+using Torsavex.CES.API.Core.Data.Entities.Auth;
+using Torsavex.CES.API.Core.Data.Interfaces.Users;
+using Torsavex.CES.API.Core.Domain.Config;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Services.Interfaces.Parameters;
+using Torsavex.CES.API.Core.Services.Interfaces.Tokens;
+using Torsavex.CES.API.Core.Services.Interfaces.TreeView;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.IdentityModel.Tokens;
 
-namespace Torsavex.LORVODOR.API.Core.Services.Tokens;
+namespace Torsavex.CES.API.Core.Services.Tokens;
 
 /// <summary>
 ///     Class responsible for creating and validating Jwt tokens.

@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+namespace Torsavex.CES.API.Core.Domain.Attributes
 {
     public class AuthorizeAPIBearerAttribute : AuthorizeAttribute
     {

@@ -1,4 +1,4 @@
-namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+namespace Torsavex.CES.API.Core.Domain.Attributes
 {
     [AttributeUsage(AttributeTargets.Property)]
     public class CompareIgnore : Attribute

@@ -1,14 +1,14 @@
 using System.Text.Json;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Extensions;
-using Torsavex.LORVODOR.API.Core.Domain.Helpers;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Extensions;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
-using static Torsavex.LORVODOR.API.Core.Domain.Enums.ErrorCodes;
+using static Torsavex.CES.API.Core.Domain.Enums.ErrorCodes;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+namespace Torsavex.CES.API.Core.Domain.Attributes
 {
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class HasPermissionAttribute : Attribute, IAuthorizationFilter

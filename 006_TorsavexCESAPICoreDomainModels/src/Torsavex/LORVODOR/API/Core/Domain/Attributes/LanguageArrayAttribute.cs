@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Enums;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+namespace Torsavex.CES.API.Core.Domain.Attributes
 {
     public class LanguageArrayAttribute : ValidationAttribute
     {

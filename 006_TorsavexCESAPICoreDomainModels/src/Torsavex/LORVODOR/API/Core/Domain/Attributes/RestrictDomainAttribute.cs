@@ -1,11 +1,11 @@
-using Torsavex.LORVODOR.API.Core.Domain.Extensions;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Extensions;
+using Torsavex.CES.API.Core.Domain.Models;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Filters;
-using static Torsavex.LORVODOR.API.Core.Domain.Enums.ErrorCodes;
+using static Torsavex.CES.API.Core.Domain.Enums.ErrorCodes;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Attributes
+namespace Torsavex.CES.API.Core.Domain.Attributes
 {
     public class RestrictDomainAttribute : Attribute, IAuthorizationFilter
     {

@@ -1,6 +1,6 @@
 using Microsoft.Extensions.Configuration;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Config
+namespace Torsavex.CES.API.Core.Domain.Config
 {
     public class GoogleRecaptcha
     {

@@ -1,6 +1,6 @@
-using Torsavex.LORVODOR.API.Core.Domain.Attributes;
+using Torsavex.CES.API.Core.Domain.Attributes;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Enums
+namespace Torsavex.CES.API.Core.Domain.Enums
 {
     public enum ChannelTypeEnum
     {

@@ -1,4 +1,4 @@
-namespace Torsavex.LORVODOR.API.Core.Domain.Exceptions
+namespace Torsavex.CES.API.Core.Domain.Exceptions
 {
     public class ServiceException : Exception
     {

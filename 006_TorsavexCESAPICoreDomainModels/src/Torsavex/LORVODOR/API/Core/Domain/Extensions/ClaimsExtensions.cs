@@ -1,8 +1,8 @@
 using System.Security.Claims;
 using System.Text.Json;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class ClaimsExtensions
     {

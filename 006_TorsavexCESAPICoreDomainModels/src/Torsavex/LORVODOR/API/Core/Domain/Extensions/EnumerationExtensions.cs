@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class EnumerationExtensions
     {

@@ -1,4 +1,4 @@
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class ExceptionExtensions
     {

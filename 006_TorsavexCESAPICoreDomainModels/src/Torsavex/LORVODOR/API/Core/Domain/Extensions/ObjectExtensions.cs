@@ -1,8 +1,8 @@
 using System.Text;
 using System.Text.Json;
-using Torsavex.LORVODOR.API.Core.Domain.Security;
+using Torsavex.CES.API.Core.Domain.Security;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class ObjectExtensions
     {

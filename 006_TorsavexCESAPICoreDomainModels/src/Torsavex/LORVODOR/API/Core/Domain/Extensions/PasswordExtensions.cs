@@ -1,7 +1,7 @@
 using System.Security.Cryptography;
 using Microsoft.AspNetCore.Identity;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class PasswordExtensions
     {

@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Text;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Extensions
+namespace Torsavex.CES.API.Core.Domain.Extensions
 {
     public static class StringExtensions
     {

@@ -1,12 +1,12 @@
-using Torsavex.LORVODOR.API.Core.Data.Entities.Documents;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Locations;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Organizations;
-using Torsavex.LORVODOR.API.Core.Data.Entities.PointsOfCare;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Services;
+using Torsavex.CES.API.Core.Data.Entities.Documents;
+using Torsavex.CES.API.Core.Data.Entities.Locations;
+using Torsavex.CES.API.Core.Data.Entities.Organizations;
+using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
+using Torsavex.CES.API.Core.Data.Entities.Services;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Helpers
+namespace Torsavex.CES.API.Core.Domain.Helpers
 {
     public static class PredicateHelper
     {

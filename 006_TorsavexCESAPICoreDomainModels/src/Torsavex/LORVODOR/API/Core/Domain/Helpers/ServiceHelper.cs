@@ -1,6 +1,6 @@
-using Torsavex.LORVODOR.API.Core.Logger;
+using Torsavex.CES.API.Core.Logger;
 
-namespace Torsavex.LORVODOR.API.Core.Domain.Helpers
+namespace Torsavex.CES.API.Core.Domain.Helpers
 {
     public static class ServiceHelper
     {

@@ -2,12 +2,12 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Domain.Config;
-using Torsavex.LORVODOR.API.Core.Logger;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Google;
+using Torsavex.CES.API.Core.Domain.Config;
+using Torsavex.CES.API.Core.Logger;
+using Torsavex.CES.API.Core.Services.Interfaces.Google;
 using Newtonsoft.Json;
 
-namespace Torsavex.LORVODOR.API.Core.Services.Services.Google;
+namespace Torsavex.CES.API.Core.Services.Services.Google;
 
 public class GoogleRecaptchaService : IGoogleRecaptchaService
 {

@@ -3,17 +3,17 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Torsavex.LORVODOR.API.Core.Data.Entities.Services;
-using Torsavex.LORVODOR.API.Core.Data.Interfaces.Services;
-using Torsavex.LORVODOR.API.Core.Domain.Enums;
-using Torsavex.LORVODOR.API.Core.Domain.Helpers;
-using Torsavex.LORVODOR.API.Core.Domain.Models;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Lists;
-using Torsavex.LORVODOR.API.Core.Domain.Models.Services.Settings;
-using Torsavex.LORVODOR.API.Core.Services.Interfaces.Services.Settings;
+using Torsavex.CES.API.Core.Data.Entities.Services;
+using Torsavex.CES.API.Core.Data.Interfaces.Services;
+using Torsavex.CES.API.Core.Domain.Enums;
+using Torsavex.CES.API.Core.Domain.Helpers;
+using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Lists;
+using Torsavex.CES.API.Core.Domain.Models.Services.Settings;
+using Torsavex.CES.API.Core.Services.Interfaces.Services.Settings;
 using Microsoft.EntityFrameworkCore;
 
-namespace Torsavex.LORVODOR.API.Core.Services.Services.Setttings;
+namespace Torsavex.CES.API.Core.Services.Services.Setttings;
 
 /// <summary>
 /// Service for the multilingual related-service-type lookup. Every read and write here only matches
