@@ -184,6 +184,7 @@ namespace Torsavex.CES.API.Core.Mail
             var template = new DefaultMailTemplate(title, fromName, body, attachments);
             var mail = new Mail(template)
             {
+                To = MailSettings.From,
                 Bcc = emailList,
                 Subject = $"[{MailSettings.ApplicationName}] Notificação de {fromName}"
             };
@@ -195,6 +196,7 @@ namespace Torsavex.CES.API.Core.Mail
             var template = new NewPasswordTemplate(title, toName, email, pwd);
             var mail = new Mail(template)
             {
+                To = email,
                 Subject = $"[{MailSettings.ApplicationName}] Nova palavra-passe"
             };
             mail.Send();

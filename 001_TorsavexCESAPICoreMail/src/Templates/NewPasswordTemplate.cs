@@ -7,7 +7,7 @@ namespace Torsavex.CES.API.Core.Mail.Templates
     public class NewPasswordTemplate : TemplateBase
     {
         public NewPasswordTemplate(string title, string toName, string email, string pwd)
-            : base("DefaultMailTemplate")
+            : base("NewPasswordTemplate")
         {
             Fields.Add("Title", WebUtility.HtmlEncode(title));
             Fields.Add("Name", WebUtility.HtmlEncode(toName));

@@ -1,7 +1,6 @@
 #nullable disable
 using Torsavex.CES.API.Core.Domain.Models.Attachments;
 using Torsavex.CES.API.Core.Domain.Models.CheckLists;
-using Torsavex.CES.API.Core.Domain.Models.Duplicates;
 using System;
 using System.Collections.Generic;
 

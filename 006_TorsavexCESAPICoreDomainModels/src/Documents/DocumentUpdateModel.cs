@@ -2,7 +2,6 @@
 using Torsavex.CES.API.Core.Domain.Attributes;
 using Torsavex.CES.API.Core.Domain.Models.Attachments;
 using Torsavex.CES.API.Core.Domain.Models.CheckLists;
-using Torsavex.CES.API.Core.Domain.Models.Duplicates;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -31,4 +31,24 @@ public enum ParameterEnum
     [Text(pt: "Última execução do Job do Elasticsearch", en: "Last Run date of the Elasticsearch job")]
     [Description("ElasticSearch_LastRun")]
     ElasticSearchJobLastRun = 4,
+
+    [Lookup]
+    [Text(pt: "Tempo de vida do token em minutos", en: "Token lifetime in minutes")]
+    [Description("TokenTimeout")]
+    TokenTimeout = 5,
+
+    [Lookup]
+    [Text(pt: "Nível máximo da hierarquia", en: "Hierarchical maximum level")]
+    [Description("HierarchicalMaxLevel")]
+    HierarchicalMaxLevel = 6,
+
+    [Lookup]
+    [Text(pt: "Limiar de duplicados", en: "Duplicate threshold")]
+    [Description("DuplicateThreshold")]
+    DuplicateThreshold = 7,
+
+    [Lookup]
+    [Text(pt: "Data de início do projeto", en: "Project start date")]
+    [Description("ProjectStartDate")]
+    ProjectStartDate = 8,
 }

@@ -1,7 +1,6 @@
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.CheckLists;
-using Torsavex.CES.API.Core.Domain.Models.Duplicates;
 using Torsavex.Redis;
 using System;
 using System.Collections;

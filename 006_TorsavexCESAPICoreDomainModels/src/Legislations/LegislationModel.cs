@@ -1,0 +1,15 @@
+using Torsavex.CES.API.Core.Domain.Models.Attachments;
+
+namespace Torsavex.CES.API.Core.Domain.Models.Legislations
+{
+    /// <summary>
+    /// A legislation linked to a service.
+    /// </summary>
+    public class LegislationModel
+    {
+        public int? LegislationId { get; set; }
+        public string Code { get; set; }
+        public string Name { get; set; }
+        public AttachmentModel Document { get; set; }
+    }
+}
