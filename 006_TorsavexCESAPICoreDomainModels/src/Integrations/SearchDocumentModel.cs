@@ -1,0 +1,16 @@
+namespace Torsavex.CES.API.Core.Domain.Models.Integrations
+{
+    /// <summary>
+    /// Search of published documents by other systems; filters left null are not applied.
+    /// </summary>
+    public class SearchDocumentModel
+    {
+        public int PageNumber { get; set; }
+        public int PageSize { get; set; }
+        public string SortBy { get; set; }
+        public string Lang { get; set; }
+        public int? Id { get; set; }
+        public int? OrganizationId { get; set; }
+        public bool? Public { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Torsavex.CES.API.Core.Domain.Models.Integrations
+{
+    /// <summary>
+    /// Search of published points of care by other systems; filters left null are not applied.
+    /// </summary>
+    public class SearchPointOfCareModel
+    {
+        public int PageNumber { get; set; }
+        public int PageSize { get; set; }
+        public string SortBy { get; set; }
+        public string Lang { get; set; }
+        public int? Id { get; set; }
+    }
+}
