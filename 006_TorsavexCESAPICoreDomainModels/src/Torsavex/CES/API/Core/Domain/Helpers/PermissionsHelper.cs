@@ -1,7 +1,6 @@
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Data.Entities.Customers;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using System;
 using System.Collections.Generic;
@@ -63,13 +62,13 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static ExpressionStarter<Organization> HasOrganizationPermission(int UserId, IEnumerable<ProfileModel> profiles)
         {           
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.AccessOrganization, (int)PermissionType.EditOrganizations, (int)PermissionType.Customers);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Organizaciones_Consultar, (int)PermissionsEnum.Organizaciones_Modificar, (int)PermissionsEnum.Organizaciones_Agregar);
             // Alternatives are ORed: an Assumed record state, creation by this user, a parent
             // inside the selected profile's tree, or a parent id equal to one of the profile Ids.
             // A null parent is compared as 0, so it passes the tree or Id test only if 0 appears
             // there. For example, a null parent against tree [4, 7] does not match.
             return PredicateBuilder.New<Organization>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkCreatedBy.Equals(UserId))
                 .Or(o => b && p.TreeOrganizations.Contains(o.FkOrganizationParentId ?? 0))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkOrganizationParentId ?? 0))
@@ -81,11 +80,11 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
         /// </summary>
         public static bool HasOrganizationPermission(Organization organization, int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.AccessOrganization, (int)PermissionType.EditOrganizations, (int)PermissionType.Customers);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Organizaciones_Consultar, (int)PermissionsEnum.Organizaciones_Modificar, (int)PermissionsEnum.Organizaciones_Agregar);
 
             // The b test comes first so that p, which is null when no profile matched, is never
             // dereferenced.
-            if (organization.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed ||
+            if (organization.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved ||
                    organization.FkCreatedBy.Equals(UserId) ||
                    (b && p.TreeOrganizations.Contains(organization.FkOrganizationParentId ?? 0)) ||
                    profiles.Select(p => p.Id).Contains(organization.FkOrganizationParentId ?? 0)
@@ -103,10 +102,10 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
         /// </summary>
         public static ExpressionStarter<Document> HasDocumentPermission(int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.DocumentsAccess, (int)PermissionType.DocumentsEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Acceso_total, (int)PermissionsEnum.ADC_Modificar);
 
             return PredicateBuilder.New<Document>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkCreatedBy.Equals(UserId))
                 .Or(o => b && p.TreeOrganizations.Contains(o.FkOrganizationParentId ?? 0))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkOrganizationParentId ?? 0))
@@ -115,9 +114,9 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static bool HasDocumentPermission(Document document, int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.DocumentsAccess, (int)PermissionType.DocumentsEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Acceso_total, (int)PermissionsEnum.ADC_Modificar);
 
-            if (document.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed ||
+            if (document.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved ||
                    document.FkCreatedBy.Equals(UserId) ||
                    (b && p.TreeOrganizations.Contains(document.FkOrganizationParentId ?? 0)) ||
                    profiles.Select(p => p.Id).Contains(document.FkOrganizationParentId ?? 0)
@@ -134,10 +133,10 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
         /// </summary>
         public static ExpressionStarter<Location> HasLocationPermission(int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.LocationAccess, (int)PermissionType.LocationEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Ubicaciones_Consultar, (int)PermissionsEnum.Ubicaciones_Modificar);
 
             return PredicateBuilder.New<Location>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkCreatedBy.Equals(UserId))
                 .Or(o => b && p.TreeOrganizations.Contains(o.FkOrganizationParentId ?? 0))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkOrganizationParentId ?? 0))
@@ -146,9 +145,9 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static bool HasLocationPermission(Location location, int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.LocationAccess, (int)PermissionType.LocationEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Ubicaciones_Consultar, (int)PermissionsEnum.Ubicaciones_Modificar);
 
-            if (location.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed ||
+            if (location.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved ||
                    location.FkCreatedBy.Equals(UserId) ||
                    (b && p.TreeOrganizations.Contains(location.FkOrganizationParentId ?? 0)) ||
                    profiles.Select(p => p.Id).Contains(location.FkOrganizationParentId ?? 0)
@@ -166,10 +165,10 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
         /// </summary>
         public static ExpressionStarter<PointsOfCare> HasPointOfCarePermission(int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.PointsOfCareAccess, (int)PermissionType.PointsOfCareEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.PuntosACuidado_Consultar, (int)PermissionsEnum.PuntosACuidado_Modificar);
 
             return PredicateBuilder.New<PointsOfCare>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkCreatedBy.Equals(UserId))
                 .Or(o => b && p.TreeOrganizations.Contains(o.FkOrganizationParentId ?? 0))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkOrganizationParentId ?? 0))
@@ -178,9 +177,9 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static bool HasPointOfCarePermission(PointsOfCare poc, int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.PointsOfCareAccess, (int)PermissionType.PointsOfCareEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.PuntosACuidado_Consultar, (int)PermissionsEnum.PuntosACuidado_Modificar);
 
-            if (poc.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed ||
+            if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved ||
                    poc.FkCreatedBy.Equals(UserId) ||
                    (b && p.TreeOrganizations.Contains(poc.FkOrganizationParentId ?? 0)) ||
                    profiles.Select(p => p.Id).Contains(poc.FkOrganizationParentId ?? 0)
@@ -197,10 +196,10 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
         /// </summary>
         public static ExpressionStarter<Service> HasServicePermission(int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.ServicesAccess, (int)PermissionType.ServicesEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Servicio_Consultar, (int)PermissionsEnum.Servicio_Modificar);
 
             return PredicateBuilder.New<Service>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkCreatedBy.Equals(UserId))
                 .Or(o => b && p.TreeOrganizations.Contains(o.FkOrganizationParentId ?? 0))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkOrganizationParentId ?? 0))
@@ -209,9 +208,9 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static bool HasServicePermission(Service service, int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.ServicesAccess, (int)PermissionType.ServicesEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Servicio_Consultar, (int)PermissionsEnum.Servicio_Modificar);
 
-            if (service.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed ||
+            if (service.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved ||
                    service.FkCreatedBy.Equals(UserId) ||
                    (b && p.TreeOrganizations.Contains(service.FkOrganizationParentId ?? 0)) ||
                    profiles.Select(p => p.Id).Contains(service.FkOrganizationParentId ?? 0)
@@ -224,14 +223,14 @@ namespace Torsavex.CES.API.Core.Domain.Helpers
 
         public static ExpressionStarter<ServicesPointsOfCare> HasServicesPointsOfCarePermission(int UserId, IEnumerable<ProfileModel> profiles)
         {
-            (bool b, var p) = GetProfile(profiles, (int)PermissionType.ServicesAccess, (int)PermissionType.ServicesEdit);
+            (bool b, var p) = GetProfile(profiles, (int)PermissionsEnum.Servicio_Consultar, (int)PermissionsEnum.Servicio_Modificar);
 
             // For a service-to-point-of-care link, the state test needs both the link's own and
             // its external record state to be Assumed. Every other alternative passes if either
             // the linked service or the linked point of care qualifies. The profile is picked with
             // service permissions only.
             return PredicateBuilder.New<ServicesPointsOfCare>()
-                .Or(o => o.FkRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed && o.FkExternalRecordStateTypeId == (int)Core.Domain.Enums.RecordStateType.Assumed)
+                .Or(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && o.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Or(o => o.FkService.FkCreatedBy.Equals(UserId) || o.FkPointOfCare.FkCreatedBy.Equals(UserId))
                 .Or(o => b && (p.TreeOrganizations.Contains(o.FkService.FkOrganizationParentId ?? 0) || p.TreeOrganizations.Contains(o.FkPointOfCare.FkOrganizationParentId ?? 0)))
                 .Or(o => profiles.Select(p => p.Id).Contains(o.FkService.FkOrganizationParentId ?? 0) || profiles.Select(p => p.Id).Contains(o.FkPointOfCare.FkOrganizationParentId ?? 0))
