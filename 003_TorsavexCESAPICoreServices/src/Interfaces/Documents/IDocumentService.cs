@@ -1,4 +1,3 @@
-using Torsavex.CES.API.Core.Domain.Entities;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Documents;
 using Torsavex.CES.API.Core.Domain.Models.Lists;

@@ -1,4 +1,3 @@
-using Torsavex.CES.API.Core.Domain.Entities;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
 

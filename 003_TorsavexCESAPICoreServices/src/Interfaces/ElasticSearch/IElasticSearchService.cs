@@ -21,7 +21,7 @@ namespace Torsavex.CES.API.Core.Services.Interfaces.ElasticSearch
         /// </summary>
         Task CreateOrUpdateAsync(Organization organization);
         Task CreateOrUpdateAsync(Service service);
-        Task CreateOrUpdateAsync(PointsOfCare pointsOfCare);
+        Task CreateOrUpdateAsync(Data.Entities.PointsOfCare.PointsOfCare pointsOfCare);
         Task CreateOrUpdateAsync(Location location);
         Task CreateOrUpdateAsync(Document document);
         /// <summary>

@@ -1,4 +1,3 @@
-using Torsavex.CES.API.Core.Domain.Entities;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Locations;
