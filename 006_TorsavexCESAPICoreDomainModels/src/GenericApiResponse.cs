@@ -47,7 +47,7 @@ namespace Torsavex.CES.API.Core.Domain.Models
 
         public string Description { get; set; }
 
-        public object Data { get; set; }
+        public dynamic Data { get; set; }
 
         /// <summary>
         /// The response as JSON in Base64, to be carried in a URL.

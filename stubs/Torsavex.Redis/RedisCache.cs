@@ -43,6 +43,18 @@ namespace Torsavex.Redis
         }
 
         /// <summary>
+        /// As above; with refresh true the value is created and stored anew even when it is cached.
+        /// </summary>
+        public async Task<T> GetIfNotCreateAsync<T>(string key, Func<Task<T>> create, bool refresh)
+        {
+            if (!refresh) return await GetIfNotCreateAsync(key, create);
+
+            var value = await create();
+            await SetAsync(key, JsonSerializer.Serialize(value));
+            return value;
+        }
+
+        /// <summary>
         /// The keys of this cache, without the cache name.
         /// </summary>
         public Task<IEnumerable<string>> GetAllKeysAsync() =>

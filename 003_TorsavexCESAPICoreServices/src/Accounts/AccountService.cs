@@ -1,7 +1,6 @@
 using Torsavex.Auth.Gov.GRA;
 using Torsavex.CES.API.Core.Data.Interfaces.Auth;
 using Torsavex.CES.API.Core.Data.Interfaces.Users;
-using Torsavex.CES.API.Core.Domain.Constants.Globals;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
@@ -185,9 +184,9 @@ namespace Torsavex.CES.API.Core.Services.Accounts
 
             await userRepository.UpdateAsync(user);
 
-            // Identity-provider logins are issued a token with isRefreshToken false; password
+            // Identity-provider logins are issued a token with GeneratePermissions false; password
             // logins with true.
-            TokenResult res = await tokenService.CreateTokenAsync(user, isRefreshToken: !fromGraId);
+            TokenResult res = await tokenService.CreateTokenAsync(user, GeneratePermissions: !fromGraId);
 
             return new GenericApiResponse(ErrorCodes.NoError, res);
         }
@@ -201,7 +200,7 @@ namespace Torsavex.CES.API.Core.Services.Accounts
 
             var response = new GenericApiResponse(ErrorCodes.NoError)
             {
-                Data = await tokenService.CreateTokenAsync(user, isRefreshToken: true)
+                Data = await tokenService.CreateTokenAsync(user, GeneratePermissions: true)
             };
 
             return response;

@@ -1,5 +1,4 @@
 using Torsavex.CES.API.Core.Data.Interfaces.Auth;
-using Torsavex.CES.API.Core.Domain.Constants.Globals;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Account;
@@ -33,7 +32,7 @@ namespace Torsavex.CES.API.Core.Services.Accounts
 
             // A wrong secret returns ClientNotFound, the same code as an unknown client, so the
             // answer does not reveal which one failed.
-            if (!SecretsMatch(authClient.ClientSecret, model.ClientSecret))
+            if (!SecretsMatch(authClient.ClientSecret.ToString(), model.ClientSecret.ToString()))
                 return new GenericApiResponse(ErrorCodes.ClientNotFound);
             
             // The active check runs only after the secret matches, so an inactive client is

@@ -1,7 +1,6 @@
 using Torsavex.CES.API.Core.Data.Entities.Parameters;
 using Torsavex.CES.API.Core.Data.Interfaces.Parameters;
 using Torsavex.CES.API.Core.Domain.Enums;
-using Torsavex.CES.API.Core.Domain.Enums.Export;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Parameters;
@@ -165,8 +164,8 @@ namespace Torsavex.CES.API.Core.Services.Parameters
             // Convert.ToInt32 reads of the cached getters.
             switch (model.Unity)
             {
-                case (int)ParameterUnityEnum.Int when !long.TryParse(model.Value, out _):
-                case (int)ParameterUnityEnum.DateTime when !DateTime.TryParse(model.Value, out _):
+                case (int)ParameterTypeEnum.Int when !long.TryParse(model.Value, out _):
+                case (int)ParameterTypeEnum.DateTime when !DateTime.TryParse(model.Value, out _):
                     return new GenericApiResponse(ErrorCodes.InvalidParameterValue);
             }
             

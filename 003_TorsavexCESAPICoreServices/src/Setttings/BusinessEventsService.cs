@@ -135,7 +135,7 @@ namespace Torsavex.CES.API.Core.Services.Setttings
             };
 
             // Saving immediately lets the database-generated key be read back for the response.
-            await businessEventRepository.AddAsync(businessEvent, saveNow: true);
+            await businessEventRepository.AddAsync(businessEvent, saveChanges: true);
 
             return new GenericApiResponse(ErrorCodes.Ok)
             {

@@ -4,8 +4,6 @@ using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Settings.LifeEvents;
-using Torsavex.CES.API.Core.Domain.Models.Settings.Nationality;
-using Torsavex.CES.API.Core.Domain.Models.Settings.PersonAddresses;
 using Torsavex.CES.API.Core.Services.Interfaces.Settings;
 using Microsoft.EntityFrameworkCore;
 

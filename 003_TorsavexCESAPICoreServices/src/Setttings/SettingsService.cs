@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Torsavex.CES.API.Core.Data.Entities.RecordStateTypes;
-using Torsavex.CES.API.Core.Data.Entities.RecordStates;
 using Torsavex.CES.API.Core.Data.Interfaces.Permissions;
 using Torsavex.CES.API.Core.Data.Interfaces.RecordStateTypes;
 using Torsavex.CES.API.Core.Domain.Enums;
@@ -83,7 +82,7 @@ namespace Torsavex.CES.API.Core.Services.Setttings
             {
                 var list = await recordStateTypeRepository.Select().
                 Include(x => x.RecordStateTypeTexts).Where(o => !o.Deleted).
-                Where(o => model.ForLocation.Value ? (o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Active || o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Incomplete || o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Closed) : true).
+                Where(o => model.ForLocation.Value ? (o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Draft || o.PkRecordStateTypeId == (int)RecordStateTypeEnum.Extinct) : true).
                 Select(e => new Filter
                 {
                     Id = e.PkRecordStateTypeId,

@@ -10,8 +10,6 @@ using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.ServiceObjectives;
-using Torsavex.CES.API.Core.Domain.Models.Lookups;
 
 using MD=Torsavex.CES.API.Core.Domain.Models.TreeView;
 using Torsavex.CES.API.Core.Domain.Attributes;
@@ -28,7 +26,6 @@ using Torsavex.CES.API.Core.Data.Interfaces.Services;
 using Torsavex.CES.API.Core.Data.Entities.Services;
 
 using Torsavex.CES.API.ElasticSearch;
-using Torsavex.CES.API.ElasticSearch.Services.Interfaces;
 
 using Torsavex.CES.API.Core.Services.Interfaces.TreeView;
 using Microsoft.EntityFrameworkCore;
@@ -38,7 +35,6 @@ using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
 using Microsoft.AspNetCore.SignalR;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
-using Torsavex.CES.API.Core.Domain.Models.Organizations.Profiles;
 
 namespace Torsavex.CES.API.Core.Services.TreeView
 {
@@ -97,13 +93,13 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                 model.FilterDate = null;
             }
 
-            List<int> typesToShow = new List<int>() { (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord };
+            List<int> typesToShow = new List<int>() { (int)RecordStateTypeEnum.Approved };
             if (model.OnlyPublish != null)
                 if (!(bool)model.OnlyPublish)
                     typesToShow.AddRange(new List<int>() {
-                    (int)Data.Enums.RecordStateTypeEnum.NewRecord,
-                    (int)Data.Enums.RecordStateTypeEnum.PendingChanges,
-                    (int)Data.Enums.RecordStateTypeEnum.PendingApproval
+                    (int)RecordStateTypeEnum.Draft,
+                    (int)RecordStateTypeEnum.Refused,
+                    (int)RecordStateTypeEnum.PendingApproval
                 });
 
             var maxLevelDeep = (model.LevelDeep ?? 9999) + 1;
@@ -118,7 +114,7 @@ namespace Torsavex.CES.API.Core.Services.TreeView
 
             foreach (var item in spTree)
             {
-                if(item.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord &&  !profiles.Any(p => p.TreeOrganizations.ContainsExt(item.PkOrganizationId, item.FkOrganizationParentId ?? 0)))
+                if(item.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved &&  !profiles.Any(p => p.TreeOrganizations.ContainsExt(item.PkOrganizationId, item.FkOrganizationParentId ?? 0)))
                 {
                     continue;
                 }
@@ -369,12 +365,12 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                 if (org == null)
                     return new GenericApiResponse(ErrorCodes.OrganizationNotFound);
 
-                if (org.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.PendingChanges
-                    && org.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.NewRecord
-                    && org.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused
+                    && org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft
+                    && org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                     return new GenericApiResponse(ErrorCodes.OrganizationIsNotOnAProperState);
 
-                if (org.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (org.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 {
                     var updateMessage = await organizationService.UpdateAsync(new Domain.Models.Organizations.OrganizationUpdateModel
                     {
@@ -397,9 +393,9 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                     if (org == null)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotFound);
                 }
-                else if (org.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.PendingChanges)
+                else if (org.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)
                 {
-                    org.FkRecordStateTypeId = (int)RecordStateTypeEnum.NewRecord;
+                    org.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                 }
 
                 org.FkOrganizationParentId = model.Target.Id;
@@ -420,12 +416,12 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                 if (poc == null)
                     return new GenericApiResponse(ErrorCodes.PointOfCareNotFound);
 
-                if (poc.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.PendingChanges
-                    && poc.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.NewRecord
-                    && poc.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused
+                    && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft
+                    && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                     return new GenericApiResponse(ErrorCodes.PointOfCareNotOnAProperState);
 
-                if (poc.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 {
                     var updateMessage = await pointOfCareService.UpdateAsync(new Domain.Models.PointsOfCare.PointOfCareUpdateModel
                     {
@@ -448,9 +444,9 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                     if (poc == null)
                         return new GenericApiResponse(ErrorCodes.PointOfCareNotFound);
                 }
-                else if (poc.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.PendingChanges)
+                else if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)
                 {
-                    poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.NewRecord;
+                    poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                 }
 
                 poc.FkOrganizationParentId = model.Target.Id;
@@ -471,12 +467,12 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                 if (service == null)
                     return new GenericApiResponse(ErrorCodes.ServiceNotFound);
 
-                if (service.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.PendingChanges
-                    && service.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.NewRecord
-                    && service.FkRecordStateTypeId != (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused
+                    && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft
+                    && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                     return new GenericApiResponse(ErrorCodes.ServiceNotOnAProperState);
 
-                if (service.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord)
+                if (service.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 {
                     var updateMessage = await serviceService.UpdateAsync(new Domain.Models.Services.ServiceUpdateModel
                     {
@@ -499,9 +495,9 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                     if (service == null)
                         return new GenericApiResponse(ErrorCodes.PointOfCareNotFound);
                 }
-                else if (service.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.PendingChanges)
+                else if (service.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)
                 {
-                    service.FkRecordStateTypeId = (int)RecordStateTypeEnum.NewRecord;
+                    service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                 }
 
                 if (model.TargetTypeId == (int)TreeViewNodeTypeEnum.Organization)
@@ -586,7 +582,7 @@ namespace Torsavex.CES.API.Core.Services.TreeView
             var tree = await this.spHierarchicalRepository.GetTreeViewAsync(organization?.Id, organization?.Version);
             foreach (var item in tree)
             {
-                if (item.FKRecordStateTypeId != (int)RecordStateTypeEnum.Deleted)
+                if (item.FKRecordStateTypeId != (int)RecordStateTypeEnum.Cancelled)
                 {
                     MD.TreeViewIdResultModel parent = FindId(ids, item.FkOrganizationParentId, item.FkOrganizationParentVersion);
                     var node = FindId(parent?.Children ?? ids, item.PkOrganizationId, item.PkOrganizationVersion);
@@ -677,18 +673,18 @@ namespace Torsavex.CES.API.Core.Services.TreeView
             {
                 predicate = predicate.Or(o => o.FkOrganizationParentId == null
                     && o.FkOrganizationParentVersion == null
-                    && o.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord);
+                    && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved);
             }
             else if (organization.Version.HasValue)
             {
                 predicate = predicate.Or(o => o.PkOrganizationId == organization.Id
                     && o.PkOrganizationVersion == organization.Version
-                    && o.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord);
+                    && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved);
             }
             else
             {
                 predicate = predicate.Or(o => o.PkOrganizationId == organization.Id
-                    && o.FkRecordStateTypeId == (int)Data.Enums.RecordStateTypeEnum.ScheduledRecord);
+                    && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved);
             }
 
             return predicate;

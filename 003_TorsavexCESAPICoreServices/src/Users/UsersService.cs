@@ -11,7 +11,6 @@ namespace Torsavex.CES.API.Core.Services.Users
     using Torsavex.CES.API.Core.Domain.Security;
     using Torsavex.CES.API.Core.Logger;
     using Torsavex.CES.API.Core.Mail;
-    using Torsavex.CES.API.Core.Services.Enumerations;
     using Torsavex.CES.API.Core.Services.Interfaces.Tokens;
     using Torsavex.CES.API.Core.Services.Interfaces.Users;
     using Microsoft.EntityFrameworkCore;
@@ -50,7 +49,7 @@ namespace Torsavex.CES.API.Core.Services.Users
             {
                 var q = userRepository.Select()
                 .Include(x => x.UsersProfiles)
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()));
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()));
 
                 if (model.UserIds != null && model.UserIds.Any())
                 {
@@ -136,7 +135,7 @@ namespace Torsavex.CES.API.Core.Services.Users
 
             var q = await userRepository.Select()
                 .Include(e => e.UsersProfiles)
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
                 .FirstOrDefaultAsync(x => x.Email.ToLower().Equals(model.Email.ToLower()));
 
             if (q == null)
@@ -174,7 +173,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         {
             var q = await userRepository.Select()
                 .Include(e => e.UsersProfiles)
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
                 .FirstOrDefaultAsync(x => x.PkUserId == model.UserId);
 
             if (q == null)
@@ -221,7 +220,7 @@ namespace Torsavex.CES.API.Core.Services.Users
                 return user.Deleted ? new GenericApiResponse(ErrorCodes.UsernameAlreadyInUseButWasDeleted) : new GenericApiResponse(ErrorCodes.UserAlreadyExists);
             }
             //Validar se a entidade existe
-            if (!await organizationRepository.Select().AnyAsync(o => model.Profiles.Select(p => p.OrganizationId).Contains(o.PkOrganizationId) && o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Activo))
+            if (!await organizationRepository.Select().AnyAsync(o => model.Profiles.Select(p => p.OrganizationId).Contains(o.PkOrganizationId) && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved))
             {
                 return new GenericApiResponse(ErrorCodes.EntityDoesNotExists);
             }
@@ -271,7 +270,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         {
             var user = await userRepository.Get()
                 .Include(x => x.UsersProfiles)
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
                 .FirstOrDefaultAsync(x => x.PkUserId == model.UserId);
 
             if (user == null)
@@ -279,9 +278,9 @@ namespace Torsavex.CES.API.Core.Services.Users
                 return new GenericApiResponse(ErrorCodes.UserDoesNotExist);
             }
 
-            // User 1 and the built-in Web account cannot be edited; the Web account is already
+            // User 1 and the built-in Guest account cannot be edited; the Guest account is already
             // filtered out above, so in practice this guards user 1.
-            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
             {
                 return new GenericApiResponse(ErrorCodes.UserDisabledToUseCesApp);
             }
@@ -296,7 +295,7 @@ namespace Torsavex.CES.API.Core.Services.Users
             if (model.Profiles != null && model.Profiles.Any())
             {
                 /* validar se existe alguma entidade ativa ligada aos perfis */
-                if (await organizationRepository.Select().Where(o => o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Activo).AnyAsync(o => model.Profiles.Select(p => p.OrganizationId).Contains(o.PkOrganizationId)) == false)
+                if (await organizationRepository.Select().Where(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved).AnyAsync(o => model.Profiles.Select(p => p.OrganizationId).Contains(o.PkOrganizationId)) == false)
                 {
                     return new GenericApiResponse(ErrorCodes.EntityDoesNotExists);
                 }
@@ -388,7 +387,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         public async Task<GenericApiResponse> DeleteAsync(UserDeleteModel model)
         {
             var user = await userRepository.Get()
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
                 .FirstOrDefaultAsync(x => x.PkUserId == model.UserId && !x.Deleted);
 
             if (user == null)
@@ -396,7 +395,7 @@ namespace Torsavex.CES.API.Core.Services.Users
                 return new GenericApiResponse(ErrorCodes.UserDoesNotExist);
             }
 
-            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
             {
                 return new GenericApiResponse(ErrorCodes.UserDisabledToUseCesApp);
             }
@@ -416,7 +415,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         public async Task<GenericApiResponse> ChangeLanguageAsync(UserChangeLanguageModel model)
         {
             var user = await userRepository.Get()
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()) && u.PkUserId == model.UserIdentity.Id)
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()) && u.PkUserId == model.UserIdentity.Id)
                 .FirstOrDefaultAsync();
 
             if (user == null)
@@ -447,7 +446,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         public async Task<GenericApiResponse> ChangePasswordAsync(UserChangePasswordModel model)
         {
             var user = await userRepository.Get()
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()) && u.PkUserId == model.UserIdentity.Id)
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()) && u.PkUserId == model.UserIdentity.Id)
                 .FirstOrDefaultAsync();
 
             if (user == null)
@@ -509,7 +508,7 @@ namespace Torsavex.CES.API.Core.Services.Users
         {
             var user = await userRepository.Get()
                 .Include(x => x.UsersProfiles)
-                .Where(u => !u.Username.Equals(UserSystemEnum.Web.GetEnumDescription()) && u.PkUserId == model.UserId)
+                .Where(u => !u.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()) && u.PkUserId == model.UserId)
                 .FirstOrDefaultAsync();
 
             if (user == null)
@@ -517,7 +516,7 @@ namespace Torsavex.CES.API.Core.Services.Users
                 return new GenericApiResponse(ErrorCodes.UserDoesNotExist);
             }
 
-            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Web.GetEnumDescription()))
+            if (user.PkUserId == 1 || user.Username.Equals(UserSystemEnum.Guest.GetEnumDescription()))
             {
                 return new GenericApiResponse(ErrorCodes.UserDisabledToUseCesApp);
             }

@@ -23,11 +23,17 @@ public class TreeViewNodeResultModel
     public IdVersion? Parent { get; set; }
     public int? ParentTypeId { get; set; }
     public List<TreeViewNodeResultModel>? Children { get; set; }
+    public int? TreeOrder { get; set; }
+
+    private int? childrenCount;
 
     public int? ChildrenCount
     {
         get
         {
+            // A count set when the children were cleared (beyond the requested depth) is kept.
+            if (childrenCount.HasValue)
+                return childrenCount;
             // ChildrenCount skips children whose TypeId is 7 and is null, not zero, when Children
             // itself is null. For example, three children with TypeIds 1, 7 and 2 give a count of
             // 2.
@@ -35,6 +41,7 @@ public class TreeViewNodeResultModel
                 return Children.Count(x => x.TypeId != 7);
             return null;
         }
+        set => childrenCount = value;
     }
 
     /// <summary>

@@ -5,7 +5,6 @@ using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Channels.Settings;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
-using Torsavex.CES.API.Core.Services.Helpers;
 using Torsavex.CES.API.Core.Services.Interfaces.Channels.Settings;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;

@@ -114,7 +114,7 @@ namespace Torsavex.CES.API.Core.Services.Documents.Setttings
             // LanguagesEnum member name are dropped.
             var documentType = new DocumentType()
             {
-                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.English.ToString()).Name,
+                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
                 DocumentTypeTexts = model.Texts.Where(t => Enum.IsDefined(typeof(LanguagesEnum), t.Language))
                 .Select(t => new DocumentTypeText()
                 {

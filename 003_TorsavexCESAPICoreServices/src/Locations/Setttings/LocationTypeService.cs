@@ -114,11 +114,11 @@ namespace Torsavex.CES.API.Core.Services.Locations.Setttings
 
         public async Task<GenericApiResponse> CreateAsync(LocationTypeCreateModel model)
         {
-            // The entity's own Name is taken from the Hungarian entry, while the text rows keep
+            // The entity's own Name is taken from the English entry, while the text rows keep
             // only entries whose language is a defined LanguagesEnum member.
             var entity = new LocationType()
             {
-                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.Hun.ToString()).Name,
+                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
                 LocationTypeTexts = model.Texts.Where(t => Enum.IsDefined(typeof(LanguagesEnum), t.Language))
                 .Select(t => new LocationTypeText()
                 {

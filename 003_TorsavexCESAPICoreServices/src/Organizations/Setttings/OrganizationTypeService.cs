@@ -130,7 +130,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations.Setttings
         {
             var organizationType = new OrganizationType
             {
-                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.En.ToString()).Name,
+                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
                 OrganizationTypeTexts = model.Texts.Where(t => Enum.IsDefined(typeof(LanguagesEnum), t.Language)).Select(t => new OrganizationTypeText
                 {
                     Name = t.Name,

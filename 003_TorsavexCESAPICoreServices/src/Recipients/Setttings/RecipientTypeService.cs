@@ -120,7 +120,7 @@ namespace Torsavex.CES.API.Core.Services.Recipients.Setttings
 
             RecipientType recipientType = new RecipientType()
             {
-                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.RO.ToString()).Name,
+                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
             };
 
             // Enum.IsDefined with a string compares it to LanguagesEnum member names,

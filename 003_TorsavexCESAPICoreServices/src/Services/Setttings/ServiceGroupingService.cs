@@ -104,11 +104,11 @@ namespace Torsavex.CES.API.Core.Services.Services.Setttings
         }
         public async Task<GenericApiResponse> CreateAsync(ServiceGroupingCreateModel model)
         {
-            // The Name column is copied from the ISO_BA_001 text. Texts whose Language is not a
+            // The Name column is copied from the English text. Texts whose Language is not a
             // LanguagesEnum name are dropped rather than stored.
             var serviceGrouping = new ServiceGrouping
             {
-                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.ISO_BA_001.ToString()).Name,
+                Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
                 ServiceGroupingTexts = model.Texts.Where(t => Enum.IsDefined(typeof(LanguagesEnum), t.Language))
                     .Select(t => new ServiceGroupingText
                     {

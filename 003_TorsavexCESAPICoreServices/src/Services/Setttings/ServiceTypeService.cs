@@ -101,10 +101,10 @@ public class ServiceTypeService : IServiceTypesService
 
     public async Task<GenericApiResponse> CreateAsync(ServiceTypeCreateModel model)
     {
-        // The header Name is copied from the CAT-language text.
+        // The header Name is copied from the English text.
         var entityData = new ServiceType
         {
-            Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.CAT.ToString()).Name,
+            Name = model.Texts.FirstOrDefault(t => t.Language == LanguagesEnum.en.ToString()).Name,
         };
 
         // Texts whose language is not a LanguagesEnum name are dropped silently. Enum.IsDefined

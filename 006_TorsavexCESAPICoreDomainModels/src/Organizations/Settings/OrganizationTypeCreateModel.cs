@@ -8,7 +8,7 @@ namespace Torsavex.CES.API.Core.Domain.Models.Organizations.Settings
     /// </summary>
     public class OrganizationTypeCreateModel : UserRequester
     {
-        public int? OrganizationLevel { get; set; }
+        public int OrganizationLevel { get; set; }
         public int? ParentOrganizationTypeId { get; set; }
         [Required]
         [MinLength(1)]

@@ -10,7 +10,7 @@ namespace Torsavex.CES.API.Core.Domain.Models.Organizations.Settings
     {
         [Required]
         public int? OrganizationTypeId { get; set; }
-        public int? OrganizationLevel { get; set; }
+        public int OrganizationLevel { get; set; }
         public int? ParentOrganizationTypeId { get; set; }
         [LanguageArray(false)]
         public IEnumerable<TextModel> Texts { get; set; }

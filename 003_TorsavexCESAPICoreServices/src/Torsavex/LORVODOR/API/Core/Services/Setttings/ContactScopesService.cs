@@ -3,7 +3,7 @@ using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Settings.ContactScopes;
-
+using Torsavex.CES.API.Core.Domain.Models.Lists;
 
 using Microsoft.EntityFrameworkCore;
 

@@ -30,5 +30,14 @@ namespace Torsavex.CES.API.Core.Domain.Extensions
         {
             return @this.Any(t => array.Contains(t));
         }
+
+        /// <summary>
+        /// Copies the items of an array, such as the values of an enum, into a list of dynamic
+        /// values.
+        /// </summary>
+        public static List<dynamic> ToListDynamic(this Array @this)
+        {
+            return @this.Cast<dynamic>().ToList();
+        }
     }
 }
