@@ -36,3 +36,30 @@ if ! redis-cli -h 127.0.0.1 ping >/dev/null 2>&1; then
   for _ in $(seq 1 30); do redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 echo "services: MariaDB and Redis up on 127.0.0.1"
+
+# Stand-ins from stubs/: LibreOffice (Word to PDF for the reports), the reCAPTCHA siteverify
+# stand-in on 127.0.0.1:5601, librdkafka's mock Kafka cluster (its bootstrap address, a random
+# port, goes to /tmp/ces-kafka.bootstrap) and Python's SMTP debugging server on 127.0.0.1:2525.
+if ! command -v soffice >/dev/null 2>&1; then
+  $SUDO apt-get update -qq
+  DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y -qq --no-install-recommends libreoffice-writer-nogui >/dev/null
+fi
+answers() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
+start_stub() { # project, log, arguments...
+  dotnet build "stubs/$1" -c Release --nologo -v q >"/tmp/ces-$1-build.log" 2>&1
+  (nohup setsid dotnet "stubs/$1/bin/Release/net10.0/$1.dll" "${@:3}" >"$2" 2>&1 &)
+}
+if ! answers 5601; then
+  start_stub RecaptchaStandIn /tmp/ces-recaptcha.log
+  for _ in $(seq 1 30); do answers 5601 && break; sleep 1; done
+fi
+if [ ! -s /tmp/ces-kafka.bootstrap ] || ! answers "$(cut -d: -f2 /tmp/ces-kafka.bootstrap)"; then
+  rm -f /tmp/ces-kafka.bootstrap
+  start_stub KafkaMockBroker /tmp/ces-kafka.log /tmp/ces-kafka.bootstrap
+  for _ in $(seq 1 30); do [ -s /tmp/ces-kafka.bootstrap ] && break; sleep 1; done
+fi
+if ! answers 2525; then
+  (nohup setsid python3 -m smtpd -n -c DebuggingServer 127.0.0.1:2525 >/tmp/ces-smtp.log 2>&1 &)
+  for _ in $(seq 1 10); do answers 2525 && break; sleep 1; done
+fi
+echo "services: reCAPTCHA 127.0.0.1:5601, Kafka $(cat /tmp/ces-kafka.bootstrap), SMTP 127.0.0.1:2525 up"

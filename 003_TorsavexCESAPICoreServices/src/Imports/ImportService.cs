@@ -26,7 +26,6 @@ using Torsavex.CES.API.Core.Domain.Models.Services;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Services.Commons;
 using Torsavex.CES.API.Core.Services.Notifications;
-using Torsavex.REDIS.Core.Services.Import;
 using Torsavex.CES.API.Core.Data.Interfaces.ImportStatus;
 using Torsavex.CES.API.Core.Domain.Models.Attachments;
 using Torsavex.CES.API.Core.Domain.Extensions;

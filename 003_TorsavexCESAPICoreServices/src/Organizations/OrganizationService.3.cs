@@ -1,4 +1,3 @@
-using Torsavex.Auth.Gov.DataAccess.Extensions;
 using Torsavex.CES.API.Core.Data;
 using Torsavex.CES.API.Core.Data.Entities.Attachments;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;

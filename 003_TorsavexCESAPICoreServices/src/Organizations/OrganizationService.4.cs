@@ -16,7 +16,6 @@ using Torsavex.CES.API.Core.Domain.Models.TreeView;
 using Torsavex.CES.API.Core.Domain.Models.Approvals.List;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
-using Telerik.DataSource;
 using Torsavex.CES.API.Core.Domain.Models.Permissions;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -39,7 +38,6 @@ using System.Xml.Linq;
 using System.Net.Http;
 using Torsavex.CES.API.Core.Domain.Models.Generic;
 using Newtonsoft.Json;
-using Z.EntityFramework.Plus;
 using static Torsavex.CES.API.Core.Domain.Helpers.Constants.AuthConstants;
 using Torsavex.CES.API.Core.Data.Entities.NPHR;
 using Torsavex.CES.API.Core.Data.Entities.CIBASO;
@@ -52,7 +50,6 @@ using Torsavex.CES.API.Core.Services.Interfaces.Services;
 using Torsavex.CES.API.Core.Domain.Models.Services.List;
 using Torsavex.CES.API.Core.Domain.Models.NewFolder;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
-using Z.EntityFramework.Extensions;
 
 namespace Torsavex.CES.API.Core.Services.Organizations
 {

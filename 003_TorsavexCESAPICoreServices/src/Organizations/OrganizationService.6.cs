@@ -10,7 +10,6 @@ using Torsavex.CES.API.Core.Domain.Models.Projects.Settings;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
-using Z.EntityFramework.Extensions;
 using Torsavex.CES.API.Core.Data.Services.Interfaces.Organizations;
 
 namespace Torsavex.CES.API.Core.Services.Organizations

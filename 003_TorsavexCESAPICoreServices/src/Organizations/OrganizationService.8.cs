@@ -12,7 +12,6 @@ using Microsoft.EntityFrameworkCore;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Z.EntityFramework.Extensions;
 
 namespace Torsavex.CES.API.Core.Services.Organizations 
 {

@@ -11,10 +11,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
-using Torsavex.Export.Csv;
-using Torsavex.Export.Metadata;
-using Torsavex.Export.Metadata.Interfaces;
-using Torsavex.Export.Models;
 
 namespace Torsavex.CES.API.Core.Services.Parameters
 {

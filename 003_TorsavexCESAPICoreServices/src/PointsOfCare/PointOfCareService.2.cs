@@ -16,7 +16,6 @@ using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Helpers.Exports;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
-using EPPlus.Core.Extensions;
 using Torsavex.CES.API.Core.Domain.Models.Requirements;
 
 namespace Torsavex.CES.API.Core.Services.PointsOfCare

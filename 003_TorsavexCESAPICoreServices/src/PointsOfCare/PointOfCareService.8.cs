@@ -9,9 +9,6 @@ using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Parameters;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Services.Interfaces.Security;
-using Torsavex.Export.Csv;
-using Torsavex.Export.Metadata;
-using Torsavex.Export.Metadata.Interfaces;
 
 namespace Torsavex.CES.API.Core.Services.PointsOfCare
 {

@@ -1,4 +1,3 @@
-using Torsavex.Auth.Gov;
 using Torsavex.CES.API.Core.Data;
 using Torsavex.CES.API.Core.Data.Entities.ConceptRecipientType;
 using Torsavex.CES.API.Core.Data.Entities.Core;
@@ -54,11 +53,8 @@ using Torsavex.CES.API.Core.Services.Interfaces.Requirements;
 using Torsavex.CES.API.Core.Services.Interfaces.TablesLookup;
 using Torsavex.CES.API.Core.Services.Interfaces.Translations;
 using Torsavex.CES.API.Core.Services.Interfaces.Users;
-using Torsavex.ExportHelpers.Services.Interfaces;
-using CES.CoreApi.Util.Email;
 using LinqKit;
 using Microsoft.AspNetCore.Identity;
-using Z.EntityFramework.Plus;
 using ServiceResultModel = Torsavex.CES.API.Core.Domain.Models.Services.ServiceResultModel;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 

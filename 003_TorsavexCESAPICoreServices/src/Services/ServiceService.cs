@@ -23,8 +23,6 @@ using LinqKit;
 
 using Microsoft.EntityFrameworkCore;
 
-using Z.BulkOperations;
-using Z.EntityFramework.Extensions;
 
 namespace Torsavex.CES.API.Core.Services.Services;
 

@@ -5,7 +5,6 @@ using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Settings.ContactTypes;
 using Torsavex.CES.API.Core.Services.Interfaces.Settings;
-using Z.EntityFramework.Extensions;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
 using Microsoft.EntityFrameworkCore;
 

@@ -8,9 +8,11 @@ namespace Torsavex.LORVODOR.API.Core.Domain.Config
         {
             SiteKey = configuration["GoogleRecaptcha:SiteKey"];
             SecretKey = configuration["GoogleRecaptcha:SecretKey"];
+            VerifyUrl = configuration["GoogleRecaptcha:VerifyUrl"] ?? "https://www.google.com/recaptcha/api/siteverify";
         }
 
         public string SecretKey { get; set; }
         public string SiteKey { get; set; }
+        public string VerifyUrl { get; set; }
     }
 }

@@ -28,7 +28,7 @@ public class GoogleRecaptchaService : IGoogleRecaptchaService
 		{
 			// The token is escaped so characters like '&' or '+' cannot split or alter the query;
 			// the secret is appended as is.
-			string url = "https://www.google.com/recaptcha/api/siteverify?secret=" + googleRecaptcha.SecretKey + "&response=" + Uri.EscapeDataString(token);
+			string url = googleRecaptcha.VerifyUrl + "?secret=" + googleRecaptcha.SecretKey + "&response=" + Uri.EscapeDataString(token);
 			using HttpClient client = new HttpClient();
 			HttpResponseMessage response = await client.GetAsync(url);
 			if (response != null && response.StatusCode != HttpStatusCode.OK)
