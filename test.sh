@@ -4,5 +4,6 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 ./scripts/services.sh
+export KafkaProducerSettings__BootstrapServers="$(cat /tmp/ces-kafka.bootstrap)"
 dotnet build Torsavex.CES.API.sln -c Debug
 dotnet test Torsavex.CES.API.sln -c Debug --no-build
