@@ -14,7 +14,6 @@ using Torsavex.CES.API.Core.Services.Interfaces.ElasticSearch;
 using Torsavex.CES.API.ElasticSearch;
 using Torsavex.CES.API.ElasticSearch.Documents;
 using Torsavex.CES.API.ElasticSearch.Interfaces;
-using Torsavex.CES.API.ElasticSearch.Models;
 using Microsoft.EntityFrameworkCore;
 
 namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
