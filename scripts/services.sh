@@ -36,3 +36,11 @@ if ! redis-cli -h 127.0.0.1 ping >/dev/null 2>&1; then
   for _ in $(seq 1 30); do redis-cli -h 127.0.0.1 ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 echo "services: MariaDB and Redis up on 127.0.0.1"
+
+# Elasticsearch: the stand-in server in stubs/ElasticsearchStandIn, on 127.0.0.1:9200.
+if ! (exec 3<>/dev/tcp/127.0.0.1/9200) 2>/dev/null; then
+  dotnet build stubs/ElasticsearchStandIn/ElasticsearchStandIn.csproj -c Debug -nologo -v q >/dev/null
+  (nohup dotnet stubs/ElasticsearchStandIn/bin/Debug/net10.0/ElasticsearchStandIn.dll >/tmp/ces-elasticsearch.log 2>&1 &)
+  for _ in $(seq 1 60); do (exec 3<>/dev/tcp/127.0.0.1/9200) 2>/dev/null && break; sleep 1; done
+fi
+echo "services: Elasticsearch stand-in up on 127.0.0.1:9200"

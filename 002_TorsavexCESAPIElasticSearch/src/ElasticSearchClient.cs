@@ -185,6 +185,16 @@ public abstract class ElasticSearchClient<TDocument> where TDocument : class
     private async Task AddAsync(IEnumerable<TDocument> documents, string? indexName = null)
     {
         indexName ??= this.indexName;
+
+        CreateIndiceIfNotExists(indexName);
+
+        // One bulk request; each document keeps its Id as the document id.
+        BulkResponse response = await client.IndexManyAsync(documents, indexName);
+
+        if (!response.IsValid)
+        {
+            LogEventViewer.OnError(response.DebugInformation);
+        }
     }
 
 
