@@ -37,10 +37,36 @@ if ! redis-cli -h 127.0.0.1 ping >/dev/null 2>&1; then
 fi
 echo "services: MariaDB and Redis up on 127.0.0.1"
 
-# Elasticsearch: the stand-in server in stubs/ElasticsearchStandIn, on 127.0.0.1:9200.
-if ! (exec 3<>/dev/tcp/127.0.0.1/9200) 2>/dev/null; then
-  dotnet build stubs/ElasticsearchStandIn/ElasticsearchStandIn.csproj -c Debug -nologo -v q >/dev/null
-  (nohup dotnet stubs/ElasticsearchStandIn/bin/Debug/net10.0/ElasticsearchStandIn.dll >/tmp/ces-elasticsearch.log 2>&1 &)
-  for _ in $(seq 1 60); do (exec 3<>/dev/tcp/127.0.0.1/9200) 2>/dev/null && break; sleep 1; done
+# Stand-ins from stubs/: LibreOffice (Word to PDF for the reports), the reCAPTCHA siteverify
+# stand-in on 127.0.0.1:5601, librdkafka's mock Kafka cluster (its bootstrap address, a random
+# port, goes to /tmp/ces-kafka.bootstrap) and Python's SMTP debugging server on 127.0.0.1:2525.
+if ! command -v soffice >/dev/null 2>&1; then
+  $SUDO apt-get update -qq
+  DEBIAN_FRONTEND=noninteractive $SUDO apt-get install -y -qq --no-install-recommends libreoffice-writer-nogui >/dev/null
 fi
-echo "services: Elasticsearch stand-in up on 127.0.0.1:9200"
+answers() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
+start_stub() { # project, log, arguments...
+  dotnet build "stubs/$1" -c Release --nologo -v q >"/tmp/ces-$1-build.log" 2>&1
+  (nohup setsid dotnet "stubs/$1/bin/Release/net10.0/$1.dll" "${@:3}" >"$2" 2>&1 &)
+}
+if ! answers 5601; then
+  start_stub RecaptchaStandIn /tmp/ces-recaptcha.log
+  for _ in $(seq 1 30); do answers 5601 && break; sleep 1; done
+fi
+if [ ! -s /tmp/ces-kafka.bootstrap ] || ! answers "$(cut -d: -f2 /tmp/ces-kafka.bootstrap)"; then
+  rm -f /tmp/ces-kafka.bootstrap
+  start_stub KafkaMockBroker /tmp/ces-kafka.log /tmp/ces-kafka.bootstrap
+  for _ in $(seq 1 30); do [ -s /tmp/ces-kafka.bootstrap ] && break; sleep 1; done
+fi
+if ! answers 2525; then
+  (nohup setsid python3 -m smtpd -n -c DebuggingServer 127.0.0.1:2525 >/tmp/ces-smtp.log 2>&1 &)
+  for _ in $(seq 1 10); do answers 2525 && break; sleep 1; done
+fi
+echo "services: reCAPTCHA 127.0.0.1:5601, Kafka $(cat /tmp/ces-kafka.bootstrap), SMTP 127.0.0.1:2525 up"
+
+# Elasticsearch: the stand-in server in stubs/ElasticsearchStandIn, on 127.0.0.1:9200.
+if ! answers 9200; then
+  start_stub ElasticsearchStandIn /tmp/ces-elasticsearch.log
+  for _ in $(seq 1 60); do answers 9200 && break; sleep 1; done
+fi
+echo "services: Elasticsearch stand-in 127.0.0.1:9200 up"
