@@ -1,0 +1,8 @@
+-- Service types.
+INSERT INTO `service_types` (`PK_Service_Type_Id`, `Name`, `Created`, `FK_Created_By`, `Active`, `Deleted`)
+VALUES (1, 'Informative', NOW(), 1, 1, 0),
+       (2, 'Transactional', NOW(), 1, 1, 0)$$
+
+INSERT INTO `service_type_texts` (`FK_Service_Type_Id`, `Language`, `Name`, `Description`)
+VALUES (1, 'pt', 'Informativo', NULL), (1, 'en', 'Informative', NULL),
+       (2, 'pt', 'Transacional', NULL), (2, 'en', 'Transactional', NULL)$$
