@@ -63,3 +63,10 @@ if ! answers 2525; then
   for _ in $(seq 1 10); do answers 2525 && break; sleep 1; done
 fi
 echo "services: reCAPTCHA 127.0.0.1:5601, Kafka $(cat /tmp/ces-kafka.bootstrap), SMTP 127.0.0.1:2525 up"
+
+# Elasticsearch: the stand-in server in stubs/ElasticsearchStandIn, on 127.0.0.1:9200.
+if ! answers 9200; then
+  start_stub ElasticsearchStandIn /tmp/ces-elasticsearch.log
+  for _ in $(seq 1 60); do answers 9200 && break; sleep 1; done
+fi
+echo "services: Elasticsearch stand-in 127.0.0.1:9200 up"
