@@ -184,7 +184,7 @@ namespace Torsavex.CES.API.Core.Services.Channels
                 .ThenInclude(x => x.ChannelTypeTexts).Where(o => !o.Deleted && o.FkChannelType != null)
                 .Select(e => new Filter
                 {
-                    Id = e.FkChannelTypeId,
+                    Id = (int)e.FkChannelTypeId,
                     Name = e.FkChannelType.ChannelTypeTexts.FirstOrDefault(t => t.Language == Lang).Name
                 }).Distinct()
                 .OrderBy(o => o.Name)

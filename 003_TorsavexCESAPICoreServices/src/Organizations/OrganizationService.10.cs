@@ -2,11 +2,8 @@ using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Interfaces;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Filters;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
-using Torsavex.CES.API.Core.Domain.Models.Organizations.Request;
-using Torsavex.CES.API.Core.Domain.Models.Organizations.Results;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -18,7 +15,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 {
 	public partial class OrganizationService : IOrganizationService
 	{
-		public async Task<IEnumerable<OrganizationEndDateResultModel>> GetOrganizationListEndDate()
+		public async Task<IEnumerable<OrganizationEndDateResultModel>> CheckEndDateAsync()
 		{
 			var organizations = await organizationRepository.Select()
 					.Include(x => x.OrganizationTexts)
@@ -28,7 +25,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 						IdVersion = new IdVersion(o.PkOrganizationId, o.PkOrganizationVersion),
 						ParentIdVersion = new IdVersion(o.FkOrganizationParentId, o.FkOrganizationParentVersion),
 						Code = o.Code,
-						Name = o.OrganizationTexts.Where(t => t.Language == LanguagesEnum.PT.ToString()).FirstOrDefault().Name,
+						Name = o.OrganizationTexts.Where(t => t.Language == LanguagesEnum.pt.ToString()).FirstOrDefault().Name,
 						EndDate = o.EndDate,
 					}).ToListAsync();
 
@@ -41,7 +38,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 			return organizationsResult;
 		}
 
-			public async Task<List<Filter>> GetOrganizationListDropdown(ListModel model)
+			public async Task<List<Filter>> GetListAsync(ListModel model)
 		{
 			// Lang is overwritten before validation, so a language sent by the caller is ignored
 			// and names are always Portuguese.
@@ -55,11 +52,11 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 			var query = await organizationRepository.Select()
 				.Include(x => x.OrganizationTexts)
 				.Where(o => !o.Deleted)
-				.Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published :
-					o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published
-					|| o.FkRecordStateTypeId == (int)RecordStateTypesEnum.BackOfficeDraft
-					|| o.FkRecordStateTypeId == (int)RecordStateTypesEnum.SystemPendingApproval
-					|| o.FkRecordStateTypeId == (int)RecordStateTypesEnum.BackOfficePendingApproval)
+				.Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved :
+					o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved
+					|| o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft
+					|| o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted
+					|| o.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval)
 				.Where(o => model.CanHaveServices != null ? o.CanHaveServices == model.CanHaveServices : true)
 				.Where(o => model.CanHavePointsOfCare != null ? o.CanHavePointsOfCare == model.CanHavePointsOfCare : true)
 				.Select(o => new Filter

@@ -1,16 +1,14 @@
 using Torsavex.CES.API.Core.Data;
 using Torsavex.CES.API.Core.Data.Entities.Attachments;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
-using Torsavex.CES.API.Core.Data.Entities.Intentions;
-using Torsavex.CES.API.Core.Data.Entities.Needs;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Functions;
 using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
+using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
-using Torsavex.CES.API.Core.Mail.Interfaces.Mail;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using LinqKit;
 using Microsoft.AspNetCore.SignalR;
@@ -27,8 +25,8 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                 PkOrganizationId = await fnSequenceRepository.GetNextValueAsync("organization_sequence"),
                 PkOrganizationVersion = 1,
                 Code = await GenerateNewCode(),
-                Name = model.Texts?.FirstOrDefault(t => t.Language == LanguagesEnum.PT.ToString())?.Name,
-                FkRecordStateTypeId = (int)RecordStateTypesEnum.S,
+                Name = model.Texts?.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft,
                 OrganizationTexts = model.Texts?.Select(t => new OrganizationText
                 {
                     Language = t.Language,
@@ -60,8 +58,8 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                     FkOrganizationVersion = org.PkOrganizationVersion,
                     FkOrganizationParentId = model.ParentOrganization.Id.Value,
                     FkOrganizationParentVersion = model.ParentOrganization.Version.Value,
-                    FkRecordStateTypeId = (int)RecordStateTypesEnum.C,
-                    FkParentRecordStateTypeId = (int)RecordStateTypesEnum.C,
+                    FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                    FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                     CreatedDate = DateTime.Now
                 });
 
@@ -110,13 +108,13 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             .FirstOrDefault(x => x.PkOrganizationId == model.OrganizationId && x.PkOrganizationVersion == model.OrganizationVersion && x.Deleted == false && x.Active == true && x.InHistory == false);
             if (org == null)
                 return new GenericApiResponse(ErrorCodes.OrganizationNotFound);
-            if (org.FkRecordStateTypeId != (int)RecordStateTypesEnum.S && org.FkRecordStateTypeId != (int)RecordStateTypesEnum.R && org.FkRecordStateTypeId != (int)RecordStateTypesEnum.C)
+            if (org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused && org.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                 return new GenericApiResponse(ErrorCodes.ActionNotAllowedForCurrentRecordState);
 
             //if org is committed then create draft
-            if (org.FkRecordStateTypeId == (int)RecordStateTypesEnum.C)
+            if (org.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
             {
-                if (await organizationRepository.AnyAsync(l => l.PkOrganizationId == org.PkOrganizationId && (l.FkRecordStateTypeId == (int)RecordStateTypesEnum.S || l.FkRecordStateTypeId == (int)RecordStateTypesEnum.A || l.FkRecordStateTypeId == (int)RecordStateTypesEnum.R || l.FkRecordStateTypeId == (int)RecordStateTypesEnum.P)))
+                if (await organizationRepository.AnyAsync(l => l.PkOrganizationId == org.PkOrganizationId && (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval)))
                     return new GenericApiResponse(ErrorCodes.OrganizationAlreadyHasAnotherVersionOpen);
 
                 org = await CreateDraftFrom(new IdVersion(model.OrganizationId, model.OrganizationVersion), model.UserIdentity.Id, false);
@@ -153,8 +151,8 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                         FkOrganizationVersion = org.PkOrganizationVersion,
                         FkOrganizationParentId = model.ParentOrganization.Id.Value,
                         FkOrganizationParentVersion = model.ParentOrganization.Version.Value,
-                        FkRecordStateTypeId = (int)RecordStateTypesEnum.C,
-                        FkParentRecordStateTypeId = (int)RecordStateTypesEnum.C,
+                        FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                        FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                         CreatedDate = DateTime.Now
                     });
                 }
@@ -261,7 +259,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                         VersionComments = t.VersionComments
                     });
                 }
-                org.Name = org.OrganizationTexts.FirstOrDefault(t => t.Language == LanguagesEnum.PT.ToString())?.Name;
+                org.Name = org.OrganizationTexts.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name;
             }
 
             org.Updated = DateTime.Now;
@@ -269,15 +267,15 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 
             switch (org.FkRecordStateTypeId)
             {
-                case (int)RecordStateTypesEnum.S:
+                case (int)RecordStateTypeEnum.Draft:
                     {
                         await organizationRepository.UpdateAsync(org);
                         break;
                     }
-                case (int)RecordStateTypesEnum.R:
+                case (int)RecordStateTypeEnum.Refused:
                     {
                         var profile = profiles.FirstOrDefault(p => p.TreeOrganizations.ContainsExt(org.PkOrganizationId, org.FkOrganizationParent?.PkOrganizationId ?? 0));
-                        if (profile == null || !profile.Permissions.ContainsExt((int)OrganizationPermissionEnum.S, (int)OrganizationPermissionEnum.O))
+                        if (profile == null || !profile.Permissions.ContainsExt((int)PermissionsEnum.Organizations_Write, (int)PermissionsEnum.Organizations_WriteandPublish))
                             return new GenericApiResponse(ErrorCodes.NoPermissionsForTheAction);
 
                         await organizationRepository.UpdateAsync(org);

@@ -1,54 +1,37 @@
 #nullable disable
 using System.ComponentModel.DataAnnotations;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
-using Torsavex.CES.API.Core.Data.Interfaces.CodedTables;
 using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
 using Torsavex.CES.API.Core.Data.Procedures;
-using Torsavex.CES.API.Core.Data.Specs;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
-using Torsavex.CES.API.Core.Domain.Models.Organizations.List;
 using Torsavex.CES.API.Core.Domain.Models.TreeView;
-using Torsavex.CES.API.Core.Domain.Models.Approvals.List;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
-using Torsavex.CES.API.Core.Domain.Models.Permissions;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Torsavex.CES.API.Core.Services.UsersPermissions;
-using Torsavex.CES.API.Core.Services.History;
 using System.Linq.Expressions;
-using Torsavex.CES.API.Core.Data.Entities.CES;
 using System;
 using Torsavex.CES.API.Core.Data.Entities.Addresses;
 using Torsavex.CES.API.Core.Data.Entities;
 using Torsavex.CES.API.Core.Data.Entities.Attachments;
-using Torsavex.CES.API.Core.Data.Entities.SocialSecurity;
 using Torsavex.CES.API.Core.Services.TreeView;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Domain.Models.NPHR;
-using Torsavex.CES.API.Core.Domain.Models.Files;
 using System.Security.Cryptography;
 
 using System.Xml.Linq;
 using System.Net.Http;
-using Torsavex.CES.API.Core.Domain.Models.Generic;
 using Newtonsoft.Json;
-using static Torsavex.CES.API.Core.Domain.Helpers.Constants.AuthConstants;
-using Torsavex.CES.API.Core.Data.Entities.NPHR;
-using Torsavex.CES.API.Core.Data.Entities.CIBASO;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.Locations;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
-using Torsavex.CES.API.Core.Domain.Models.Services.List;
-using Torsavex.CES.API.Core.Domain.Models.NewFolder;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
 
 namespace Torsavex.CES.API.Core.Services.Organizations
@@ -80,7 +63,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                 return new(ErrorCodes.EntityNotFound);
             // Only drafts can be removed; published or other versions are refused even though they
             // exist.
-            if (dbModel.FkRecordStateTypeId != (int)RecordStateType.Draft)
+            if (dbModel.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new(ErrorCodes.OrganizationNotInDraft);
 
             await organizationRepository.DeleteAsync(dbModel);
@@ -144,17 +127,17 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             {
                 // Rows in the Deleted state are dropped, along with the links they would have
                 // made; their children then find no parent and become roots.
-                if (hierarchy.FKRecordStateTypeId != (int)RecordStateType.Deleted)
+                if (hierarchy.FKRecordStateTypeId != (int)RecordStateTypeEnum.Cancelled)
                 {
                     // A parent is found only if it was added earlier, so the result depends on the
                     // stored procedure returning ancestors before their descendants; otherwise a
                     // node becomes an extra root.
-                    var parentOrganizationWithChildren = rootOrganizationsIds.FindId(hierarchy.FkOrganizationParentId, hierarchy.FkOrganizationParentVersion);
+                    var parentOrganizationWithChildren = TreeViewService.FindId(rootOrganizationsIds, hierarchy.FkOrganizationParentId, hierarchy.FkOrganizationParentVersion);
 
                     // The parent is looked up across the whole tree, but the node itself only
                     // among the parent's children, or among the roots when no parent is found, so
                     // a node reached again under the same parent is reused instead of duplicated.
-                    var currentOrganizationWithChildren = (parentOrganizationWithChildren?.Children ?? rootOrganizationsIds).FindId(hierarchy.PkOrganizationId, hierarchy.PkOrganizationVersion);
+                    var currentOrganizationWithChildren = TreeViewService.FindId(parentOrganizationWithChildren?.Children ?? rootOrganizationsIds, hierarchy.PkOrganizationId, hierarchy.PkOrganizationVersion);
                     if (currentOrganizationWithChildren == null)
                         currentOrganizationWithChildren = new TreeViewIdResultModel()
                         {
@@ -195,14 +178,14 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 
             // Administrative and Representative groups skip every later check, including parent,
             // name, NIPC and dates.
-            if (organization.GroupName == (int)GroupNameType.Administrative || organization.GroupName == (int)GroupNameType.Representative)
+            if (organization.GroupName == (int)OrganizationGroupTypeEnum.RegionalPublicAdministration || organization.GroupName == (int)OrganizationGroupTypeEnum.LegislativeAssembly)
                 return (true, string.Empty);
 
 
             if (organization.FkOrganizationParent == null)
                 return (false, "Organization Parent is null");
 
-            if (organization.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStateType.Published)
+            if (organization.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                 return (false, "Organization Parent must be a published object");
 
             if (string.IsNullOrEmpty(organization.Name))
@@ -271,7 +254,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
 
             // Extinction is allowed only when every remaining descendant, at any depth, is
             // logically deleted.
-            if (treeViewData.Any(o => o.FKRecordStateTypeId != (int)RecordStateType.LogicalDelete)) return false;
+            if (treeViewData.Any(o => o.FKRecordStateTypeId != (int)RecordStateTypeEnum.Extinct)) return false;
 
             return true;
         }

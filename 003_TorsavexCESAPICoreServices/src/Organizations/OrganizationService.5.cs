@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Torsavex.CES.API.Core.Data.Entities.Masters;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.Users;
 using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
@@ -13,24 +12,15 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
 using Torsavex.CES.API.Core.Domain.Enums;
-using Torsavex.CES.API.ElasticSearch.Models;
 using Torsavex.CES.API.Core.Data.Entities.Locations;
-using Torsavex.CES.API.Core.Services.Interfaces.Masters;
-using Torsavex.CES.API.Core.Services.Interfaces.Org;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.Extensions.DependencyInjection;
-using Torsavex.CES.API.Core.Services.Interfaces.Audit;
-using Torsavex.CES.API.Core.Services.Interfaces.Orq;
 using Microsoft.EntityFrameworkCore;
 using LinqKit;
 using Torsavex.CES.API.Core.Data.Procedures;
 using Torsavex.CES.API.Core.Data.Entities.Documents;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Domain.Const;
-using Torsavex.CES.API.Core.Domain.Models.Index;
-using Torsavex.CES.API.Core.Domain.Models.ReferenceData;
-using Torsavex.CES.API.Core.Services.Interfaces.PublishNotifications;
 
 namespace Torsavex.CES.API.Core.Services.Organizations
 {
@@ -38,7 +28,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
     {
         /// <summary>
         /// Copies the given version into a new Draft row and returns it, or returns null when that
-        /// id and version do not exist. With newObj the copy becomes version 1 under a reset id,
+        /// id and version do not exist. With newObj the copy becomes version 1 under a new id and code,
         /// and no parent, child, location, service, document or point-of-care links are carried
         /// over. Otherwise it becomes the next version of the same id.
         /// </summary>
@@ -69,8 +59,9 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             var newOrganization = await organizationRepository.CloneAsync(oldOrganization);
             if (newObj)
             {
-                newOrganization.PkOrganizationId = 0;
+                newOrganization.PkOrganizationId = await fnSequenceRepository.GetNextValueAsync("organization_sequence");
                 newOrganization.PkOrganizationVersion = 1;
+                newOrganization.Code = await GenerateNewCode();
             }
             else
             {
@@ -93,7 +84,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             newOrganization.FkApprovedBy = null;
             newOrganization.ApprovedVersion = null;
             newOrganization.InHistory = false;
-            newOrganization.FkRecordStateTypeId = (int)RecordStateEnum.Draft;
+            newOrganization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
             // The new row is added before its children are attached, so the loops below set their
             // version from newOrganization.PkOrganizationVersion as assigned at this point.
             await this.organizationRepository.AddAsync(newOrganization, true);
@@ -281,21 +272,21 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                 // A null identifier selects organizations that have no parent. The caller keeps
                 // only the first row the query returns.
                 predicate = predicate.Or(o =>
-                    o.FkOrganizationParentId == null && o.FkOrganizationParentVersion == null && o.FkRecordStateTypeId == (int)RecordStateEnum.Approved
+                    o.FkOrganizationParentId == null && o.FkOrganizationParentVersion == null && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved
                 );
             }
             else if (organization.Version != null)
             {
                 // With a version given, only that exact approved version matches.
                 predicate = predicate.Or(o =>
-                    o.PkOrganizationId == organization.Id && o.PkOrganizationVersion == organization.Version && o.FkRecordStateTypeId == (int)RecordStateEnum.Approved);
+                    o.PkOrganizationId == organization.Id && o.PkOrganizationVersion == organization.Version && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved);
             }
             else
             {
                 // Without a version, any approved version of the id matches, and the caller takes
                 // the first row the query returns.
                 predicate = predicate.Or(o =>
-                    o.PkOrganizationId == organization.Id && o.FkRecordStateTypeId == (int)RecordStateEnum.Approved);
+                    o.PkOrganizationId == organization.Id && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved);
             }
 
             return predicate;

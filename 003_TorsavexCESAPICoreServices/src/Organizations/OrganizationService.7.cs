@@ -6,7 +6,6 @@ using Torsavex.CES.API.Core.Domain.Exceptions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Organizations.Settings;
-using Torsavex.CES.API.Core.Services.Helpers;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
 using System.Linq.Expressions;
@@ -17,7 +16,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
     {
         #region LIST
 
-        public async Task GetSettingsAsync(PagingModel<OrganizationResultModel> paging, OrganizationQueryFilterModel model, List<UserProfileModel> profiles, List<OrdenationModel> sortBy)
+        public async Task GetSettingsAsync(PagingModel<OrganizationResultModel> paging, OrganizationSearchModel model, IEnumerable<ProfileModel> profiles, string sortBy)
     {
 
             // Only rows that are not deleted and are active are listed, and OrganizationActive

@@ -8,10 +8,8 @@ using Torsavex.CES.API.Core.Domain.Helper;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
-using Torsavex.CES.API.Core.Domain.Models.Organizations.Public;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
-using CES.API.ElasticSearch;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Query;
@@ -20,7 +18,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations;
 
 public partial class OrganizationService : IOrganizationService
 {
-    public async Task<GenericApiResponse> ChangeState(OrganizationChangeStateModel model)
+    public async Task<GenericApiResponse> ChangeStateAsync(OrganizationChangeStateModel model, bool OverridePermission = false)
     {
         // One timestamp is shared by every date written in this call, so the related rows carry
         // identical times.
@@ -60,7 +58,7 @@ public partial class OrganizationService : IOrganizationService
             {
                 // Validation runs before the permission and state checks, so an invalid record
                 // reports its messages first.
-                case (byte)EnumStatus.SUBMIT_FOR_APPROVE_E:
+                case (int)RecordStateTypeEnum.Submitted:
                     var (valid, invalidMessages)
                         = await ValidateOrganization(organization);
                     if (!valid)
@@ -76,7 +74,7 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.SUBMIT_E);
+                            (int)PermissionsEnum.Organizations_Write);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
@@ -84,17 +82,17 @@ public partial class OrganizationService : IOrganizationService
 
                     // Submission is allowed only from editing, and validation has already passed
                     // at this point.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.EDITING)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.NEW_SUBMITTED_E;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Submitted;
                     organization.Updated = dtNow;
                     organization.FkUpdatedBy = model.UserIdentity.Id;
                     await organizationRepository.UpdateAsync(organization);
 
                     break;
 
-                case (byte)EnumStatus.APPROVED_E:
+                case (int)RecordStateTypeEnum.PendingApproval:
                     if (!OverridePermission)
                     {
                         var resultPermission = await PermissionsHelper.CheckPermission(model.UserIdentity,
@@ -103,24 +101,24 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.SUBMIT_REAPPRAISAL, (int)Permission.APPROVE);
+                            (int)PermissionsEnum.Organizations_WriteandPublish, (int)PermissionsEnum.Organizations_Publish);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
                     }
 
                     // Approval through this branch is allowed only from the newly submitted state.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.NEW_SUBMITTED_E)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.APPROVED_E;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
                     organization.Updated = dtNow;
                     organization.FkUpdatedBy = model.UserIdentity.Id;
                     await organizationRepository.UpdateAsync(organization);
 
                     break;
 
-                case (byte)EnumStatus.REAPPRAISAL_E:
+                case (int)RecordStateTypeEnum.Refused:
                     {
                         var resultPermission = await PermissionsHelper.CheckPermission(model.UserIdentity,
                             new List<int>
@@ -128,17 +126,17 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.SUBMIT_REAPPRAISAL, (int)Permission.APPROVE);
+                            (int)PermissionsEnum.Organizations_WriteandPublish, (int)PermissionsEnum.Organizations_Publish);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
                     }
 
                     // Reappraisal may start only from an approved record.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.APPROVED_E)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.REAPPRAISAL_E;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Refused;
                     organization.Updated = dtNow;
                     organization.FkUpdatedBy = model.UserIdentity.Id;
                     // Each reappraisal adds a refusal entry holding the supplied type and
@@ -155,9 +153,9 @@ public partial class OrganizationService : IOrganizationService
 
                     break;
 
-                case (byte)EnumStatus.HISTORY_E:
+                case (int)RecordStateTypeEnum.Cancelled:
                     // Only editing or reappraisal rows can be moved directly to history.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.EDITING && organization.FkRecordStateTypeId != (byte)EnumStatus.REAPPRAISAL_E)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
                     if (!OverridePermission)
@@ -169,27 +167,27 @@ public partial class OrganizationService : IOrganizationService
                         };
                         // The permission required depends on the current state. Reappraisal rows
                         // need reappraisal or approve rights, and editing rows need submit rights.
-                        var resultPermission = organization.FkRecordStateTypeId == (byte)EnumStatus.REAPPRAISAL_E
+                        var resultPermission = organization.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused
                             ? await PermissionsHelper.CheckPermission(model.UserIdentity, organizationIds,
-                                (int)Permission.SUBMIT_REAPPRAISAL, (int)Permission.APPROVE)
+                                (int)PermissionsEnum.Organizations_WriteandPublish, (int)PermissionsEnum.Organizations_Publish)
                             : await PermissionsHelper.CheckPermission(model.UserIdentity, organizationIds,
-                                (int)Permission.SUBMIT_E);
+                                (int)PermissionsEnum.Organizations_Write);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
                     }
 
                     organization.InHistory = true;
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.HISTORY_E;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                     organization.Updated = dtNow;
                     organization.FkUpdatedBy = model.UserIdentity.Id;
                     await organizationRepository.UpdateAsync(organization);
 
                     break;
 
-                case (byte)EnumStatus.CANCEL_SUBMISSION_E:
+                case (int)RecordStateTypeEnum.Draft:
                     // Cancellation applies only to records that are awaiting approval.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.NEW_SUBMITTED_E && organization.FkRecordStateTypeId != (byte)EnumStatus.REAPPRAISAL_E)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted && organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
                     if (!OverridePermission)
@@ -199,11 +197,11 @@ public partial class OrganizationService : IOrganizationService
                             organization.PkOrganizationId,
                             organization.FkOrganizationParent?.PkOrganizationId ?? 0
                         };
-                        var resultPermission = organization.FkRecordStateTypeId == (byte)EnumStatus.REAPPRAISAL_E
+                        var resultPermission = organization.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused
                             ? await PermissionsHelper.CheckPermission(model.UserIdentity, organizationIds,
-                                (int)Permission.SUBMIT_REAPPRAISAL, (int)Permission.APPROVE)
+                                (int)PermissionsEnum.Organizations_WriteandPublish, (int)PermissionsEnum.Organizations_Publish)
                             : await PermissionsHelper.CheckPermission(model.UserIdentity, organizationIds,
-                                (int)Permission.SUBMIT_E);
+                                (int)PermissionsEnum.Organizations_Write);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
@@ -211,16 +209,16 @@ public partial class OrganizationService : IOrganizationService
 
                     // Cancelling a first submission returns the same row to editing. Cancelling a
                     // reappraisal instead archives it and starts a new draft.
-                    if (organization.FkRecordStateTypeId == (byte)EnumStatus.NEW_SUBMITTED_E)
+                    if (organization.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted)
                     {
-                        organization.FkRecordStateTypeId = (byte)EnumStatus.EDITING;
+                        organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                         organization.Updated = dtNow;
                         organization.FkUpdatedBy = model.UserIdentity.Id;
                         await organizationRepository.UpdateAsync(organization);
                     }
                     else
                     {
-                        organization.FkRecordStateTypeId = (byte)EnumStatus.HISTORY_E;
+                        organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                         organization.InHistory = true;
                         organization.Updated = dtNow;
                         organization.FkUpdatedBy = model.UserIdentity.Id;
@@ -241,7 +239,7 @@ public partial class OrganizationService : IOrganizationService
 
                     break;
 
-                case (byte)EnumStatus.SUBMIT_FOR_APPROVE_R:
+                case (int)RecordStateTypeEnum.Approved:
                     var (validReapraisal, invalidMessagesReapraisal)
                         = await ValidateOrganization(organization);
                     if (!validReapraisal)
@@ -256,22 +254,22 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.SUBMIT_REAPPRAISAL, (int)Permission.APPROVE);
+                            (int)PermissionsEnum.Organizations_WriteandPublish, (int)PermissionsEnum.Organizations_Publish);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
                     }
 
                     // A reappraisal can be submitted only from the approved state.
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.APPROVED_E)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
 
                     // Duplicate detection runs only after validation, permission and state checks
-                    // pass. Only the CrepMatchDuplicate code stops the approval. Any other result
+                    // pass. Only the SUCCESS_CHECK_DUPLICATELS code stops the approval. Any other result
                     // from the duplicate service is ignored, and OverrideDuplicate is handed to
                     // it.
-                    if (await duplicateService.CheckForDuplicatesAsync(organization, model.OverrideDuplicate) is var dup && dup.Code == ErrorCodes.CrepMatchDuplicate)
+                    if (await duplicateService.CheckForDuplicatesAsync(organization, model.OverrideDuplicate) is var dup && dup.Code == ErrorCodes.SUCCESS_CHECK_DUPLICATELS)
                         return dup;
 
                     // This looks up the currently approved, live row with the same id but any
@@ -284,7 +282,7 @@ public partial class OrganizationService : IOrganizationService
                         .Include(x => x.DocumentsOrganizations).Include(x => x.ServicesOrganizations)
                         .Include(x => x.PointsOfCareOrganizations)
                         .FirstOrDefaultAsync(o => o.PkOrganizationId == organization.PkOrganizationId &&
-                                                  o.FkRecordStateTypeId == (byte)EnumStatus.APPROVED &&
+                                                  o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved &&
                                                   o.InHistory == false &&
                                                   o.Active == true && o.Deleted == false);
 
@@ -300,7 +298,7 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.APPROVE);
+                            (int)PermissionsEnum.Organizations_Publish);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
@@ -311,7 +309,7 @@ public partial class OrganizationService : IOrganizationService
                         // The previous approved row is sent to history before the new one is
                         // marked approved. At any moment only one live approved row per
                         // organisation id is found by the lookup above.
-                        oldOrganization.FkRecordStateTypeId = (byte)EnumStatus.HISTORY;
+                        oldOrganization.FkRecordStateTypeId = (int)RecordStateTypeEnum.History;
                         oldOrganization.Updated = dtNow;
                         oldOrganization.FkUpdatedBy = model.UserIdentity.Id;
                         oldOrganization.InHistory = true;
@@ -394,7 +392,7 @@ public partial class OrganizationService : IOrganizationService
                             });
                     }
 
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.APPROVED;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved;
                     organization.ApprovedDate = dtNow;
                     organization.FkApprovedBy = model.UserIdentity.Id;
                     // The approved counter continues from the previous approved row. For example,
@@ -453,7 +451,7 @@ public partial class OrganizationService : IOrganizationService
                     }
                     break;
 
-                case (byte)EnumStatus.EXTINGTION:
+                case (int)RecordStateTypeEnum.Extinct:
                     {
                         var resultPermission = await PermissionsHelper.CheckPermission(model.UserIdentity,
                             new List<int>
@@ -461,13 +459,13 @@ public partial class OrganizationService : IOrganizationService
                                 organization.PkOrganizationId,
                                 organization.FkOrganizationParent?.PkOrganizationId ?? 0
                             },
-                            (int)Permission.APPROVE);
+                            (int)PermissionsEnum.Organizations_Publish);
 
                         if (resultPermission.Code != ErrorCodes.OK)
                             return resultPermission;
                     }
 
-                    if (organization.FkRecordStateTypeId != (byte)EnumStatus.APPROVED)
+                    if (organization.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                         return new GenericApiResponse(ErrorCodes.OrganizationNotValidRecordType);
 
                     // The end date must be given and must not lie in the future. It is compared
@@ -483,7 +481,7 @@ public partial class OrganizationService : IOrganizationService
                         return new GenericApiResponse(ErrorCodes.OrganizationHasActiveConnections);
 
                     // The end date is stored together with the extinct state.
-                    organization.FkRecordStateTypeId = (byte)EnumStatus.HISTORY_EXTINCT_APPROVED;
+                    organization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
                     organization.EndDate = model.EndDate;
                     organization.Updated = dtNow;
                     organization.FkUpdatedBy = model.UserIdentity.Id;

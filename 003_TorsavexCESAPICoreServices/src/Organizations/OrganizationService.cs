@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
-using Torsavex.CES.API.Core.Data.Entities.Validations;
 using Torsavex.CES.API.Core.Data.Interfaces.Documents;
 using Torsavex.CES.API.Core.Data.Interfaces.Locations;
 using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
@@ -19,7 +18,6 @@ using Torsavex.CES.API.Core.Domain.Models.Organizations;
 using Torsavex.CES.API.Core.Domain.Models.Organizations.Settings;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.Services;
-using Torsavex.CES.API.Core.Domain.Models.Validations;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Data.Functions;
 using Torsavex.CES.API.Core.Services.Interfaces.Duplicates;
@@ -123,56 +121,9 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             // check or clamp them.
             var paging = new PagingModel<OrganizationResultModel>(model.PageNumber, model.PageSize);
 
-            await paging.ExecuteAsync(async () =>
-            {
-                // The custom field filter applies only when at least one value is non-null.
-                // Otherwise model.Ids is left as the caller sent it.
-                if (model.CustomFieldDefinitionValues is not null && model.CustomFieldDefinitionValues.Any() &&
-                    !model.CustomFieldDefinitionValues.All(x => x.Value is null))
-                {
-                    var predicate = EntityTypeHelper<int>.BuildCustomFieldPredicate(
-                        model.CustomFieldDefinitionValues,
-                        EntityTypes.Organization
-                    );
-
-                    // Matching ids are loaded into memory and then written back onto the caller's
-                    // model, so the search predicate can filter by them. The model is changed as a
-                    // side effect.
-                    var ids = await organizationRepository.Select()
-                        .Where(predicate).Select(x => (Int32?)x.PkOrganizationId)
-                        .ToListAsync();
-
-                    model.Ids = ids;
-                }
-
-                // The profile list and the model, including any Ids set above, decide which
-                // organizations are visible. The projection is translated to SQL, so the parent
-                // name and the id lists are filled by the query instead of by lazy loading.
-                var query = from org in organizationRepository.Select().Where(OrganizationHelper.WhereOrganizationSearch(profiles.ToList(), model))
-                    select new OrganizationResultModel
-                    {
-                        Code = org.Code,
-                        Description = org.Description,
-                        Email = org.Email,
-                        VerificationStatus = org.PkOrganizationStatusId,
-                        Phone = org.Phone,
-                        Status = org.Status,
-                        Id = org.PkOrganizationId,
-                        Type = EntityTypes.Organization,
-                        Name = org.Name,
-                        SecondaryName = org.SecondaryName,
-                        ParentName = org.Parent != null ? org.Parent.Name : string.Empty,
-                        OrganizationTypeIds = org.OrganizationTypes.Select(x => x.FkOrganizationTypeId).ToList(),
-                        ModifiedOn = org.ModifiedOn,
-                        RejectReasonIds = org.OrganizationReasons.Select(x => x.FkVerificationReasonId).ToList()
-                    };
-
-                // The paged results are not kept. Only the unpaged query is stored on the paging
-                // model, so whatever reads it later decides when it runs.
-                await query.Page(paging).ToListAsync();
-
-                paging.Query = query;
-            });
+            // The filters, the visibility given by the profiles and the sort are applied in
+            // GetSettingsAsync, which hands the query to the paging model.
+            await paging.ExecuteAsync(async () => await GetSettingsAsync(paging, model, profiles, sortBy));
 
             // The response code is always 0 here, even when the page is empty.
             return new GenericApiResponse()

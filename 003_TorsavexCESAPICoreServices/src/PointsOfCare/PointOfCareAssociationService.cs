@@ -6,7 +6,6 @@ using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.PointOfCareAssociation;
-using Torsavex.CES.API.Core.Domain.Models.Services.Service;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -121,8 +120,8 @@ public class PointOfCareAssociationService : IPointOfCareAssociationService
             FkPointOfCareVersion = poc.PkPointOfCareVersion,
             FkServiceId = model.ServiceId.Value,
             FkServiceVersion = model.ServiceVersion.Value,
-            FkRecordStateTypeId = (int)RecordStateTypes.Submitted,
-            FkExternalRecordStateTypeId = (int)RecordStateTypes.Submitted,
+            FkRecordStateTypeId = (int)RecordStateTypeEnum.Submitted,
+            FkExternalRecordStateTypeId = (int)RecordStateTypeEnum.Submitted,
             CreatedDate = DateTime.Now,
             FkCreatedBy = model.UserIdentity.Id
         });
@@ -164,7 +163,7 @@ public class PointOfCareAssociationService : IPointOfCareAssociationService
             .Include(x => x.FkPointOfCare)
             .FirstOrDefaultAsync(x => x.FkServiceId == model.ServiceId && x.FkServiceVersion == model.ServiceVersion
                                 && x.FkPointOfCareId == model.PointOfCareId && x.FkPointOfCareVersion == model.PointOfCareVersion
-                                && (x.FkRecordStateTypeId == (int)RecordStateTypes.Submitted || x.FkExternalRecordStateTypeId == (int)RecordStateTypes.Submitted));
+                                && (x.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted || x.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.Submitted));
 
         if (sp == null)
             return new GenericApiResponse(ErrorCodes.ServicesPointsOfCareNotFound);
@@ -174,7 +173,7 @@ public class PointOfCareAssociationService : IPointOfCareAssociationService
 
         if (isMy)
         {
-            sp.FkRecordStateTypeId = model.Approve.Value ? (int)RecordStateTypes.Approved : (int)RecordStateTypes.Rejected;
+            sp.FkRecordStateTypeId = model.Approve.Value ? (int)RecordStateTypeEnum.Approved : (int)RecordStateTypeEnum.Refused;
             if (model.Approve.Value)
             {
                 sp.ApprovedDate = DateTime.Now;
@@ -184,7 +183,7 @@ public class PointOfCareAssociationService : IPointOfCareAssociationService
 
         if (hisMy)
         {
-            sp.FkExternalRecordStateTypeId = model.Approve.Value ? (int)RecordStateTypes.Approved : (int)RecordStateTypes.Rejected;
+            sp.FkExternalRecordStateTypeId = model.Approve.Value ? (int)RecordStateTypeEnum.Approved : (int)RecordStateTypeEnum.Refused;
             if (model.Approve.Value)
             {
                 sp.ExternalApprovedDate = DateTime.Now;

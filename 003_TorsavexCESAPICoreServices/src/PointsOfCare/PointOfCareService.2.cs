@@ -1,20 +1,15 @@
 using Torsavex.CES.API.Core.Data.Entities.Requirements;
 using Torsavex.CES.API.Core.Data.Entities.Services;
 using Torsavex.CES.API.Core.Domain.Enums;
-using Torsavex.CES.API.Core.Domain.Extensions.PointsOfCareService;
 using Torsavex.CES.API.Core.Domain.Helpers;
-using Torsavex.CES.API.Core.Domain.Helpers.Languages;
-using Torsavex.CES.API.Core.Domain.Helpers.SearchFields;
 using Microsoft.EntityFrameworkCore;
 using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Configs;
 using Torsavex.CES.API.Core.Domain.Models.Contacts;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.Settings;
 using Torsavex.CES.API.Core.Domain.Models.Services.Settings;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
-using Torsavex.CES.API.Core.Domain.Helpers.Exports;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.Requirements;
 
@@ -167,7 +162,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 }),
 
 
-                HaveAlreadyDraft = await pointOfCareRepository.AnyAsync(l => l.PkPointOfCareId == poc.PkPointOfCareId && (l.FkRecordStateTypeId == (short)RecordStateTypeEnum.Draft || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.WaitingForEntityApproval || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.WaitingForMinistryApproval || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.Refused)),
+                HaveAlreadyDraft = await pointOfCareRepository.AnyAsync(l => l.PkPointOfCareId == poc.PkPointOfCareId && (l.FkRecordStateTypeId == (short)RecordStateTypeEnum.Draft || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.Submitted || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.PendingApproval || l.FkRecordStateTypeId == (short)RecordStateTypeEnum.Refused)),
 
                 /*Flow*/
                 CreatedDate = poc.Created,

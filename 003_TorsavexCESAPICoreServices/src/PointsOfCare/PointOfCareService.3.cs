@@ -1,7 +1,5 @@
 using Torsavex.CES.API.Core.Data.Entities.Addresses;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
-using Torsavex.CES.API.Core.Data.Entities.Languages;
-using Torsavex.CES.API.Core.Data.Entities.LifeCycles;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Services;
@@ -10,12 +8,9 @@ using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Procedures;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
-using Torsavex.CES.API.Core.Domain.Filters;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Addresses;
 using Torsavex.CES.API.Core.Domain.Models.Contacts;
-using Torsavex.CES.API.Core.Domain.Models.Languages;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Organizations;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
@@ -49,7 +44,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 PkPointOfCareVersion = 1,
                 Code = await GenerateNewCode(),
                 Name = model.Texts?.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name,
-                FkRecordStateTypeId = (int)RecordStatesEnum.Draft,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft,
                 PointOfCareTexts = model.Texts?.Select(t => new PointOfCareText
                 {
                     Language = t.Language,
@@ -85,8 +80,8 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                     FkPointOfCareVersion = poc.PkPointOfCareVersion,
                     FkOrganizationParentId = model.Organization.Id.Value,
                     FkOrganizationParentVersion = model.Organization.Version.Value,
-                    FkRecordStateTypeId = (int)RecordStatesEnum.Published,
-                    FkParentRecordStateTypeId = (int)RecordStatesEnum.Published,
+                    FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                    FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                     CreatedDate = System.DateTime.Now,
                 });
 
@@ -119,7 +114,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             }
 
             // Published or other non-draft versions must be kept, so only Draft may be removed.
-            if (poc.FkRecordStateTypeId is not (int)RecordStatesEnum.Draft)
+            if (poc.FkRecordStateTypeId is not (int)RecordStateTypeEnum.Draft)
             {
                 // Only draft state can be deleted
                 return new GenericApiResponse(ErrorCodes.PointOfCare_OnlyDraftCanBeDeleted);
@@ -194,7 +189,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             {
                 // Extinguished organizations are left out. A child of one finds no parent and is
                 // therefore added as an extra root.
-                if (result.FKRecordStateTypeId == (int)RecordStatesEnum.Extinguished)
+                if (result.FKRecordStateTypeId == (int)RecordStateTypeEnum.Extinct)
                 {
                     continue;
                 }
@@ -245,10 +240,30 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             return new GenericApiResponse() { Data = ids.FirstOrDefault() };
         }
 
+        public async Task<List<Filter>> GetListAsync(ListModel model)
+        {
+            // An unknown language code gives null rather than an empty list.
+            if (!System.Enum.IsDefined(typeof(LanguagesEnum), model.Lang))
+                return null;
+
+            // Deleted records are never listed; OnlyPublishState keeps the published ones only,
+            // otherwise drafts are listed too.
+            return await pointOfCareRepository.Select()
+                .Include(x => x.PointOfCareTexts)
+                .Where(o => !o.Deleted)
+                .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved : o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft)
+                .Select(e => new Filter
+                {
+                    Id3 = new IdVersion(e.PkPointOfCareId, e.PkPointOfCareVersion),
+                    Name = e.PointOfCareTexts.FirstOrDefault(t => t.Language == model.Lang).Name,
+                    State = e.FkRecordStateTypeId
+                }).Distinct().OrderBy(o => o.Name).ToListAsync();
+        }
+
         #region "Supporting methods"
 
         // Method to verify if PoCs are valid to be Published
-        private async Task<(bool Success, string Message)> ValidatePointOfCare(Data.Entities.PointsOfCare.PointsOfCare poc)
+        private async Task<(bool Valid, string ErrorMessage)> ValidatePointOfCare(Data.Entities.PointsOfCare.PointsOfCare poc)
         {
             // PointOfCare null
             if (poc is null)
@@ -274,7 +289,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             }
 
             // Publishing requires the parent organization itself to be published.
-            if (poc.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStatesEnum.Published)
+            if (poc.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
             {
                 return (false, "Organization Parent must be a published object");
             }
@@ -310,6 +325,91 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
         private async Task<bool> ValidateForExtinction(Data.Entities.PointsOfCare.PointsOfCare poc)
         {
             return true;
+        }
+
+        /// <summary>
+        /// Copies the given version into a new Draft row and returns it, or null when that id and
+        /// version do not exist. With newObj the copy is version 1 of a new point of care with its
+        /// own id and code, and no organization or service links are carried over. Otherwise it
+        /// becomes the next version of the same id.
+        /// </summary>
+        private async Task<Data.Entities.PointsOfCare.PointsOfCare> CreateDraftFrom(IdVersion pointOfCare, int UserId, bool newObj = false)
+        {
+            var oldPoc = await pointOfCareRepository.Select()
+                .Include(x => x.Contacts)
+                .Include(x => x.PointOfCareTexts)
+                .Include(x => x.PointOfCareExternalSystems)
+                .Include(x => x.PointsOfCareOrganizations)
+                .Include(x => x.ServicesPointsOfCares)
+                .FirstOrDefaultAsync(o => o.PkPointOfCareId == pointOfCare.Id && o.PkPointOfCareVersion == pointOfCare.Version);
+
+            if (oldPoc == null)
+                return null;
+
+            var newPoc = await pointOfCareRepository.CloneAsync(oldPoc);
+            if (newObj)
+            {
+                newPoc.PkPointOfCareId = await fnSequenceRepository.GetNextValueAsync("pointofcare_sequence");
+                newPoc.PkPointOfCareVersion = 1;
+                newPoc.Code = await GenerateNewCode();
+            }
+            else
+                newPoc.PkPointOfCareVersion = await pointOfCareRepository.Select().Where(x => x.PkPointOfCareId == pointOfCare.Id).MaxAsync(x => x.PkPointOfCareVersion) + 1;
+
+            // The copy starts as an unapproved Draft outside history, whatever state the source had.
+            newPoc.Created = System.DateTime.Now;
+            newPoc.FkCreatedBy = UserId;
+            newPoc.Updated = null;
+            newPoc.FkUpdatedBy = null;
+            newPoc.ApprovedDate = null;
+            newPoc.FkApprovedBy = null;
+            newPoc.ApprovedVersion = null;
+            newPoc.InHistory = false;
+            newPoc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
+
+            await pointOfCareRepository.AddAsync(newPoc, true);
+
+            // Zeroed identities make the database insert new rows for the new version.
+            foreach (var contact in oldPoc.Contacts)
+            {
+                contact.PkContactId = 0;
+                contact.FkPointOfCareVersion = newPoc.PkPointOfCareVersion;
+                newPoc.Contacts.Add(contact);
+            }
+            foreach (var text in oldPoc.PointOfCareTexts)
+            {
+                text.PkPointOfCareTextId = 0;
+                text.FkPointOfCareVersion = newPoc.PkPointOfCareVersion;
+                newPoc.PointOfCareTexts.Add(text);
+            }
+            foreach (var external in oldPoc.PointOfCareExternalSystems)
+            {
+                external.FkPointOfCareVersion = newPoc.PkPointOfCareVersion;
+                newPoc.PointOfCareExternalSystems.Add(external);
+            }
+            if (!newObj)
+            {
+                // The links move to the new version unapproved, with a fresh created date.
+                foreach (var link in oldPoc.PointsOfCareOrganizations)
+                {
+                    link.FkPointOfCareVersion = newPoc.PkPointOfCareVersion;
+                    link.CreatedDate = System.DateTime.Now;
+                    link.ApprovedDate = null;
+                    link.ObsoletedDate = null;
+                    newPoc.PointsOfCareOrganizations.Add(link);
+                }
+                foreach (var link in oldPoc.ServicesPointsOfCares)
+                {
+                    link.FkPointOfCareVersion = newPoc.PkPointOfCareVersion;
+                    link.CreatedDate = System.DateTime.Now;
+                    link.ApprovedDate = null;
+                    link.ObsoletedDate = null;
+                    newPoc.ServicesPointsOfCares.Add(link);
+                }
+            }
+
+            await pointOfCareRepository.UpdateAsync(newPoc);
+            return newPoc;
         }
 
         #endregion

@@ -3,6 +3,7 @@ using Torsavex.CES.API.Core.Data.Entities.Reports;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.Settings;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Microsoft.EntityFrameworkCore;
@@ -21,12 +22,12 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
         /// <param name="paging">Page size and page index parameters.</param>
         /// <param name="sortBy">Sorting.</param>
         /// <param name="profiles">User profiles.</param>
-        public async Task Search(ObjectRequester<PointsOfCareModel> model, PagingModel<PointOfCareResultModel> paging, string sortBy, List<ProfileOrganization> profiles)
+        public async Task Search(PointOfCareSearchModel model, PagingModel<PointOfCareResultModel> paging, string sortBy, IEnumerable<ProfileModel> profiles)
         {
             // EF Core ignores these Includes because the query ends in a projection to a
             // non-entity type. Deleted and inactive records are always excluded. The
             // PointOfCareActive match against model.Active is applied on every search.
-            var query = repositoryUoW.pointOfCareRepository.Select()
+            var query = pointOfCareRepository.Select()
                 .Include(o => o.FkOrganizationParent)
                 .Include(o => o.FkRecordStateType).ThenInclude(t => t.RecordStateTypeTexts)
                 .Include(o => o.FkChannel).ThenInclude(x => x.FkChannelType).ThenInclude(t => t.ChannelTypeTexts)

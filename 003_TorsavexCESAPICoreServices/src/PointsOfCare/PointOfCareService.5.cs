@@ -3,64 +3,34 @@ using System.Security.Claims;
 using System.Text.Json;
 using Torsavex.CES.API.Core.Data;
 using Torsavex.CES.API.Core.Data.Entities.Addresses;
-using Torsavex.CES.API.Core.Data.Entities.ConnectionString;
-using Torsavex.CES.API.Core.Data.Entities.EmailTemplates;
-using Torsavex.CES.API.Core.Data.Entities.Equipment;
-using Torsavex.CES.API.Core.Data.Entities.FinancialSupportApplications;
-using Torsavex.CES.API.Core.Data.Entities.FinancialSupports;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Data.Entities.SupportDocs;
-using Torsavex.CES.API.Core.Data.Entities.Users.Permissions;
 using Torsavex.CES.API.Core.Data.Extensions;
 using Torsavex.CES.API.Core.Data.Interfaces;
 using Torsavex.CES.API.Core.Domain.Enums;
-using Torsavex.CES.API.Core.Domain.Filters;
 using Torsavex.CES.API.Core.Domain.Helper;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.EmailTemplate;
-using Torsavex.CES.API.Core.Domain.Models.Exports;
-using Torsavex.CES.API.Core.Domain.Models.Exports.PointsOfCare;
-using Torsavex.CES.API.Core.Domain.Models.EmailResume;
-using Torsavex.CES.API.Core.Domain.Models.FilterModels;
-using Torsavex.CES.API.Core.Domain.Models.History;
-using Torsavex.CES.API.Core.Domain.Models.HomeHelpCareAgreements;
-using Torsavex.CES.API.Core.Domain.Models.Lookups;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
-using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.ListModels;
 using Torsavex.CES.API.Core.Domain.Models.Services;
-using Torsavex.CES.API.Core.Domain.Models.SupportDocs;
 using Torsavex.CES.API.Core.Logger;
-using Torsavex.CES.API.Core.Mail.Models;
 using Torsavex.CES.API.Core.Services.Interfaces;
-using Torsavex.CES.API.Core.Services.Interfaces.ConnectionString;
-using Torsavex.CES.API.Core.Services.Interfaces.EmailTemplates;
-using Torsavex.CES.API.Core.Services.Interfaces.Equipment;
-using Torsavex.CES.API.Core.Services.Interfaces.FinancialSupports;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
-using Torsavex.CES.API.Core.Services.Models.SupportDocs;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
-using Torsavex.CES.API.Core.Services.Models.Users;
-using Torsavex.CES.API.Core.Data.Entities.PointsOfCare.History;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
 using Torsavex.CES.API.Core.Domain.Models.Contacts;
-using Torsavex.CES.API.Core.Data.Entities.Finances;
 using Torsavex.Redis;
-using Torsavex.CES.API.Core.Data.Entities.Disasters;
-using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR;
 
 using Torsavex.CES.API.Core.Data.Entities.Users;
 using Torsavex.CES.API.Core.Data.Entities.Divisions;
 using Torsavex.CES.API.Core.Data.Entities.Channels;
-using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.ActionModels;
 
 namespace Torsavex.CES.API.Core.Services.PointsOfCare
 {
@@ -74,7 +44,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        public async Task<GenericApiResponse> PublishPointOfCare(PointOfCareChangeStateModel model)
+        public async Task<GenericApiResponse> ChangeStateAsync(PointOfCareChangeStateModel model, bool OverridePermission = false)
         {
             var dtNow = DateTime.Now;
             GenericApiResponse response = GenericApiResponse.Ok;
@@ -99,7 +69,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
 
                 switch (model.RecordStateId)
                 {
-                    case (int)RecordStates.Pending:
+                    case (int)RecordStateTypeEnum.Submitted:
                         var validateResult = await ValidatePointOfCare(poc);
 
                         if (!validateResult.Valid)
@@ -109,39 +79,39 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
 
                         if (!OverridePermission)
                         {
-                            var submitPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionIds.POC_Update);
+                            var submitPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.Updating);
                             if (submitPermission.Code != ErrorCodes.NoErrors) return submitPermission;
                         }
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Draft)
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
-                        poc.FkRecordStateTypeId = (int)RecordStates.Pending;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Submitted;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
-                    case (int)RecordStates.Approve:
+                    case (int)RecordStateTypeEnum.PendingApproval:
                         if (!OverridePermission)
                         {
-                            var approvePermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionIds.POC_Pending_Approve);
+                            var approvePermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.StateChanging);
                             if (approvePermission.Code != ErrorCodes.NoErrors) return approvePermission;
                         }
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Pending)
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
-                        poc.FkRecordStateTypeId = (int)RecordStates.Approve;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
-                    case (int)RecordStates.Refused:
-                        var refusePermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionIds.POC_Public_Extinto, (int)PermissionIds.POC_Pending_Refuse);
+                    case (int)RecordStateTypeEnum.Refused:
+                        var refusePermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.StateChanging);
                         if (refusePermission.Code != ErrorCodes.NoErrors) return refusePermission;
 
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Approve)
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
-                        poc.FkRecordStateTypeId = (int)RecordStates.Refused;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Refused;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         poc.PointOfCareRefusals.Add(new PointOfCareRefusal
@@ -153,30 +123,30 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         });
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
-                    case (int)RecordStates.Cancelado:
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Draft && poc.FkRecordStateTypeId != (int)RecordStates.Refused)
+                    case (int)RecordStateTypeEnum.Cancelled:
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
                         poc.InHistory = true;
-                        poc.FkRecordStateTypeId = (int)RecordStates.Cancelado;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
-                    case (int)RecordStates.Draft:
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Pending && poc.FkRecordStateTypeId != (int)RecordStates.Refused)
+                    case (int)RecordStateTypeEnum.Draft:
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
-                        if (poc.FkRecordStateTypeId == (int)RecordStates.Pending)
+                        if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted)
                         {
-                            poc.FkRecordStateTypeId = (int)RecordStates.Draft;
+                            poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                             poc.Updated = dtNow;
                             poc.FkUpdatedBy = model.UserIdentity.Id;
                             await pointOfCareRepository.UpdateAsync(poc);
                         }
                         else
                         {
-                            poc.FkRecordStateTypeId = (int)RecordStates.Cancelado;
+                            poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                             poc.InHistory = true;
                             poc.Updated = dtNow;
                             poc.FkUpdatedBy = model.UserIdentity.Id;
@@ -191,7 +161,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                             };
                         }
                         break;
-                    case (int)RecordStates.Publish:
+                    case (int)RecordStateTypeEnum.Approved:
                         validateResult = await ValidatePointOfCare(poc);
 
                         if (!validateResult.Valid)
@@ -201,16 +171,16 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
 
                         if (!OverridePermission)
                         {
-                            var publishPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionIds.POC_Pending_Approve);
+                            var publishPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.StateChanging);
                             if (publishPermission.Code != ErrorCodes.NoErrors) return publishPermission;
                         }
 
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Approve)
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
                         var duplicateResponse = await duplicateService.CheckForDuplicatesAsync(poc, model.OverrideDuplicate);
 
-                        if (duplicateResponse.Code == ErrorCodes.DuplicateFoundWarning)
+                        if (duplicateResponse.Code == ErrorCodes.SUCCESS_CHECK_DUPLICATELS)
                         {
                             return duplicateResponse;
                         }
@@ -219,11 +189,11 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         .Include(x => x.PointOfCareTexts)
                         .Include(x => x.ServicesPointsOfCares)
                         .Include(x => x.PointsOfCareOrganizations)
-                        .FirstOrDefaultAsync(o => o.PkPointOfCareId == poc.PkPointOfCareId && o.FkRecordStateTypeId == (int)RecordStates.Publish && o.InHistory == false && o.Active == true && o.Deleted != true);
+                        .FirstOrDefaultAsync(o => o.PkPointOfCareId == poc.PkPointOfCareId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && o.InHistory == false && o.Active == true && o.Deleted != true);
 
                         if (pocWithAllData != null)
                         {
-                            pocWithAllData.FkRecordStateTypeId = (int)RecordStates.Obsolete;
+                            pocWithAllData.FkRecordStateTypeId = (int)RecordStateTypeEnum.History;
                             pocWithAllData.Updated = dtNow;
                             pocWithAllData.FkUpdatedBy = model.UserIdentity.Id;
                             pocWithAllData.InHistory = true;
@@ -241,7 +211,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                             await pointOfCareRepository.UpdateAsync(pocWithAllData);
                         }
 
-                        poc.FkRecordStateTypeId = (int)RecordStates.Publish;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved;
                         poc.ApprovedDate = dtNow;
                         poc.FkApprovedBy = model.UserIdentity.Id;
                         poc.ApprovedVersion = pocWithAllData?.ApprovedVersion + 1 ?? 1;
@@ -275,11 +245,11 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                             Log.OnError(ex);
                         };
                         break;
-                    case (int)RecordStates.Extinct:
-                        var extinctPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionIds.POC_Public_Extinto);
+                    case (int)RecordStateTypeEnum.Extinct:
+                        var extinctPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.StateChanging);
                         if (extinctPermission.Code != ErrorCodes.NoErrors) return extinctPermission;
 
-                        if (poc.FkRecordStateTypeId != (int)RecordStates.Publish)
+                        if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
                         if (model.EndDate == null || model.EndDate > DateTime.Now)
@@ -294,7 +264,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                             return new GenericApiResponse(ErrorCodes.PointOfCareHasRelations);
                         }
 
-                        poc.FkRecordStateTypeId = (int)RecordStates.Extinct;
+                        poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         await pointOfCareRepository.UpdateAsync(poc);

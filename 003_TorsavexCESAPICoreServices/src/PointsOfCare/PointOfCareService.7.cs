@@ -3,34 +3,24 @@ using Torsavex.CES.API.Core.Data.Entities.Addresses;
 using Torsavex.CES.API.Core.Data.Entities.Channels;
 using Torsavex.CES.API.Core.Data.Entities.Contacts;
 using Torsavex.CES.API.Core.Data.Entities.Divisions;
-using Torsavex.CES.API.Core.Data.Entities.Files;
-using Torsavex.CES.API.Core.Data.Entities.HealthProfessionals;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Requirements;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Data.Entities.SocialNetwork;
-using Torsavex.CES.API.Core.Data.Entities.StructureAndClassificationsModels;
 using Torsavex.CES.API.Core.Data.Enums;
 using Torsavex.CES.API.Core.Data.Interfaces;
 using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
-using Torsavex.CES.API.Core.Domain.Configuration;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Contacts;
-using Torsavex.CES.API.Core.Domain.Models.Files;
-using Torsavex.CES.API.Core.Domain.Models.GenericFormModels;
 using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 using Torsavex.CES.API.Core.Domain.Models.Requirements;
-using Torsavex.CES.API.Core.Domain.Models.Search;
 using Torsavex.CES.API.Core.Domain.Models.Services;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Mail;
-using Torsavex.CES.API.Core.Mail.Models;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
-using CES.API.ElasticSearch.ElasticSearch;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
@@ -42,7 +32,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
 {
     public partial class PointOfCareService : IPointOfCareService
     {
-        public async Task<GenericApiResponse> EditAsync(PointOfCareUpdateModel model)
+        public async Task<GenericApiResponse> UpdateAsync(PointOfCareUpdateModel model)
         {
             //validate user
             var userInfo = await CacheManager.GetUserProfiles($"{model.UserIdentity.Id}{model.UserIdentity.Username}");
@@ -81,28 +71,28 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 return new GenericApiResponse(ErrorCodes.PointOfInterestNotFound);
             }
 
-            // Only InProgress, SimpleAlert and Completed records can be edited. Every other state
+            // Only Draft, Refused and Approved records can be edited. Every other state
             // is rejected before anything is touched.
-            if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.InProgress &&
-                poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.SimpleAlert &&
-                poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Completed)
+            if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft &&
+                poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused &&
+                poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
             {
                 return new GenericApiResponse(ErrorCodes.PointOfInterestCannotBeEdited);
             }
 
-            // A completed record is never edited in place. A new draft is created from the
+            // An approved record is never edited in place. A new draft is created from the
             // requested id and version, and only its keys and code are returned. None of the
             // model's field values are applied to that draft here.
-            if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Completed)
+            if (poc.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
             {
-                // Any other version of the same point of care in Draft, InProgress, SimpleAlert or
-                // Approved state counts as an edit already under way. Only one working copy per
+                // Any other version of the same point of care in Draft, Submitted, PendingApproval or
+                // Refused state counts as an edit already under way. Only one working copy per
                 // PkPointOfCareId is allowed.
                 bool updated = await pointOfCareRepository.AnyAsync(l => (l.PkPointOfCareId == poc.PkPointOfCareId) &&
                                                             (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft ||
-                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.InProgress ||
-                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.SimpleAlert ||
-                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved));
+                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted ||
+                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval ||
+                                                            l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused));
                 if (updated)
                 {
                     return new GenericApiResponse(ErrorCodes.PointOfInterestAlreadyBeingEdited);
@@ -154,8 +144,8 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         FkPointOfCareVersion = poc.PkPointOfCareVersion,
                         FkOrganizationParentId = model.Organization.Id.Value,
                         FkOrganizationParentVersion = model.Organization.Version.Value,
-                        FkRecordStateTypeId = (int)RecordStateTypeEnum.Completed,
-                        FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Completed,
+                        FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                        FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                         CreatedDate = DateTime.Now
                     });
                 }
@@ -288,21 +278,21 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             //Update
             poc.Updated = DateTime.Now;
             poc.FkUpdatedBy = model.UserIdentity.Id;
-            // Only InProgress and SimpleAlert reach this switch, because Completed returned
-            // earlier. A SimpleAlert record is saved only when the caller holds the CES
-            // UpdateSimpleAlert permission. Without it the method returns NotAuthorized and
+            // Only Draft and Refused reach this switch, because Approved returned
+            // earlier. A Refused record is saved only when the caller holds the point-of-care
+            // Updating permission. Without it the method returns NotAuthorized and
             // nothing is persisted, even though the tracked entity was already changed in memory.
             switch (poc.FkRecordStateTypeId)
             {
-                case (int)RecordStateTypeEnum.InProgress:
+                case (int)RecordStateTypeEnum.Draft:
                     await pointOfCareRepository.UpdateAsync(poc);
                     break;
 
-                case (int)RecordStateTypeEnum.SimpleAlert:
-                    // Item2 holds the user's per-application profiles. Only the CES entry is
-                    // checked.
-                    var info = userInfo.Item2.FirstOrDefault(i => i.Application == ApplicationApiEnum.CES);
-                    if (info is null || !info.Permissions.ContainsExt(new[] { (int)ActionsEnum.UpdateSimpleAlert }))
+                case (int)RecordStateTypeEnum.Refused:
+                    // Item2 holds the user's profiles. Only the profile whose tree holds the parent
+                    // organization is checked.
+                    var info = userInfo.Item2.FirstOrDefault(i => i.TreeOrganizations.ContainsExt(poc.FkOrganizationParentId ?? 0));
+                    if (info is null || !info.Permissions.ContainsExt(new[] { (int)PermissionsEnum.Updating }))
                     {
                         return new GenericApiResponse(ErrorCodes.NotAuthorized);
                     }

@@ -8,5 +8,7 @@ namespace Torsavex.CES.API.Core.Domain.Models.Lists
         public string Lang { get; set; }
         public bool OnlyPublishState { get; set; }
         public bool? ForLocation { get; set; }
+        public bool? CanHaveServices { get; set; }
+        public bool? CanHavePointsOfCare { get; set; }
     }
 }

@@ -121,7 +121,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             }.Start();
         }
 
-        public async Task CreateOrUpdateAsync(PointsOfCare pointsOfCare)
+        public async Task CreateOrUpdateAsync(Data.Entities.PointsOfCare.PointsOfCare pointsOfCare)
         {
             string id = pointsOfCare.PkPointOfCareId.ToString();
 

@@ -70,4 +70,9 @@ public class PointsOfCareOrganization
     [ForeignKey("FkRecordStateTypeId")]
     [InverseProperty("PointsOfCareOrganizationFkRecordStateTypes")]
     public virtual RecordStateType FkRecordStateType { get; set; }
+    /// <summary>
+    /// The user who made the link obsolete, set with ObsoletedDate.
+    /// </summary>
+    [Column("FK_Obsoleted_By")]
+    public int? ObsoletedBy { get; set; }
 }

@@ -97,5 +97,7 @@ namespace Torsavex.CES.API.Core.Domain.Models.Organizations.Settings
         /// </summary>
         [CompareIgnore]
         public IList<String> ChangeLog { get; set; }
+
+        public int? TreeOrder { get; set; }
     }
 }
