@@ -1128,7 +1128,7 @@ public static class DatabaseConfiguration
                     new PointOfCareText { Language = LanguagesEnum.pt.ToString(), Name = Name },
                     new PointOfCareText { Language = LanguagesEnum.en.ToString(), Name = Name }
                 },
-            FkChannel = new Channel { FkChannelTypeId = (int)ChannelTypeEnum.Counter, FkCreatedBy = (int)UserSystemEnum.GRAMember },
+            FkChannel = new Channel { FkChannelTypeId = (int)ChannelTypeEnum.InPerson, FkCreatedBy = (int)UserSystemEnum.GRAMember },
             PointOfCareActive = true,
         };
     }

@@ -5,8 +5,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
 using CorrelationId.Abstractions;
-using Torsavex.CES.API.Core.Services.Interfaces.Activities;
-using Torsavex.CES.API.Core.Domain.Models.Activities;
 
 namespace Torsavex.CES.API.Controllers
 {

@@ -1,5 +1,4 @@
 using CorrelationId.Abstractions;
-using Torsavex.CES.API.Core.Common;
 using Torsavex.CES.API.Core.Domain.Attributes;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
@@ -99,7 +98,7 @@ namespace Torsavex.CES.API.Controllers
             // Only a published record with a predecessor gets a change log. Version 1 has nothing
             // to compare against, and drafts or other states return without one. Example:
             // published version 3 is compared with version 2.
-            if ((newOrganization.Data as OrganizationGetResultModel).RecordStateTypeId == (int)RecordStateTypeEnum.Published && model.OrganizationVersion > 1)
+            if ((newOrganization.Data as OrganizationGetResultModel).RecordStateTypeId == (int)RecordStateTypeEnum.Approved && model.OrganizationVersion > 1)
             {
                 // This reuses the same request model, so after this line model.OrganizationVersion
                 // no longer matches the route. Anything added below that reads the model sees the
@@ -237,9 +236,9 @@ namespace Torsavex.CES.API.Controllers
             var divisionTypeList = await divisionsService.GetTypeListAsync(model);
             // The island, county and parish lists are fetched by division type alone and do not
             // receive the request model.
-            var divisionIslandList = await divisionsService.GetListAsync(DivisionTypeEnum.ISLAND);
-            var divisionCountyList = await divisionsService.GetListAsync(DivisionTypeEnum.COUNTY);
-            var divisionParishList = await divisionsService.GetListAsync(DivisionTypeEnum.PARISH);
+            var divisionIslandList = await divisionsService.GetListAsync(DivisionTypeEnum.Island);
+            var divisionCountyList = await divisionsService.GetListAsync(DivisionTypeEnum.County);
+            var divisionParishList = await divisionsService.GetListAsync(DivisionTypeEnum.Parish);
             var locationList = await locationService.GetListAsync(model);
 
             // The hierarchical tree is also fetched with no request model, so it is returned whole

@@ -9,7 +9,6 @@ using Torsavex.CES.API.Core.Domain.Models.Settings.EconomicActivities;
 using Torsavex.CES.API.Core.Domain.Models.Settings.LifeEvents;
 using Torsavex.CES.API.Core.Domain.Models.Settings.Legislations;
 using Torsavex.CES.API.Core.Domain.Models.Settings.RefusalTypes;
-using Torsavex.CES.API.Core.Domain.Models.Settings.Settings;
 using Torsavex.CES.API.Core.Services.Interfaces.CheckLists;
 using Torsavex.CES.API.Core.Services.Interfaces.Objects;
 using Torsavex.CES.API.Core.Services.Interfaces.Settings;

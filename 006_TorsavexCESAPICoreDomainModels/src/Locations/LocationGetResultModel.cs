@@ -1,3 +1,5 @@
+using Torsavex.CES.API.Core.Domain.Attributes;
+
 namespace Torsavex.CES.API.Core.Domain.Models.Locations
 {
     /// <summary>
@@ -29,5 +31,8 @@ namespace Torsavex.CES.API.Core.Domain.Models.Locations
         public DateTime? EndDate { get; set; }
         public IEnumerable<LocationTextsModel> Texts { get; set; }
         public string RefusalText { get; set; }
+
+        [CompareIgnore]
+        public IList<string> ChangeLog { get; set; }
     }
 }

@@ -1,0 +1,8 @@
+using System.Threading.Tasks;
+
+namespace Torsavex.CES.API.TimerManager;
+
+public interface ITimerService
+{
+    Task Start();
+}
