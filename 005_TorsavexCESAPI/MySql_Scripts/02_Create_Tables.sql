@@ -1152,6 +1152,7 @@ CREATE TABLE `points_of_care_organizations` (
     `Approved_Date` datetime NULL,
     `Obsoleted_Date` datetime NULL,
     `FK_Approved_By` int NULL,
+    `FK_Obsoleted_By` int NULL,
     CONSTRAINT `PK_Points_Of_Care_Organizations` PRIMARY KEY (`FK_Point_Of_Care_Id`, `FK_Point_Of_Care_Version`, `FK_Organization_Parent_Id`, `FK_Organization_Parent_Version`)
 ) CHARACTER SET=utf8mb4$$
 
@@ -1315,6 +1316,7 @@ CREATE TABLE `services_points_of_care` (
     `External_Approved_Date` datetime NULL,
     `Obsoleted_Date` datetime NULL,
     `FK_Approved_By` int NULL,
+    `FK_Obsoleted_By` int NULL,
     `FK_Created_By` int NOT NULL,
     `FK_Updated_By` int NULL,
     CONSTRAINT `PK_Services_Points_Of_Care` PRIMARY KEY (`FK_Service_Id`, `FK_Service_Version`, `FK_Point_Of_Care_Id`, `FK_Point_Of_Care_Version`)

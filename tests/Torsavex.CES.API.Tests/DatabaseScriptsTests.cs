@@ -41,5 +41,14 @@ public class DatabaseScriptsTests
         var tree = await new SpHierarchicalRepository(context).GetTreeViewAsync(2, 1);
 
         Assert.Equal(new[] { "2.1<1.1", "3.1<2.1" }, tree.Select(o => $"{o.PkOrganizationId}.{o.PkOrganizationVersion}<{o.FkOrganizationParentId}.{o.FkOrganizationParentVersion}"));
+
+        // Every table and column of the EF model stands in the scripts' schema.
+        var columns = new HashSet<string>();
+        using (var reader = new MySqlCommand("SELECT LOWER(CONCAT(table_name, '.', column_name)) FROM information_schema.columns WHERE table_schema = 'ces_schema_test'", connection).ExecuteReader())
+            while (reader.Read())
+                columns.Add(reader.GetString(0));
+        Assert.Empty(context.Model.GetEntityTypes().Where(e => e.GetTableName() != null)
+            .SelectMany(e => e.GetProperties().Select(p => $"{e.GetTableName()}.{p.GetColumnName()}".ToLowerInvariant()))
+            .Where(c => !columns.Contains(c)));
     }
 }
