@@ -201,10 +201,10 @@ namespace Torsavex.CES.API.Core.Services.Documents
                     Mime = document.FkAttachment.Mime!,
                     Size = document.FkAttachment.Size
                 },
-                HaveAlreadyDraft = await documentRepository.AnyAsync(l => l.PkDocumentId == document.PkDocumentId && (l.FkRecordStateTypeId == (int)RecordState.PendingApproval
-                                                                                                                        || l.FkRecordStateTypeId == (int)RecordState.Draft
-                                                                                                                        || l.FkRecordStateTypeId == (int)RecordState.Refused
-                                                                                                                        || l.FkRecordStateTypeId == (int)RecordState.DataSheet)),
+                HaveAlreadyDraft = await documentRepository.AnyAsync(l => l.PkDocumentId == document.PkDocumentId && (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval
+                                                                                                                        || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft
+                                                                                                                        || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused
+                                                                                                                        || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.DataSheet)),
                 CreatedDate = document.Created,
                 CreatedBy = document.FkCreatedByNavigation.Username,
                 UpdatedDate = document.Updated,
@@ -225,8 +225,8 @@ namespace Torsavex.CES.API.Core.Services.Documents
                 PkDocumentId = await fnSequenceRepository.GetNextValueAsync("document_sequence"),
                 PkDocumentVersion = 1,
                 Code = await GenerateNewCode(),
-                Name = model.Texts?.FirstOrDefault(t => t.Language == Domain.Enums.LanguagesEnum.Portuguese.ToString())?.Name,
-                FkRecordStateTypeId = (int)RecordState.Draft,
+                Name = model.Texts?.FirstOrDefault(t => t.Language == Domain.Enums.LanguagesEnum.pt.ToString())?.Name,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft,
                 DocumentTexts = model.Texts != null ? model.Texts.Select(t => new DocumentText
                 {
                     Language = t.Language,
@@ -254,8 +254,8 @@ namespace Torsavex.CES.API.Core.Services.Documents
                     FkDocumentVersion = document.PkDocumentVersion,
                     FkOrganizationParentId = model.Organization!.Id!.Value,
                     FkOrganizationParentVersion = model.Organization.Version!.Value,
-                    FkRecordStateTypeId = (int)RecordState.Approved,
-                    FkParentRecordStateTypeId = (int)RecordState.Approved,
+                    FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                    FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                     CreatedDate = DateTime.Now
                 });
                 await documentRepository.UpdateAsync(document);
@@ -281,17 +281,17 @@ namespace Torsavex.CES.API.Core.Services.Documents
             if (document == null)
                 return new GenericApiResponse(ErrorCodes.ObjectNotFound);
 
-            if (document.FkRecordStateTypeId != (int)RecordState.Draft && document.FkRecordStateTypeId != (int)RecordState.PendingApproval && document.FkRecordStateTypeId != (int)RecordState.Approved)
+            if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                 return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
             //REGRA: Se o objeto estiver publicado, deve permitir editar, mas apenas criando um draft, duplicando o objeto.
 
-            if (document.FkRecordStateTypeId == (int)RecordState.Approved)
+            if (document.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
             {
-                if (await documentRepository.AnyAsync(l => l.Code == document.Code && (l.FkRecordStateTypeId == (int)RecordState.Draft
-                                                                                    || l.FkRecordStateTypeId == (int)RecordState.DataSheet
-                                                                                    || l.FkRecordStateTypeId == (int)RecordState.PendingApproval
-                                                                                    || l.FkRecordStateTypeId == (int)RecordState.Refused)))
+                if (await documentRepository.AnyAsync(l => l.Code == document.Code && (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft
+                                                                                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.DataSheet
+                                                                                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval
+                                                                                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)))
                     return new GenericApiResponse(ErrorCodes.DocumentHasExistingDrafts);
 
                 document = await CreateDraftFrom(new IdVersion(model.DocumentId, model.DocumentVersion), model.UserIdentity.Id);
@@ -325,8 +325,8 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         FkDocumentVersion = document.PkDocumentVersion,
                         FkOrganizationParentId = model.Organization!.Id!.Value,
                         FkOrganizationParentVersion = model.Organization.Version!.Value,
-                        FkRecordStateTypeId = (int)RecordState.Approved,
-                        FkParentRecordStateTypeId = (int)RecordState.Approved,
+                        FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                        FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                         CreatedDate = DateTime.Now
                     });
                 }
@@ -373,18 +373,18 @@ namespace Torsavex.CES.API.Core.Services.Documents
                                     VersionComments = t.VersionComments
                                 });
                 }
-                document.Name = document.DocumentTexts.FirstOrDefault(t => t.Language == Domain.Enums.LanguagesEnum.Portuguese.ToString())?.Name;
+                document.Name = document.DocumentTexts.FirstOrDefault(t => t.Language == Domain.Enums.LanguagesEnum.pt.ToString())?.Name;
             }
             document.Updated = DateTime.Now;
             document.FkUpdatedBy = model.UserIdentity.Id;
 
             switch (document.FkRecordStateTypeId)
             {
-                case (int)RecordState.Draft:
+                case (int)RecordStateTypeEnum.Draft:
                     await documentRepository.UpdateAsync(document);
 
                     break;
-                case (int)RecordState.PendingApproval:
+                case (int)RecordStateTypeEnum.PendingApproval:
                     //validar se o utilizador tem permissoes para aprovar
                     ProfileModel? profile = profiles.FirstOrDefault(p => p.TreeOrganizations.ContainsExt(document.PkDocumentId, document.FkOrganizationParent?.PkOrganizationId ?? 0));
                     if (profile == null || !profile.Permissions.ContainsExt(53))
@@ -415,7 +415,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
             if (document == null)
                 return new GenericApiResponse(ErrorCodes.ObjectNotFound);
 
-            if (document.FkRecordStateTypeId != (int)RecordState.Draft)
+            if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
             await documentRepository.DeleteAsync(document);
@@ -449,14 +449,14 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
                 switch (model.RecordStateId)
                 {
-                    case (int)RecordState.Draft:
+                    case (int)RecordStateTypeEnum.Draft:
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.DataSheet && document.FkRecordStateTypeId != (int)RecordState.Refused)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.DataSheet && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
-                        if (document.FkRecordStateTypeId == (int)RecordState.DataSheet)
+                        if (document.FkRecordStateTypeId == (int)RecordStateTypeEnum.DataSheet)
                         {
-                            document.FkRecordStateTypeId = (int)RecordState.Draft;
+                            document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                             document.Updated = dtNow;
                             document.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -465,7 +465,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         else
                         {
                             //a versao recusada e cancelada e volta a ser criada como draft
-                            document.FkRecordStateTypeId = (int)RecordState.Cancelled;
+                            document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                             document.InHistory = true;
                             document.Updated = dtNow;
                             document.FkUpdatedBy = model.UserIdentity.Id;
@@ -476,7 +476,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                             response = new GenericApiResponse(ErrorCodes.Success) { Data = new { id = document.PkDocumentId, version = document.PkDocumentVersion, code = document.Code } };
                         }
                         break;
-                    case (int)RecordState.DataSheet:
+                    case (int)RecordStateTypeEnum.DataSheet:
                         //valida dados obrigatorios para aprovacao
                         (bool isValid, string message) valid = await ValidateDocument(document);
                         if (!valid.isValid)
@@ -487,43 +487,43 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         if (perms.Code != ErrorCodes.Success)
                             return perms;
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.Draft)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
-                        document.FkRecordStateTypeId = (int)RecordState.DataSheet;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.DataSheet;
                         document.Updated = dtNow;
                         document.FkUpdatedBy = model.UserIdentity.Id;
 
                         await documentRepository.UpdateAsync(document);
 
                         break;
-                    case (int)RecordState.PendingApproval:
+                    case (int)RecordStateTypeEnum.PendingApproval:
                         //validar se o utilizador tem permissoes para aprovar
                         Torsavex.CES.API.Core.Domain.Models.GenericApiResponse perms2 = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 53);
                         if (perms2.Code != ErrorCodes.Success)
                             return perms2;
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.DataSheet)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.DataSheet)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
-                        document.FkRecordStateTypeId = (int)RecordState.PendingApproval;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
                         document.Updated = dtNow;
                         document.FkUpdatedBy = model.UserIdentity.Id;
 
                         await documentRepository.UpdateAsync(document);
 
                         break;
-                    case (int)RecordState.Refused:
+                    case (int)RecordStateTypeEnum.Refused:
 
                         //validar se o utilizador tem permissoes para aprovar (O mesmo que para aprovar)
                         Torsavex.CES.API.Core.Domain.Models.GenericApiResponse perms4 = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 53);
                         if (perms4.Code != ErrorCodes.Success)
                             return perms4;
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.PendingApproval)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
-                        document.FkRecordStateTypeId = (int)RecordState.Refused;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Refused;
                         document.Updated = dtNow;
                         document.FkUpdatedBy = model.UserIdentity.Id;
                         document.DocumentRefusals.Add(new Data.Entities.Documents.DocumentRefusal
@@ -536,18 +536,18 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
                         await documentRepository.UpdateAsync(document);
                         break;
-                    case (int)RecordState.Cancelled:
-                        if (document.FkRecordStateTypeId != (int)RecordState.Draft && document.FkRecordStateTypeId != (int)RecordState.Refused)
+                    case (int)RecordStateTypeEnum.Cancelled:
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
                         document.InHistory = true;
-                        document.FkRecordStateTypeId = (int)RecordState.Cancelled;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                         document.Updated = dtNow;
                         document.FkUpdatedBy = model.UserIdentity.Id;
 
                         await documentRepository.UpdateAsync(document);
                         break;
-                    case (int)RecordState.Approved:
+                    case (int)RecordStateTypeEnum.Approved:
 
                         //valida dados obrigatorios para aprovacao
                         (bool isValid, string message) valid3 = await ValidateDocument(document);
@@ -559,7 +559,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         if (perms3.Code != ErrorCodes.Success)
                             return perms3;
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.PendingApproval)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
                         //verificar duplicados e os parents nao sao comuns
@@ -574,11 +574,11 @@ namespace Torsavex.CES.API.Core.Services.Documents
                             .Include(x => x.DocumentsDocumentFkDocumentParents)
                             .Include(x => x.DocumentsOrganizations)
                             .Include(x => x.DocumentsServices)
-                            .FirstOrDefaultAsync(o => o.PkDocumentId == document.PkDocumentId && o.FkRecordStateTypeId == (int)RecordState.Approved && !o.InHistory && o.Active && !o.Deleted);
+                            .FirstOrDefaultAsync(o => o.PkDocumentId == document.PkDocumentId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && !o.InHistory && o.Active && !o.Deleted);
 
                         if (oldDocument != null)
                         {
-                            oldDocument.FkRecordStateTypeId = (int)RecordState.History;
+                            oldDocument.FkRecordStateTypeId = (int)RecordStateTypeEnum.History;
                             oldDocument.Updated = dtNow;
                             oldDocument.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -600,7 +600,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                                 UpdateFromQueryAsync(o => new Document { FkDocumentParentVersion = document.PkDocumentVersion });
                         }
 
-                        document.FkRecordStateTypeId = (int)RecordState.Approved;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved;
                         document.ApprovedDate = dtNow;
                         document.FkApprovedBy = model.UserIdentity.Id;
                         document.ApprovedVersion = (oldDocument?.ApprovedVersion ?? 0) + 1;
@@ -638,14 +638,14 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         }
 
                         break;
-                    case (int)RecordState.Extinct:
+                    case (int)RecordStateTypeEnum.Extinct:
 
                         //validar se o utilizador tem permissoes para aprovar
                         Torsavex.CES.API.Core.Domain.Models.GenericApiResponse perms5 = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 53);
                         if (perms5.Code != ErrorCodes.Success)
                             return perms5;
 
-                        if (document.FkRecordStateTypeId != (int)RecordState.Approved)
+                        if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
                         if (model.EndDate == null || model.EndDate > DateTime.Now)
@@ -654,7 +654,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         if (!await ValidateForExtinction(document))
                             return new GenericApiResponse(ErrorCodes.DocumentEnabledforExtinction);
 
-                        document.FkRecordStateTypeId = (int)RecordState.Extinct;
+                        document.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
                         document.EndDate = model.EndDate;
                         document.Updated = dtNow;
                         document.FkUpdatedBy = model.UserIdentity.Id;
@@ -716,8 +716,8 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
             IQueryable<Document> query = documentRepository.Get()
             .Include(x => x.DocumentTexts)
-            .Where(o => !o.Deleted && o.FkRecordStateTypeId == (int)RecordState.Approved)
-            .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordState.Approved : o.FkRecordStateTypeId == (int)RecordState.Approved || o.FkRecordStateTypeId == (int)RecordState.Draft);
+            .Where(o => !o.Deleted && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
+            .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved : o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft);
 
             return await query.Select(o => new Filter
             {
@@ -738,15 +738,15 @@ namespace Torsavex.CES.API.Core.Services.Documents
             if (document == null)
                 return (false, "Document object is null");
 
-            if (document.FkOrganizationParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordState.Approved)
+            if (document.FkOrganizationParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordStateTypeEnum.Approved)
                 return (false, "Organization Parent must be a published object");
 
             if (document.FkDocumentParent != null)
-                if (document.FkDocumentParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordState.Approved)
+                if (document.FkDocumentParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordStateTypeEnum.Approved)
                     return (false, "Document Parent must be a published object");
 
             if (document.FkServiceParent != null)
-                if (document.FkServiceParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordState.Approved)
+                if (document.FkServiceParent?.FkRecordStateTypeId != (int)Torsavex.CES.API.Core.Domain.Enums.RecordStateTypeEnum.Approved)
                     return (false, "Service Parent must be a published object");
 
             if (!document.FkDocumentTypeId.HasValue)
@@ -807,7 +807,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
             newDocument.FkApprovedBy = null;
             newDocument.ApprovedVersion = null;
             newDocument.InHistory = false;
-            newDocument.FkRecordStateTypeId = (int)RecordState.Draft;
+            newDocument.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
 
             await documentRepository.AddAsync(newDocument);
 

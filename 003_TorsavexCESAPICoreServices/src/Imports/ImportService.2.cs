@@ -8,7 +8,7 @@ using Torsavex.CES.API.Core.Data.Interfaces.Services;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Enums;
+using Torsavex.CES.API.Core.Domain.Models.Imports;
 using Torsavex.CES.API.Core.Domain.Models.Services;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.Imports;
@@ -27,7 +27,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
     public partial class ImportService : IImportService
     {
 
-        public async Task Process(ServiceImportModel model, int newId, DateTime projectStartDate)
+        public async Task Process(ImportModel model, string newId, DateTime projectStartDate)
         {
             try
             {
@@ -213,7 +213,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             findParent = tourists.AddNew(new Object
                             {
                                 Name = servico,
-                                IdVersion = new IdVersion(id.ServiceId, id.ServiceVersion),
+                                IdVersion = new IdVersion(id.Id, id.Version),
                                 ParentName = entidadeTutelar,
                                 ParentIdVersion = tourists.GetParent(entidadeTutelar).ParentIdVersion
                             });
@@ -289,7 +289,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         if (ret.Data != null)
                         {
                             var id = ret.Data;
-                            findParent.IdVersion = new IdVersion(id.ServiceId, id.ServiceVersion);
+                            findParent.IdVersion = new IdVersion(id.Id, id.Version);
 
                         }
 
@@ -297,14 +297,14 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         // state so the next check fires. Starting from Draft, one row goes Draft
                         // to Submitted to Approval to Published. Starting from Submitted, it skips
                         // the first step. Any other state skips them all.
-                        if (entityGet.RecordStateTypeId == (int)Domain.Models.Enums.RecordState.Draft)
+                        if (entityGet.RecordStateTypeId == (int)RecordStateTypeEnum.Draft)
                         {
                             //Passar para Submetido
                             ret = await serviceService.ChangeStateAsync(new ServiceChangeStateModel
                             {
                                 ServiceId = findParent.IdVersion.Id,
                                 ServiceVersion = findParent.IdVersion.Version,
-                                RecordStateId = (int)RecordState.Submitted,
+                                RecordStateId = (int)RecordStateTypeEnum.Submitted,
                                 UserIdentity = model.UserIdentity
                             }, true);
                             if (ret.Code != ErrorCodes.NoErrors)
@@ -314,17 +314,17 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             }
                             else
                             {
-                                entityGet.RecordStateTypeId = (int)Domain.Models.Enums.RecordState.Submitted;
+                                entityGet.RecordStateTypeId = (int)RecordStateTypeEnum.Submitted;
                             }
                         }
-                        if (entityGet.RecordStateTypeId == (int)Domain.Models.Enums.RecordState.Submitted)
+                        if (entityGet.RecordStateTypeId == (int)RecordStateTypeEnum.Submitted)
                         {
                             //Passar para Aprovado
                             ret = await serviceService.ChangeStateAsync(new ServiceChangeStateModel
                             {
                                 ServiceId = findParent.IdVersion.Id,
                                 ServiceVersion = findParent.IdVersion.Version,
-                                RecordStateId = (int)RecordState.Approval,
+                                RecordStateId = (int)RecordStateTypeEnum.PendingApproval,
                                 UserIdentity = model.UserIdentity
                             }, true);
                             if (ret.Code != ErrorCodes.NoErrors)
@@ -334,17 +334,17 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             }
                             else
                             {
-                                entityGet.RecordStateTypeId = (int)Domain.Models.Enums.RecordState.Approval;
+                                entityGet.RecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
                             }
                         }
-                        if (entityGet.RecordStateTypeId == (int)Domain.Models.Enums.RecordState.Approval)
+                        if (entityGet.RecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval)
                         {
                             //Passar para Publicado
                             ret = await serviceService.ChangeStateAsync(new ServiceChangeStateModel
                             {
                                 ServiceId = findParent.IdVersion.Id,
                                 ServiceVersion = findParent.IdVersion.Version,
-                                RecordStateId = (int)RecordState.Published,
+                                RecordStateId = (int)RecordStateTypeEnum.Approved,
                                 UserIdentity = model.UserIdentity
                             }, true);
                             if (ret.Code != ErrorCodes.NoErrors)
@@ -360,7 +360,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                     {
                                         ServiceId = findParent.IdVersion.Id,
                                         ServiceVersion = findParent.IdVersion.Version,
-                                        RecordStateId = (int)RecordState.Published,
+                                        RecordStateId = (int)RecordStateTypeEnum.Approved,
                                         OverrideDuplicate = key.key,
                                         UserIdentity = model.UserIdentity
                                     }, true);

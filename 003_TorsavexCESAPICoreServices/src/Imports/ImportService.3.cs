@@ -10,23 +10,19 @@ namespace Torsavex.CES.API.Core.Services.Imports
 	using Torsavex.CES.API.Core.Data.Entities.ImportStatus;
 	using Torsavex.CES.API.Core.Data.Entities.Organizations;
 	using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
-	using Torsavex.CES.API.Core.Data.Entities.Tutelages;
 	using Torsavex.CES.API.Core.Data.Interfaces.ImportStatus;
 	using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
 	using Torsavex.CES.API.Core.Data.Interfaces.PointsOfCare;
-	using Torsavex.CES.API.Core.Data.Interfaces.Tutelages;
 	using Torsavex.CES.API.Core.Domain.Enums;
 	using Torsavex.CES.API.Core.Domain.Extensions;
 	using Torsavex.CES.API.Core.Domain.Helpers;
 	using Torsavex.CES.API.Core.Domain.Models;
+	using Torsavex.CES.API.Core.Domain.Models.Imports;
 	using Torsavex.CES.API.Core.Domain.Models.PointsOfCare;
 	using Torsavex.CES.API.Core.Domain.Models.PointsOfCare.Settings;
-	using Torsavex.CES.API.Core.Domain.Models.Tutelages;
-	using Torsavex.CES.API.Core.Domain.Models.Tutelages.Settings;
 	using Torsavex.CES.API.Core.Logger;
 	using Torsavex.CES.API.Core.Services.Interfaces.Imports;
 	using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
-	using Torsavex.CES.API.Core.Services.Interfaces.Tutelages;
 	using LinqKit;
 	using Microsoft.AspNetCore.SignalR;
 	using Microsoft.EntityFrameworkCore;
@@ -46,7 +42,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 		/// and the loop moves on. A failure outside the rows replaces the cached status with the
 		/// exception message.
 		/// </summary>
-		private async Task ImportAsync(UserRequester model, string newId, DateTime projectStartDate)
+		private async Task ImportAsync(ImportModel model, string newId, DateTime projectStartDate)
 		{
 			try
 			{
@@ -208,7 +204,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 								{
 									new PointOfCareTextsModel
 									{
-										Language = LanguagesEnum.Portuguese.ToString(),
+										Language = LanguagesEnum.pt.ToString(),
 										Abreviation = GetValue(ws.Cells[i, 4]),
 										Name = poaName,
 										Description = GetValue(ws.Cells[i, 8]),
@@ -219,7 +215,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 									},
 									new PointOfCareTextsModel
 									{
-										Language = LanguagesEnum.English.ToString()
+										Language = LanguagesEnum.en.ToString()
 									}
 								},
 								UserIdentity = model.UserIdentity
@@ -240,7 +236,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 							parentModel = poaAndEt.AddNew(new Object
 							{
 								Name = poaName,
-								IdVersion = new IdVersion(data.PointOfCareId, data.PointOfCareVersion),
+								IdVersion = new IdVersion(data.PkPointOfCareId, data.PkPointOfCareVersion),
 								ParentName = etName,
 								ParentIdVersion = poaAndEt.GetParent(etName).ParentIdVersion
 							});
@@ -274,7 +270,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 							PointOfCareActive = GetBoolValue(ws.Cells[i, 7], true),
 							Channel = new ChannelModel
 							{
-								ChannelTypeId = GetValue<int?>(channelTypeEnumMeta, ws.Cells[i, 2], (int)ChannelTypesEnum.Healthcare)
+								ChannelTypeId = GetValue<int?>(channelTypeEnumMeta, ws.Cells[i, 2], (int)ChannelTypeEnum.Healthcare)
 							},
 							Address = new AddressModel
 							{
@@ -313,19 +309,19 @@ namespace Torsavex.CES.API.Core.Services.Imports
 						if (poaUpdateResult.Data != null)
 						{
 							var dataP = poaUpdateResult.Data;
-							parentModel.IdVersion = new IdVersion(dataP.PointOfCareId, dataP.PointOfCareVersion);
+							parentModel.IdVersion = new IdVersion(dataP.PkPointOfCareId, dataP.PkPointOfCareVersion);
 						}
 
 						// These checks fall through in order, so a record found in Draft goes all
 						// the way to Published. One already in Submitted or Approval continues
 						// from there, and a Published one gets no state change.
-						if (poacResult.RecordStateTypeId == (int)RecordStateTypesEnum.Draft)
+						if (poacResult.RecordStateTypeId == (int)RecordStateTypeEnum.Draft)
 						{
 							var poaSubmittedResult = await pointOfCareService.ChangeStateAsync(new PointOfCareChangeStateModel()
 							{
 								PointOfCareId = parentModel.IdVersion.Id,
 								PointOfCareVersion = parentModel.IdVersion.Version,
-								RecordStateId = (int)RecordStateTypesEnum.Submitted,
+								RecordStateId = (int)RecordStateTypeEnum.Submitted,
 								UserIdentity = model.UserIdentity
 							});
 
@@ -336,16 +332,16 @@ namespace Torsavex.CES.API.Core.Services.Imports
 								continue;
 							}
 							else
-								poacResult.RecordStateTypeId = (int)RecordStateTypesEnum.Submitted;
+								poacResult.RecordStateTypeId = (int)RecordStateTypeEnum.Submitted;
 						}
 
-						if (poacResult.RecordStateTypeId == (int)RecordStateTypesEnum.Submitted)
+						if (poacResult.RecordStateTypeId == (int)RecordStateTypeEnum.Submitted)
 						{
 							var poaApprovalResult = await pointOfCareService.ChangeStateAsync(new PointOfCareChangeStateModel()
 							{
 								PointOfCareId = parentModel.IdVersion.Id,
 								PointOfCareVersion = parentModel.IdVersion.Version,
-								RecordStateId = (int)RecordStateTypesEnum.Approval,
+								RecordStateId = (int)RecordStateTypeEnum.PendingApproval,
 								UserIdentity = model.UserIdentity
 							});
 
@@ -356,16 +352,16 @@ namespace Torsavex.CES.API.Core.Services.Imports
 								continue;
 							}
 							else
-								poacResult.RecordStateTypeId = (int)RecordStateTypesEnum.Approval;
+								poacResult.RecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
 						}
 
-						if (poacResult.RecordStateTypeId == (int)RecordStateTypesEnum.Approval)
+						if (poacResult.RecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval)
 						{
 							var poaPublishResult = await pointOfCareService.ChangeStateAsync(new PointOfCareChangeStateModel()
 							{
 								PointOfCareId = parentModel.IdVersion.Id,
 								PointOfCareVersion = parentModel.IdVersion.Version,
-								RecordStateId = (int)RecordStateTypesEnum.Published,
+								RecordStateId = (int)RecordStateTypeEnum.Approved,
 								UserIdentity = model.UserIdentity
 							});
 
@@ -382,7 +378,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 									{
 										PointOfCareId = parentModel.IdVersion.Id,
 										PointOfCareVersion = parentModel.IdVersion.Version,
-										RecordStateId = (int)RecordStateTypesEnum.Published,
+										RecordStateId = (int)RecordStateTypeEnum.Approved,
 										OverrideDuplicate = aux.key,
 										UserIdentity = model.UserIdentity
 									});

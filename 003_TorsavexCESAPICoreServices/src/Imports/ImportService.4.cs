@@ -17,7 +17,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
         /// the only place failures surface, logged and written to the import status cache under
         /// newId.
         /// </summary>
-        private async void Import(Domain.Models.Organizations.OrganizationImportModel model, string newId, DateTime projectStartDate)
+        private async void Import(Domain.Models.Imports.ImportModel model, string newId, DateTime projectStartDate)
         {
             try
             {
@@ -226,7 +226,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                     },
                                     new Domain.Models.Organizations.OrganizationTextsModel()
                                     {
-                                        Language = Domain.Enums.LanguagesEnum.eng.ToString(),
+                                        Language = Domain.Enums.LanguagesEnum.en.ToString(),
                                     },
                                 },                                
                                 UserIdentity = model.UserIdentity,

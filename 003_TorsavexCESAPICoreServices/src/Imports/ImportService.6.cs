@@ -8,6 +8,7 @@ using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
+using Torsavex.CES.API.Core.Domain.Models.Imports;
 using Torsavex.CES.API.Core.Domain.Models.Locations;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.Imports;
@@ -26,7 +27,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 
     public partial class ImportService : IImportService
     {
-        private async Task ProcessLocationImportAsync(ImportFileModel model, ContextHubParameters chp, string newId, DateTime projectStartDate)
+        private async Task ProcessLocationImportAsync(ImportModel model, ContextHubParameters chp, string newId, DateTime projectStartDate)
         {
             try
             {
@@ -204,7 +205,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             current = objects.AddNew(new Object()
                             {
                                 Name = patrimonio,
-                                IdVersion = new IdVersion(created.LocationId, created.LocationVersion),
+                                IdVersion = new IdVersion(created.Id, created.Version),
                                 ParentName = entidadeTutelar,
                                 ParentIdVersion = objects.GetParent(entidadeTutelar).ParentIdVersion
                             });
@@ -269,7 +270,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             // The update can return a new id and version. These are stored so the
                             // state change below, and any later row for the same site, work on the
                             // latest version.
-                            current.IdVersion = new IdVersion(updated.LocationId, updated.LocationVersion);
+                            current.IdVersion = new IdVersion(updated.Id, updated.Version);
                         }
 
                         // The record state was read before the update, so it decides whether a

@@ -9,8 +9,6 @@ using Torsavex.CES.API.Core.Domain.Extensions;
 using Torsavex.CES.API.Core.Domain.Helper;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Addresses;
-using Torsavex.CES.API.Core.Domain.Models.ExternalSystem;
 using Torsavex.CES.API.Core.Domain.Models.Lists;
 using Torsavex.CES.API.Core.Domain.Models.Locations;
 using Torsavex.CES.API.Core.Services.Interfaces.Duplicates;
@@ -212,10 +210,10 @@ namespace Torsavex.CES.API.Core.Services.Locations
                 })
             };
             ((LocationGetResultModel)response.Data).HaveAlreadyDraft = await locationRepository.AnyAsync(l => l.PkLocationId == location.PkLocationId
-                                                                                              && (l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForFirstValidation ||
-                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForValidation ||
-                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForApproval ||
-                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForParentValidation));
+                                                                                              && (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft ||
+                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted ||
+                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval ||
+                                                                                                  l.FkRecordStateTypeId == (int)RecordStateTypeEnum.DataSheet));
 
             ((LocationGetResultModel)response.Data).CreatedDate = location.Created;
             ((LocationGetResultModel)response.Data).CreatedBy = location.FkCreatedByNavigation.Username;
@@ -241,7 +239,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
 
                 Code = await GenerateNewCode(),
                 Name = model.Texts?.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name,
-                FkRecordStateTypeId = (int)RecordStateTypesEnum.WaitingForFirstValidation,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft,
                 LocationTexts = model.Texts != null ? model.Texts.Select(t => new LocationText
                 {
                     Language = t.Language,
@@ -268,8 +266,8 @@ namespace Torsavex.CES.API.Core.Services.Locations
                     FkLocationVersion = newLocation.PkLocationVersion,
                     FkOrganizationParentId = (int)model.Organization.Id,
                     FkOrganizationParentVersion = (int)model.Organization.Version,
-                    FkRecordStateTypeId = (int)RecordStateTypesEnum.Published,
-                    FkParentRecordStateTypeId = (int)RecordStateTypesEnum.Published,
+                    FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                    FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                     CreatedDate = DateTime.Now
                 });
 
@@ -298,18 +296,18 @@ namespace Torsavex.CES.API.Core.Services.Locations
             if (location == null)
                 return new GenericApiResponse(ErrorCodes.LocationNotFound);
 
-            if (location.FkRecordStateTypeId != (int)RecordStateTypesEnum.WaitingForFirstValidation &&
-                location.FkRecordStateTypeId != (int)RecordStateTypesEnum.WaitingForApproval &&
-                location.FkRecordStateTypeId != (int)RecordStateTypesEnum.Published)
+            if (location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft &&
+                location.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval &&
+                location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                 return new GenericApiResponse(ErrorCodes.LocationNotInCorrectStateToBeValidated);
 
-            if (location.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published)
+            if (location.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
             {
                 var checkState = await locationRepository.AnyAsync(l => l.PkLocationId == location.PkLocationId
-                                                                    && (l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForFirstValidation ||
-                                                                        l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForValidation ||
-                                                                        l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForApproval ||
-                                                                        l.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForParentValidation));
+                                                                    && (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft ||
+                                                                        l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted ||
+                                                                        l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval ||
+                                                                        l.FkRecordStateTypeId == (int)RecordStateTypeEnum.DataSheet));
 
                 if (checkState)
                     return new GenericApiResponse(ErrorCodes.AlreadyHaveADraft);
@@ -357,8 +355,8 @@ namespace Torsavex.CES.API.Core.Services.Locations
                         FkLocationVersion = location.PkLocationVersion,
                         FkOrganizationParentId = (int)model.Organization.Id,
                         FkOrganizationParentVersion = (int)model.Organization.Version,
-                        FkRecordStateTypeId = (int)RecordStateTypesEnum.Published,
-                        FkParentRecordStateTypeId = (int)RecordStateTypesEnum.Published,
+                        FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                        FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                         CreatedDate = DateTime.Now
                     });
                 }
@@ -391,12 +389,12 @@ namespace Torsavex.CES.API.Core.Services.Locations
             switch (location.FkRecordStateTypeId)
             {
                 //It's a first version that needs state validation so doesn't need any special permission just needs to be a editor
-                case (int)RecordStateTypesEnum.WaitingForFirstValidation:
+                case (int)RecordStateTypeEnum.Draft:
                     await locationRepository.UpdateAsync(location);
                     break;
-                case (int)RecordStateTypesEnum.WaitingForApproval:
+                case (int)RecordStateTypeEnum.PendingApproval:
                     var perr = profiles.FirstOrDefault(p => p.TreeOrganizations.ContainsExt(location.PkLocationId, location.FkOrganizationParent?.PkOrganizationId ?? 0));
-                    if (perr == null || !perr.Permissions.ContainsExt((int)Permissions.EditPublishedOrganization))
+                    if (perr == null || !perr.Permissions.ContainsExt((int)PermissionsEnum.Organizaciones_Modificar))
                         return new GenericApiResponse(ErrorCodes.NoPermission);
 
                     await locationRepository.UpdateAsync(location);
@@ -419,7 +417,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
             if (location == null)
                 return new GenericApiResponse(ErrorCodes.LocationNotFound);
 
-            if (location.FkRecordStateTypeId != (int)RecordStateTypesEnum.WaitingForFirstValidation)
+            if (location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new GenericApiResponse(ErrorCodes.LocationNotInCorrectStateToBeValidated);
 
             await locationRepository.DeleteAsync(location);
@@ -448,19 +446,19 @@ namespace Torsavex.CES.API.Core.Services.Locations
 
                 switch (model.RecordStateId)
                 {
-                    case (int)RecordStateTypesEnum.Published:
+                    case (int)RecordStateTypeEnum.Approved:
                         var (isValid, message) = await ValidateLocation(location);
                         if (!isValid)
                             return new GenericApiResponse(ErrorCodes.rsError, message);
 
                         if (!OverridePermission)
                         {
-                            var rstemp = await PermissionsHelper.CheckPermission(model.UserIdentity, location.FkOrganizationParent?.PkOrganizationId ?? 0, new int[] { (int)Permissions.EditPublishedOrganization });
+                            var rstemp = await PermissionsHelper.CheckPermission(model.UserIdentity, location.FkOrganizationParent?.PkOrganizationId ?? 0, new int[] { (int)PermissionsEnum.Organizaciones_Modificar });
                             if (rstemp.Code != ErrorCodes.Success)
                                 return rstemp;
                         }
 
-                        if (location.FkRecordStateTypeId != (int)RecordStateTypesEnum.WaitingForFirstValidation)
+                        if (location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                             return new GenericApiResponse(ErrorCodes.LocationNotInCorrectStateToBeValidated);
 
 
@@ -468,13 +466,13 @@ namespace Torsavex.CES.API.Core.Services.Locations
                                                                                 .Include(x => x.LocationTexts)
                                                                                 .Include(x => x.LocationsOrganizations)
                                                                                 .FirstOrDefaultAsync(l => l.PkLocationId == location.PkLocationId
-                                                                                                    && l.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published
+                                                                                                    && l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved
                                                                                                     && !l.InHistory
                                                                                                     && l.Active && !l.Deleted);
 
                         if (publishedLocations != null)
                         {
-                            publishedLocations.FkRecordStateTypeId = (int)RecordStateTypesEnum.History;
+                            publishedLocations.FkRecordStateTypeId = (int)RecordStateTypeEnum.History;
                             publishedLocations.Updated = dtNow;
                             publishedLocations.FkUpdatedBy = model.UserIdentity.Id;
                             publishedLocations.InHistory = true;
@@ -487,7 +485,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
                             await locationRepository.UpdateAsync(publishedLocations);
                         }
 
-                        location.FkRecordStateTypeId = (int)RecordStateTypesEnum.Published;
+                        location.FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved;
                         location.ApprovedDate = dtNow;
                         location.FkApprovedBy = model.UserIdentity.Id;
                         location.ApprovedVersion = (publishedLocations?.ApprovedVersion ?? 0) + 1;
@@ -519,13 +517,13 @@ namespace Torsavex.CES.API.Core.Services.Locations
                         }
 
                         break;
-                    case (int)RecordStateTypesEnum.WaitingForObsoletion:
+                    case (int)RecordStateTypeEnum.Extinct:
 
-                        var rstemp2 = await PermissionsHelper.CheckPermission(model.UserIdentity, location.FkOrganizationParent?.PkOrganizationId ?? 0, new int[] { (int)Permissions.EditPublishedOrganization });
+                        var rstemp2 = await PermissionsHelper.CheckPermission(model.UserIdentity, location.FkOrganizationParent?.PkOrganizationId ?? 0, new int[] { (int)PermissionsEnum.Organizaciones_Modificar });
                         if (rstemp2.Code != ErrorCodes.Success)
                             return rstemp2;
 
-                        if (location.FkRecordStateTypeId != (int)RecordStateTypesEnum.Published)
+                        if (location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                             return new GenericApiResponse(ErrorCodes.LocationNotInCorrectStateToBeValidated);
 
                         if (model.EndDate == null || model.EndDate > DateTime.Now)
@@ -534,7 +532,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
                         if (!await ValidateForExtinction(location))
                             return new GenericApiResponse(ErrorCodes.LocationCannotBeObsoleted);
 
-                        location.FkRecordStateTypeId = (int)RecordStateTypesEnum.WaitingForObsoletion;
+                        location.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
                         location.Updated = dtNow;
                         location.FkUpdatedBy = model.UserIdentity.Id;
                         location.EndDate = model.EndDate;
@@ -599,7 +597,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
             var q = locationRepository.Select()
                                       .Include(x => x.LocationTexts)
                                       .Where(o => !o.Deleted)
-                                      .Where((o) => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published : o.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published || o.FkRecordStateTypeId == (int)RecordStateTypesEnum.WaitingForFirstValidation);
+                                      .Where((o) => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved : o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft);
             return await q.Select(e => new Filter()
             {
                 Id3 = new IdVersion((int?)e.PkLocationId, (int?)e.PkLocationVersion),
@@ -624,7 +622,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
             if (!location.FkLocationTypeId.HasValue)
                 return (false, "Location Type Id is null");
 
-            if (location.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStateTypesEnum.Published)
+            if (location.FkOrganizationParent?.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                 return (false, "Organization Parent must be a published object");
 
             if (!location.StartDate.HasValue)
@@ -706,7 +704,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
             newLocation.FkApprovedBy = null;
             newLocation.ApprovedVersion = null;
             newLocation.InHistory = false;
-            newLocation.FkRecordStateTypeId = (int)RecordStateTypesEnum.WaitingForFirstValidation;
+            newLocation.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
 
             await locationRepository.AddAsync(newLocation, true);
 

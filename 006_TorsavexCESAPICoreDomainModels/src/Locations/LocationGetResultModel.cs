@@ -29,5 +29,13 @@ namespace Torsavex.CES.API.Core.Domain.Models.Locations
         public DateTime? EndDate { get; set; }
         public IEnumerable<LocationTextsModel> Texts { get; set; }
         public string RefusalText { get; set; }
+        public bool? HaveAlreadyDraft { get; set; }
+        public DateTime CreatedDate { get; set; }
+        public string CreatedBy { get; set; }
+        public DateTime? UpdatedDate { get; set; }
+        public string UpdatedBy { get; set; }
+        public DateTime? ApprovedDate { get; set; }
+        public string ApprovedBy { get; set; }
+        public int? RefusalType { get; set; }
     }
 }

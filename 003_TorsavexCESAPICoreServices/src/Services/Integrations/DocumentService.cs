@@ -10,8 +10,6 @@ using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Integrations;
-using Torsavex.CES.API.Core.Mail.Interfaces;
-using Torsavex.CES.API.Core.Services.Interfaces.Audit;
 using Torsavex.CES.API.Core.Services.Interfaces.Integrations;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Microsoft.EntityFrameworkCore;
@@ -55,7 +53,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Integrations
                 .Include(x => x.FkDocumentType).ThenInclude(x => x.DocumentTypeTexts)
                 .Include(x => x.DocumentsOrganizations).ThenInclude(x => x.FkOrganizationParent).ThenInclude(x => x.OrganizationTexts)
                 .Include(x => x.DocumentTexts)
-                .Where(x => x.FkRecordStateTypeId == (int)RecordStateTypesEnum.Published)
+                .Where(x => x.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Where(x => x.Deleted == false && x.Active == true);
 
                 // The public filter compares DocumentActive, not Active, so it applies on top of

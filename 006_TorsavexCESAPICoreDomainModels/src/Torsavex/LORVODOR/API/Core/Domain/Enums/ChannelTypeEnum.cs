@@ -26,6 +26,9 @@ namespace Torsavex.CES.API.Core.Domain.Enums
         WebApplication = 7,
 
         [Text("Aplicação Móvel", "Mobile Application")]
-        MobileApplication = 8
+        MobileApplication = 8,
+
+        [Text("Saúde", "Healthcare")]
+        Healthcare = 9
     }
 }
