@@ -1,3 +1,5 @@
+using Torsavex.CES.API.Core.Domain.Attributes;
+
 namespace Torsavex.CES.API.Core.Domain.Models.Locations
 {
     /// <summary>
@@ -37,5 +39,7 @@ namespace Torsavex.CES.API.Core.Domain.Models.Locations
         public DateTime? ApprovedDate { get; set; }
         public string ApprovedBy { get; set; }
         public int? RefusalType { get; set; }
+        [CompareIgnore]
+        public IList<string> ChangeLog { get; set; }
     }
 }
