@@ -5,9 +5,7 @@ using Torsavex.CES.API.Core.Data.Interfaces.Services;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Invitations;
 using Torsavex.CES.API.Core.Domain.Models.Services.ServiceAssociation;
-using Torsavex.CES.API.Core.Domain.Models.Services.ServicesPointsOfCares;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
 using Microsoft.EntityFrameworkCore;
 using System.Linq;
@@ -121,8 +119,8 @@ namespace Torsavex.CES.API.Core.Services.Services
                 FkPointOfCareVersion = model.PointOfCareVersion.Value,
                 FkServiceId = service.PkServiceId,
                 FkServiceVersion = service.PkServiceVersion,
-                FkRecordStateTypeId = (int)RecordStateTypeEnum.APPROVAL,
-                FkExternalRecordStateTypeId = (int)RecordStateTypeEnum.APPROVAL,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval,
+                FkExternalRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval,
                 CreatedDate = DateTime.Now,
                 FkCreatedBy = model.UserIdentity.Id
             });
@@ -172,8 +170,8 @@ namespace Torsavex.CES.API.Core.Services.Services
                 && x.FkServiceVersion == model.ServiceVersion
                 && x.FkPointOfCareId == model.PointOfCareId
                 && x.FkPointOfCareVersion == model.PointOfCareVersion
-                && (x.FkRecordStateTypeId == (int)RecordStateTypeEnum.APPROVAL
-                    || x.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.APPROVAL));
+                && (x.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval
+                    || x.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval));
 
             if (servicePointOfCare == default)
             {
@@ -184,7 +182,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 			var hasPointOfCare = PermissionsHelper.HasPointOfCarePermission(servicePointOfCare.FkPointOfCare, model.UserIdentity.Id, profiles);
             if (hasService)
             {
-                servicePointOfCare.FkRecordStateTypeId = (bool)model.Approve ? (int)RecordStateTypeEnum.APPROVED : (int)RecordStateTypeEnum.DISAPPROVED;
+                servicePointOfCare.FkRecordStateTypeId = (bool)model.Approve ? (int)RecordStateTypeEnum.Approved : (int)RecordStateTypeEnum.Refused;
                 if ((bool)model.Approve)
                 {
                     servicePointOfCare.ApprovedDate = DateTime.Now;
@@ -194,7 +192,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 
             if (hasPointOfCare)
             {
-                servicePointOfCare.FkExternalRecordStateTypeId = (bool)model.Approve ? (int)RecordStateTypeEnum.APPROVED : (int)RecordStateTypeEnum.DISAPPROVED;
+                servicePointOfCare.FkExternalRecordStateTypeId = (bool)model.Approve ? (int)RecordStateTypeEnum.Approved : (int)RecordStateTypeEnum.Refused;
 				if ((bool)model.Approve)
 				{
 					servicePointOfCare.ExternalApprovedDate = DateTime.Now;

@@ -1,57 +1,28 @@
 using Torsavex.CES.API.Core.Data;
-using Torsavex.CES.API.Core.Data.Entities.ConceptRecipientType;
-using Torsavex.CES.API.Core.Data.Entities.Core;
-using Torsavex.CES.API.Core.Data.Entities.Dashboard;
 using Torsavex.CES.API.Core.Data.Entities.Documents;
-using Torsavex.CES.API.Core.Data.Entities.Filters;
-using Torsavex.CES.API.Core.Data.Entities.Legislation;
-using Torsavex.CES.API.Core.Mail.Interfaces;
 using Microsoft.AspNetCore.SignalR;
 using Microsoft.EntityFrameworkCore;
-using Torsavex.CES.API.Core.Data.Entities.LifeLong;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Recipients;
 using Torsavex.CES.API.Core.Data.Entities.Requirements;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Data.Entities.TablesLookup;
-using Torsavex.CES.API.Core.Data.Entities.Translations;
 using Torsavex.CES.API.Core.Data.Entities.Users;
 using Torsavex.CES.API.Core.Data.Interfaces;
-using Torsavex.CES.API.Core.Data.Interfaces.Logger;
 using Torsavex.CES.API.Core.Domain.Extensions;
-using Torsavex.CES.API.Core.Domain.Logger;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Commoness;
-using Torsavex.CES.API.Core.Domain.Models.Communities;
 using Torsavex.CES.API.Core.Domain.Models.Documents;
-using Torsavex.CES.API.Core.Domain.Models.Organization;
-using Torsavex.CES.API.Core.Domain.Models.Recipient;
-using Torsavex.CES.API.Core.Domain.Models.Requirement;
 using Torsavex.CES.API.Core.Domain.Models.Services;
-using Torsavex.CES.API.Core.Domain.Models.TablesLookup;
-using Torsavex.CES.API.Core.Domain.Models.User;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
 using System;
 using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using Torsavex.CES.API.Core.Domain.Enums;
-using Torsavex.CES.API.Core.Domain.Models.TreeObjects;
-using Torsavex.CES.API.Core.Services.Interfaces.Clone;
-using Torsavex.CES.API.Core.Services.Interfaces.Communities;
-using Torsavex.CES.API.Core.Services.Interfaces.Committees;
-using Torsavex.CES.API.Core.Services.Interfaces.Common;
 using Torsavex.CES.API.Core.Services.Interfaces.Documents;
-using Torsavex.CES.API.Core.Services.Interfaces.Dto;
-using Torsavex.CES.API.Core.Services.Interfaces.EntityLog;
-using Torsavex.CES.API.Core.Services.Interfaces.Legislations;
 using Torsavex.CES.API.Core.Services.Interfaces.Organizations;
 using Torsavex.CES.API.Core.Services.Interfaces.PointsOfCare;
 using Torsavex.CES.API.Core.Services.Interfaces.Recipients;
-using Torsavex.CES.API.Core.Services.Interfaces.Requirements;
-using Torsavex.CES.API.Core.Services.Interfaces.TablesLookup;
-using Torsavex.CES.API.Core.Services.Interfaces.Translations;
 using Torsavex.CES.API.Core.Services.Interfaces.Users;
 using LinqKit;
 using Microsoft.AspNetCore.Identity;
@@ -161,7 +132,6 @@ public partial class ServiceService: IServiceService
         // Services Legislations
         foreach (Data.Entities.Services.ServicesLegislation sl in oldService.ServicesLegislations)
         {
-            sl.FkLegislationId = 0;
             sl.FkServiceVersion = newService.PkServiceVersion;
 
             newService.ServicesLegislations.Add(sl);
@@ -170,7 +140,6 @@ public partial class ServiceService: IServiceService
         // Services Service Rules
         foreach (Data.Entities.Services.ServicesServiceRule ssr in oldService.ServicesServiceRules)
         {
-            ssr.FkServiceRuleId = 0;
             ssr.FkServiceVersion = newService.PkServiceVersion;
 
             newService.ServicesServiceRules.Add(ssr);

@@ -8,33 +8,22 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Helpers;
-using Torsavex.CES.API.Core.Domain.Models.Services.Params;
 using Torsavex.CES.API.Core.Data.Entities.Events;
 using Torsavex.CES.API.Core.Data.Interfaces;
 using Torsavex.CES.API.Core.Data.Entities.Requirements;
 using Torsavex.CES.API.Core.Data.Entities.RecordStateTypes;
 using Torsavex.CES.API.Core.Data.Entities.Users;
-using Torsavex.CES.API.Core.Domain.Models.Services.Details;
-using Torsavex.CES.API.Core.Domain.Helpers.CompleteParser;
 
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.Permissions;
-using Torsavex.CES.API.Core.Data.Entities.History;
-using Torsavex.CES.API.Core.Domain.Models.Services.Advance;
 using Torsavex.CES.API.Core.Domain.Models.Users;
-using Torsavex.CES.API.Core.Domain.Models.Services.Logs;
-using Torsavex.CES.API.Core.Data.Entities.Files;
-using Torsavex.CES.API.Core.Domain.Models.Services.Related;
-using Torsavex.CES.API.Core.Data.Entities.Roles;
-using Torsavex.CES.API.Core.Domain.Models.Config;
-using Torsavex.CES.API.Core.Services.Interfaces.Logger;
 
 namespace Torsavex.CES.API.Core.Services.Services
 {
     public partial class ServiceService : IServiceService
     {
 
-        public async Task SearchSimpleAsync(ServiceSimpleParams model, PagingModel<ServiceResultModel> paging, List<CentralistaProfileOrganizationModel> profiles, string sortBy)
+        public async Task SearchSimpleAsync(ServiceSearchModel model, PagingModel<ServiceResultModel> paging, IEnumerable<ProfileModel> profiles, string sortBy)
         {
             var queryResult = serviceRepository.Select()
                 .Include(x => x.FkOrganizationParent)

@@ -14,7 +14,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 {
     public partial class ServiceService : IServiceService
     {
-        public async Task<GenericApiResponse> ChangeState(ServiceChangeStateModel model)
+        public async Task<GenericApiResponse> ChangeStateAsync(ServiceChangeStateModel model, bool OverridePermission = false)
         {
             GenericApiResponse response = GenericApiResponse.Ok;
             var dtNow = DateTime.Now;
@@ -53,7 +53,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                 switch (model.RecordStateId ?? 0)
                 {
-                    case (int)ServiceRecordState.Ready:
+                    case (int)RecordStateTypeEnum.Submitted:
                         {
                             var (valid, message) = await ValidateService(service);
                             if (!valid)
@@ -67,12 +67,12 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 if (permResponse.Code != ErrorCodes.Ok) return permResponse;
                             }
 
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.Draft)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
 
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.Ready;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Submitted;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -80,7 +80,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.PendingApproval:
+                    case (int)RecordStateTypeEnum.PendingApproval:
                         {
                             if (!OverridePermission)
                             {
@@ -88,12 +88,12 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 if (permResponse.Code != ErrorCodes.Ok) return permResponse;
                             }
 
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.Ready)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
 
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.PendingApproval;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -101,16 +101,16 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.Correction:
+                    case (int)RecordStateTypeEnum.Refused:
                         {
                             var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.Revoke, (int)Domain.Enums.Action.Create);
                             if (permResponse.Code != ErrorCodes.Ok) return permResponse;
 
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.PendingApproval)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.Correction;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Refused;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
                             service.ServiceRefusals.Add(new ServiceRefusal()
@@ -125,16 +125,16 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.InHistory:
+                    case (int)RecordStateTypeEnum.Cancelled:
                         {
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.Draft
-                                && service.FkRecordStateTypeId != (int)ServiceRecordState.Correction)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft
+                                && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
 
                             service.InHistory = true;
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.InHistory;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -142,17 +142,17 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.Draft:
+                    case (int)RecordStateTypeEnum.Draft:
                         {
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.Ready
-                                && service.FkRecordStateTypeId != (int)ServiceRecordState.Correction)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted
+                                && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
 
-                            if (service.FkRecordStateTypeId == (int)ServiceRecordState.Ready)
+                            if (service.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted)
                             {
-                                service.FkRecordStateTypeId = (int)ServiceRecordState.Draft;
+                                service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
                                 service.Updated = dtNow;
                                 service.FkUpdatedBy = model.UserIdentity.Id;
 
@@ -160,7 +160,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                             }
                             else
                             {
-                                service.FkRecordStateTypeId = (int)ServiceRecordState.InHistory;
+                                service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Cancelled;
                                 service.InHistory = true;
                                 service.Updated = dtNow;
                                 service.FkUpdatedBy = model.UserIdentity.Id;
@@ -182,7 +182,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.Approved:
+                    case (int)RecordStateTypeEnum.Approved:
                         {
                             var (valid, message) = await ValidateService(service);
                             if (!valid)
@@ -195,7 +195,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.ApprovedOrRejected, (int)Domain.Enums.Action.Create);
                                 if (permResponse.Code != ErrorCodes.Ok) return permResponse;
                             }
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.PendingApproval)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
@@ -205,13 +205,13 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 .Include(x => x.ServicesPointsOfCares)
                                 .Include(x => x.DocumentsServices)
                                 .FirstOrDefaultAsync(o => o.PkServiceId == service.PkServiceId
-                                           && o.FkRecordStateTypeId == (int)ServiceRecordState.Approved
+                                           && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved
                                            && !o.InHistory
                                            && o.Active
                                            && !o.Deleted);
                             if (live != null)
                             {
-                                live.FkRecordStateTypeId = (int)ServiceRecordState.Replaced;
+                                live.FkRecordStateTypeId = (int)RecordStateTypeEnum.History;
                                 live.Updated = dtNow;
                                 live.FkUpdatedBy = model.UserIdentity.Id;
                                 live.InHistory = true;
@@ -229,7 +229,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 await serviceRepository.UpdateAsync(live);
                             }
 
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.Approved;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved;
                             service.ApprovedDate = dtNow;
                             service.FkApprovedBy = model.UserIdentity.Id;
                             service.ApprovedVersion = (live?.ApprovedVersion ?? 0) + 1;
@@ -271,12 +271,12 @@ namespace Torsavex.CES.API.Core.Services.Services
 
                             break;
                         }
-                    case (int)ServiceRecordState.Extinction:
+                    case (int)RecordStateTypeEnum.Extinct:
                         {
                             var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.Revoke);
                             if (permResponse.Code != ErrorCodes.Ok) return permResponse;
 
-                            if (service.FkRecordStateTypeId != (int)ServiceRecordState.Approved)
+                            if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
                             {
                                 return new(ErrorCodes.ServiceInInvalidState);
                             }
@@ -289,7 +289,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                                 return new(ErrorCodes.ActiveReceivers);
                             }
 
-                            service.FkRecordStateTypeId = (int)ServiceRecordState.Extinction;
+                            service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
                             await serviceRepository.UpdateAsync(service);

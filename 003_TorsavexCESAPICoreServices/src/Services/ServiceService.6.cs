@@ -1,7 +1,5 @@
-using Torsavex.CES.API.Core.Data.Entities.Groups;
 using Torsavex.CES.API.Core.Data.Entities.Services;
 using Torsavex.CES.API.Core.Data.Interfaces;
-using Torsavex.CES.API.Core.Data.Interfaces.Lucky;
 using Torsavex.CES.API.Core.Data.Interfaces.Services;
 using Torsavex.CES.API.Core.Data.Interfaces.Users;
 using Torsavex.CES.API.Core.Domain.Enums;
@@ -14,7 +12,6 @@ using Torsavex.CES.API.Core.Domain.Models.Requirements;
 using Torsavex.CES.API.Core.Domain.Models.Services;
 using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.Services;
-using Torsavex.CES.API.ElasticSearch.Query;
 using Torsavex.Export;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
@@ -29,7 +26,7 @@ namespace Torsavex.CES.API.Core.Services.Services
     /// </summary>
     public partial class ServiceService : Interfaces.Services.IServiceService
     {
-        public async Task<GenericApiResponse> Get(ServiceGetModel model)
+        public async Task<GenericApiResponse> GetAsync(ServiceGetModel model)
         {
             // Profiles are cached per user under a key built from the user id followed by the
             // username. The same user must always produce the same key for the cache to hit.
@@ -201,5 +198,52 @@ namespace Torsavex.CES.API.Core.Services.Services
 
             return response;
         }
+
+        // Projections of the loaded child rows into the result model. Names come from the rows'
+        // own name columns, which hold the Portuguese text.
+        private static ServiceRelatedServicesModel GetRelateds(ServiceRelated related) => new()
+        {
+            ServiceId = related.FkServiceId,
+            ServiceRelatedTypeId = related.FkServiceRelatedTypeId,
+            ServiceRelatedTypeName = related.FkServiceRelatedType?.Name
+        };
+
+        private static RecipientModel GetRecipients(Data.Entities.Recipients.Recipient recipient) => new()
+        {
+            RecipientId = recipient.PkRecipientId,
+            Name = recipient.Name,
+            Description = recipient.Description,
+            InformationLevel = recipient.InformationLevel,
+            RecipientTypeId = recipient.FkRecipientTypeId,
+            RecipientType = recipient.FkRecipientType?.Name
+        };
+
+        private static ServiceRuleModel GetServiceRules(ServicesServiceRule rule) => new()
+        {
+            ServiceRuleId = rule.FkServiceRuleId,
+            Name = rule.FkServiceRule?.Name,
+            LegislationId = rule.FkServiceRule?.FkLegislationId
+        };
+
+        private static LegislationModel GetLegislations(ServicesLegislation legislation) => new()
+        {
+            LegislationId = legislation.FkLegislationId,
+            Code = legislation.FkLegislation?.Code,
+            Name = legislation.FkLegislation?.Name
+        };
+
+        private static RequirementModel GetRequirements(Data.Entities.Requirements.Requirement requirement) => new()
+        {
+            RequirementId = requirement.PkRequirementId,
+            Name = requirement.Name,
+            Description = requirement.RequirementTexts?.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Description,
+            Document = GetAttachment(requirement.FkDocumentAttachment),
+            RecipientId = requirement.FkRecipientId,
+            ResultTypeId = requirement.FkResultTypeId,
+            DocumentRelated = GetAttachment(requirement.FkDocumentRelatedAttachment)
+        };
+
+        private static AttachmentModel GetAttachment(Data.Entities.Attachments.Attachment attachment) =>
+            attachment == null ? null : new() { Id = attachment.PkAttachmentId, Name = attachment.Name, Mime = attachment.Mime, Size = attachment.Size };
     }
 }

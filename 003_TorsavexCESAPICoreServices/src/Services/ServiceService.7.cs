@@ -8,7 +8,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 {
     public partial class ServiceService : IServiceService
     {
-        public async Task<List<Filter>> GetList(ListModel model)
+        public async Task<List<Filter>> GetListAsync(ListModel model)
         {
             // The language is checked against LanguagesEnum before any query runs.
             if (Enum.IsDefined(typeof(LanguagesEnum), model.Lang))
@@ -19,7 +19,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                 return await serviceRepository.Select()
                  .Include(x => x.ServiceTexts)
                  .Where(o => !o.Deleted)
-                 .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)DocumentStateTypeEnum.Publish : o.FkRecordStateTypeId == (int)DocumentStateTypeEnum.Publish || o.FkRecordStateTypeId == (int)DocumentStateTypeEnum.UpdatedPublished)
+                 .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved : o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft)
                  .Select(e => new Filter() { Id3 = new IdVersion(e.PkServiceId, e.PkServiceVersion), Name = e.ServiceTexts.FirstOrDefault(t => t.Language == model.Lang).Name, State = e.FkRecordStateTypeId })
                  .Distinct()
                 .OrderBy(o => o.Name).ToListAsync();

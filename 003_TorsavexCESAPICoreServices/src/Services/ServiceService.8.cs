@@ -25,7 +25,7 @@ public partial class ServiceService : IServiceService
     /// Replaces the editable content of one active, non-deleted, non-history version of a service,
     /// or branches to draft creation when that version is in state 5.
     /// </summary>
-    public async Task<GenericApiResponse> Update(ServiceUpdateModel model)
+    public async Task<GenericApiResponse> UpdateAsync(ServiceUpdateModel model)
     {
 
         (ErrorCodes error, IEnumerable<ProfileModel> profiles) = await CacheManager.GetUserProfiles(
@@ -46,6 +46,7 @@ public partial class ServiceService : IServiceService
                              .Include(x => x.ServiceRelateds)
                              .Include(x => x.Recipients)
                              .Include(x => x.ServicesLegislations)
+                             .Include(x => x.ServicesServiceRules)
                              .Include(x => x.Requirements)
                              .Include(x => x.ServiceVirtual)
                              .Include(x => x.ServiceSupport)
@@ -101,7 +102,7 @@ public partial class ServiceService : IServiceService
                    {
                        Data = new
                               {
-                                  serv.PkServiceId, serv.PkServiceVersion, serv.Code
+                                  ServiceId = serv.PkServiceId, ServiceVersion = serv.PkServiceVersion, serv.Code
                               }
                    };
         }
@@ -196,11 +197,11 @@ public partial class ServiceService : IServiceService
             }
 
             // Name follows the PT text; with no PT entry it becomes null.
-            serv.Name = serv.ServiceTexts.FirstOrDefault(t => t.Language == LanguagesEnum.PT.ToString())?.Name;
+            serv.Name = serv.ServiceTexts.FirstOrDefault(t => t.Language == LanguagesEnum.pt.ToString())?.Name;
         }
 
-        // These loops remove items from the same collection they enumerate.
-        foreach (ServiceRelated sr in serv.ServiceRelateds)
+        // These loops remove items from the collection they walk, so each walks a copy of it.
+        foreach (ServiceRelated sr in serv.ServiceRelateds.ToList())
         {
             serv.ServiceRelateds.Remove(sr);
         }
@@ -219,9 +220,7 @@ public partial class ServiceService : IServiceService
             }
         }
 
-        // ServicesServiceRules is not in the Include list above, so its contents here depend on
-        // how the repository loads the entity.
-        foreach (ServicesServiceRule sr in serv.ServicesServiceRules)
+        foreach (ServicesServiceRule sr in serv.ServicesServiceRules.ToList())
         {
             serv.ServicesServiceRules.Remove(sr);
         }
@@ -239,7 +238,7 @@ public partial class ServiceService : IServiceService
             }
         }
 
-        foreach (Recipient r in serv.Recipients)
+        foreach (Recipient r in serv.Recipients.ToList())
         {
             serv.Recipients.Remove(r);
         }
@@ -271,7 +270,7 @@ public partial class ServiceService : IServiceService
         serv.ProcessingTimeMinutes = model.ProcessingTime?.Minutes;
         serv.ProcessingTimeSeconds = model.ProcessingTime?.Seconds;
 
-        foreach (ServicesLegislation sl in serv.ServicesLegislations)
+        foreach (ServicesLegislation sl in serv.ServicesLegislations.ToList())
         {
             serv.ServicesLegislations.Remove(sl);
         }
@@ -329,7 +328,7 @@ public partial class ServiceService : IServiceService
             }
         }
 
-        foreach (Requirement r in serv.Requirements)
+        foreach (Requirement r in serv.Requirements.ToList())
         {
             serv.Requirements.Remove(r);
         }

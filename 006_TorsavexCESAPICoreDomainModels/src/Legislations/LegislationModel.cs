@@ -1,4 +1,5 @@
 using Torsavex.CES.API.Core.Domain.Models.Attachments;
+using Torsavex.CES.API.Core.Domain.Models.Settings.Legislations;
 
 namespace Torsavex.CES.API.Core.Domain.Models.Legislations
 {
@@ -11,5 +12,6 @@ namespace Torsavex.CES.API.Core.Domain.Models.Legislations
         public string Code { get; set; }
         public string Name { get; set; }
         public AttachmentModel Document { get; set; }
+        public IEnumerable<LegislationTextModel> Texts { get; set; }
     }
 }

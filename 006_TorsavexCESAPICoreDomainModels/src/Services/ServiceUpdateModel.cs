@@ -125,4 +125,8 @@ public class ServiceUpdateModel : UserRequester
     /// Processing time split into separate units.
     /// </summary>
     public ServiceProcessingTimeModel? ProcessingTime { get; set; }
+    /// <summary>
+    /// Picks, among the caller's profiles, the one of the organization that manages the service.
+    /// </summary>
+    public bool CurrentCustomerIdCheck(ProfileModel profile) => profile.OrganizationId == Organization?.Id;
 }

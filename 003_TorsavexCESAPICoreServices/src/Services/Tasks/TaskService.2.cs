@@ -1,11 +1,9 @@
 using System.Linq.Expressions;
 using Torsavex.CES.API.Core.Data;
-using Torsavex.CES.API.Core.Domain.Entities;
 using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Tasks;
-using Torsavex.CES.API.Core.Domain.Profiles;
 using Torsavex.CES.API.Core.Services.Interfaces.Tasks;
 
 namespace Torsavex.CES.API.Core.Services.Services.Tasks;
@@ -35,7 +33,7 @@ public partial class TaskService : ITaskService
         var paging = new PagingModel<TaskAssociationResultModel>(model.PageNumber, model.PageSize);
         await paging.ExecuteAsync(async () =>
         {
-            
+            await GetServiceTaskAssociations(model, profiles, sortBy, paging);
         });
 
         return new GenericApiResponse
@@ -54,14 +52,50 @@ public partial class TaskService : ITaskService
 
         var sortBy = model.SortBy;
         // Each search has its own default: "ServiceName" for associations, "objectTypeId" for end
-        // terms and "creationDate" for tasks.
+        // terms and "Name" for tasks.
         if (string.IsNullOrEmpty(model.SortBy))
             sortBy = "objectTypeId";
 
         var paging = new PagingModel<TaskSearchEndTermResultModel>(model.PageNumber, model.PageSize);
         await paging.ExecuteAsync(async () =>
         {
+            // The rows the end-term card counts: current approved organizations and services, visible
+            // to the caller, whose end date has passed.
+            var organizations = organizationRepository.Select()
+                .Where(o => !o.InHistory && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && o.EndDate < DateTime.Now)
+                .Where(PermissionsHelper.HasOrganizationPermission(model.UserIdentity.Id, profiles))
+                .Select(o => new TaskSearchEndTermResultModel
+                {
+                    ObjectTypeId = (int)ObjectTypeEnum.Organization,
+                    Id = new IdVersion() { Id = o.PkOrganizationId, Version = o.PkOrganizationVersion },
+                    Organization = new IdVersion() { Id = o.FkOrganizationParentId, Version = o.FkOrganizationParentVersion },
+                    Name = Convert.ToString(o.OrganizationTexts.FirstOrDefault(e => e.Language == model.UserIdentity.Language).Name),
+                    RecordStateTypeId = (int?)o.FkRecordStateTypeId,
+                    RecordStateType = (o.FkRecordStateType != null ? o.FkRecordStateType.RecordStateTypeTexts.FirstOrDefault(t => t.Language == model.UserIdentity.Language).Name : null),
+                    Code = o.Code,
+                    UpdatedBy = o.FkUpdatedByNavigation.DisplayName ?? o.FkCreatedByNavigation.DisplayName,
+                    StartDate = o.StartDate,
+                    EndDate = o.EndDate
+                });
 
+            var services = serviceRepository.Select()
+                .Where(o => !o.InHistory && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && o.EndDate < DateTime.Now)
+                .Where(PermissionsHelper.HasServicePermission(model.UserIdentity.Id, profiles))
+                .Select(o => new TaskSearchEndTermResultModel
+                {
+                    ObjectTypeId = (int)ObjectTypeEnum.Service,
+                    Id = new IdVersion() { Id = o.PkServiceId, Version = o.PkServiceVersion },
+                    Organization = new IdVersion() { Id = o.FkOrganizationParentId, Version = o.FkOrganizationParentVersion },
+                    Name = Convert.ToString(o.ServiceTexts.FirstOrDefault(e => e.Language == model.UserIdentity.Language).Name),
+                    RecordStateTypeId = (int?)o.FkRecordStateTypeId,
+                    RecordStateType = (o.FkRecordStateType != null ? o.FkRecordStateType.RecordStateTypeTexts.FirstOrDefault(t => t.Language == model.UserIdentity.Language).Name : null),
+                    Code = o.Code,
+                    UpdatedBy = o.FkUpdatedByNavigation.DisplayName ?? o.FkCreatedByNavigation.DisplayName,
+                    StartDate = o.StartDate,
+                    EndDate = o.EndDate
+                });
+
+            paging.QueryAsync = organizations.Concat(services).OrderBy(sortBy);
         });
 
         return new GenericApiResponse
@@ -80,12 +114,12 @@ public partial class TaskService : ITaskService
 
         var sortBy = model.SortBy;
         if (string.IsNullOrEmpty(model.SortBy))
-            sortBy = "creationDate";
+            sortBy = "Name";
 
         var paging = new PagingModel<TaskResultModel>(model.PageNumber, model.PageSize);
         await paging.ExecuteAsync(async () =>
         {
-
+            await FillTasksModelAsync(this, model, profiles, sortBy, paging);
         });
 
         return new GenericApiResponse

@@ -1,20 +1,17 @@
 using Torsavex.CES.API.Core.Data;
 using Torsavex.CES.API.Core.Data.Entities;
 using Torsavex.CES.API.Core.Data.Entities.Documents;
-using Torsavex.CES.API.Core.Data.Entities.Ensure;
 using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.PointsOfCare;
 using Torsavex.CES.API.Core.Data.Entities.Users;
-using Torsavex.CES.API.Core.Data.Helpers;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Tasks;
 using Torsavex.CES.API.Core.Domain.Models.Users;
-using Torsavex.CES.API.Core.Logger.Managers;
-using Torsavex.CES.API.Core.Services.Exceptions;
 using Torsavex.CES.API.Core.Services.Interfaces.Tasks;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
+using ObjectTypes = Torsavex.CES.API.Core.Domain.Enums.ObjectTypeEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +23,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
     {
         #region Get all with filters
 
-        public async Task FillTasksModelAsync(TaskMemory dbi, TaskQueryModel model, Dictionary<PropertyProfile, HashSet<int>> profiles, OrderByModel sortBy, PaginatingModel paging)
+        public async Task FillTasksModelAsync(TaskService dbi, TaskSearchModel model, IEnumerable<ProfileModel> profiles, string sortBy, PagingModel<TaskResultModel> paging)
         {
             var taskOrgs = Enumerable.Empty<Organization>().AsQueryable();
 
@@ -70,7 +67,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
                 // The permission check is an expression built from the user id and profiles, so it
                 // becomes part of the SQL and runs after all the other filters.
-                taskOrgs = taskOrgs.Where(model.UserIdentity.Id.HasOrganizationPermission(profiles));
+                taskOrgs = taskOrgs.Where(PermissionsHelper.HasOrganizationPermission(model.UserIdentity.Id, profiles));
             }
             else
             {
@@ -113,7 +110,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
                 // Document permission is checked against the same profiles map, using the
                 // document-specific predicate.
-                taskDoc = taskDoc.Where(model.UserIdentity.Id.HasDocumentPermission(profiles));
+                taskDoc = taskDoc.Where(PermissionsHelper.HasDocumentPermission(model.UserIdentity.Id, profiles));
             }
             else
             {
@@ -156,7 +153,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
                 // Point-of-care permission is checked against the same profiles map, using its own
                 // predicate.
-                taskPoC = taskPoC.Where(model.UserIdentity.Id.HasPointOfCarePermission(profiles));
+                taskPoC = taskPoC.Where(PermissionsHelper.HasPointOfCarePermission(model.UserIdentity.Id, profiles));
             }
             else
             {
@@ -198,7 +195,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
                 // Service permission is checked against the same profiles map, using its own
                 // predicate.
-                taskService = taskService.Where(model.UserIdentity.Id.HasServicePermission(profiles));
+                taskService = taskService.Where(PermissionsHelper.HasServicePermission(model.UserIdentity.Id, profiles));
             }
             else
             {

@@ -1,10 +1,7 @@
 using Torsavex.CES.API.Core.Data.Entities.RecordStateTypes;
 using Torsavex.CES.API.Core.Data.Entities.Services;
-using Torsavex.CES.API.Core.Domain.Constants;
-using Torsavex.CES.API.Core.Domain.Enumerations;
 using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Domain.Models;
-using Torsavex.CES.API.Core.Domain.Models.Accreditations;
 using Torsavex.CES.API.Core.Domain.Models.Tasks;
 using Torsavex.CES.API.Core.Services.Interfaces.Tasks;
 using Microsoft.EntityFrameworkCore;
@@ -21,7 +18,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
     {
         #region Associations
 
-        public async Task<TaskAssociation> GetServiceTaskAssociations(ServiceTaskAssociationsSearch model, List<SortCriteria> sortBy, Paging<TaskAssociationResultModel> paging)
+        public async Task GetServiceTaskAssociations(TaskSearchAssociationModel model, IEnumerable<ProfileModel> profiles, string sortBy, PagingModel<TaskAssociationResultModel> paging)
         {
             // This empty query is always replaced by the repository query on the next statement.
             var associations = Enumerable.Empty<ServicesPointsOfCare>().AsQueryable();
@@ -93,9 +90,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
             paging.QueryAsync = q.AsQueryable().OrderBy(sortBy);
             // The result is delivered only through paging.QueryAsync, which holds the unexecuted
-            // sorted query; the returned TaskAssociation is always null, so callers must read the
-            // page from paging rather than the return value.
-            return null;
+            // sorted query, so callers read the page from paging.
         }
 
         #endregion

@@ -57,4 +57,10 @@ public class DocumentsService
     [ForeignKey("FkServiceParentId,FkServiceParentVersion")]
     [InverseProperty("DocumentsServices")]
     public virtual Service FkServiceParent { get; set; } = null!;
+
+    /// <summary>
+    /// The user who made the link obsolete, set with ObsoletedDate.
+    /// </summary>
+    [Column("FK_Obsoleted_By")]
+    public int? ObsoletedBy { get; set; }
 }

@@ -86,5 +86,10 @@ namespace Torsavex.CES.API.Core.Data.Entities.Services
         [ForeignKey("FkServiceId,FkServiceVersion")]
         [InverseProperty("ServicesPointsOfCares")]
         public virtual Service FkService { get; set; }
+        /// <summary>
+        /// The user who made the link obsolete, set with ObsoletedDate.
+        /// </summary>
+        [Column("FK_Obsoleted_By")]
+        public int? ObsoletedBy { get; set; }
     }
 }
