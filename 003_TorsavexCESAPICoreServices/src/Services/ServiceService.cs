@@ -130,7 +130,7 @@ public partial class ServiceService :
 
         return new GenericApiResponse(ErrorCodes.None)
         {
-            Data = new { Id = service.PkServiceId, Version = service.PkServiceVersion, Code = service.Code },
+            Data = new { ServiceId = service.PkServiceId, ServiceVersion = service.PkServiceVersion, Code = service.Code },
         };
     }
 
