@@ -1404,6 +1404,7 @@ CREATE TABLE `documents_services` (
     `Approved_Date` datetime NULL,
     `Obsoleted_Date` datetime NULL,
     `FK_Approved_By` int NULL,
+    `FK_Obsoleted_By` int NULL,
     CONSTRAINT `PK_Documents_Services` PRIMARY KEY (`FK_Document_Id`, `FK_Document_Version`, `FK_Service_Parent_Id`, `FK_Service_Parent_Version`)
 ) CHARACTER SET=utf8mb4$$
 

@@ -121,7 +121,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
                             .Where(s => s.PkDocumentId < 0);
             }
 
-            var taskPoC = Enumerable.Empty<PointsOfCare>().AsQueryable();
+            var taskPoC = Enumerable.Empty<Data.Entities.PointsOfCare.PointsOfCare>().AsQueryable();
 
             // Points of care are included when no type filter is given or when their type id is
             // listed.
