@@ -119,8 +119,8 @@ namespace Torsavex.CES.API.Core.Services.Services
                 FkPointOfCareVersion = model.PointOfCareVersion.Value,
                 FkServiceId = service.PkServiceId,
                 FkServiceVersion = service.PkServiceVersion,
-                FkRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval,
-                FkExternalRecordStateTypeId = (int)RecordStateTypeEnum.PendingApproval,
+                FkRecordStateTypeId = (int)RecordStateTypeEnum.Submitted,
+                FkExternalRecordStateTypeId = (int)RecordStateTypeEnum.Submitted,
                 CreatedDate = DateTime.Now,
                 FkCreatedBy = model.UserIdentity.Id
             });
@@ -170,8 +170,8 @@ namespace Torsavex.CES.API.Core.Services.Services
                 && x.FkServiceVersion == model.ServiceVersion
                 && x.FkPointOfCareId == model.PointOfCareId
                 && x.FkPointOfCareVersion == model.PointOfCareVersion
-                && (x.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval
-                    || x.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval));
+                && (x.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted
+                    || x.FkExternalRecordStateTypeId == (int)RecordStateTypeEnum.Submitted));
 
             if (servicePointOfCare == default)
             {
