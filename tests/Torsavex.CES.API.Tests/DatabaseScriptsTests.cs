@@ -47,8 +47,9 @@ public class DatabaseScriptsTests
         using (var reader = new MySqlCommand("SELECT LOWER(CONCAT(table_name, '.', column_name)) FROM information_schema.columns WHERE table_schema = 'ces_schema_test'", connection).ExecuteReader())
             while (reader.Read())
                 columns.Add(reader.GetString(0));
-        Assert.Empty(context.Model.GetEntityTypes().Where(e => e.GetTableName() != null)
+        var missing = context.Model.GetEntityTypes().Where(e => e.GetTableName() != null)
             .SelectMany(e => e.GetProperties().Select(p => $"{e.GetTableName()}.{p.GetColumnName()}".ToLowerInvariant()))
-            .Where(c => !columns.Contains(c)));
+            .Where(c => !columns.Contains(c)).ToList();
+        Assert.Empty(missing);
     }
 }

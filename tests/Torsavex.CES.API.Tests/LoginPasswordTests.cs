@@ -8,14 +8,7 @@ public class LoginPasswordTests
     [Fact]
     public void StoredPasswordChecksOnlyTheSamePasswordSentThroughRsa()
     {
-        // The key pair comes from the settings; without one, a new pair is given through the environment.
-        if (Environment.GetEnvironmentVariable("RSA__PrivateKey") == null)
-        {
-            using var key = System.Security.Cryptography.RSA.Create(2048);
-            Environment.SetEnvironmentVariable("RSA__PublicKey", key.ExportSubjectPublicKeyInfoPem());
-            Environment.SetEnvironmentVariable("RSA__PrivateKey", key.ExportPkcs8PrivateKeyPem());
-        }
-
+        // The key pair comes from the API's settings (appsettings.json beside the tests).
         // Stored as the users service does; sent encrypted as the login form does; checked as the login does.
         var stored = RSA.Encrypt(PBKDF2.Generate("Secret#123"));
 

@@ -319,9 +319,8 @@ public static class DatabaseConfiguration
         try
         {
 
-            // The backslash separator is literal, so on Linux this path does not resolve to a
-            // Resources subfolder.
-            var iconPath = AppDomain.CurrentDomain.BaseDirectory + @"\Resources\";
+            // The Resources subfolder beside the application.
+            var iconPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 
             // A missing folder is only logged; GetFiles then throws and the catch below ends icon
             // loading.
@@ -499,6 +498,23 @@ public static class DatabaseConfiguration
             // The timestamp is the local time at first start, formatted yyyy/MM/dd HH:mm:ss; later
             // starts keep the stored value.
             await parameterRepository.AddAsync(CreateParameter(ParameterEnum.ElasticSearchJobLastRun, DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), 3));
+        }
+        // parameters 5 to 8, which the parameter service reads
+        if (!await parameterRepository.AnyAsync(p => p.Name.Equals(ParameterEnum.TokenTimeout.ToString())))
+        {
+            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.TokenTimeout, "60", 1));
+        }
+        if (!await parameterRepository.AnyAsync(p => p.Name.Equals(ParameterEnum.HierarchicalMaxLevel.ToString())))
+        {
+            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.HierarchicalMaxLevel, "10", 1));
+        }
+        if (!await parameterRepository.AnyAsync(p => p.Name.Equals(ParameterEnum.DuplicateThreshold.ToString())))
+        {
+            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.DuplicateThreshold, "80", 1));
+        }
+        if (!await parameterRepository.AnyAsync(p => p.Name.Equals(ParameterEnum.ProjectStartDate.ToString())))
+        {
+            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.ProjectStartDate, "2020/01/01 00:00:00", 3));
         }
 
         // Add default client
