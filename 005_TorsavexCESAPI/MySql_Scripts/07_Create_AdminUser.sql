@@ -3,6 +3,6 @@
 INSERT INTO `users` (`PK_User_Id`, `Username`, `Email`, `Name`, `Display_Name`, `Password`, `Is_GRA_User`,
     `Wrong_Tries`, `Blocked`, `Language`, `Notification_System`, `Notification_Email`,
     `Created`, `FK_Created_By`, `Active`, `Deleted`)
-VALUES (1, 'admin', 'admin', 'Administrador', 'Administrador', NULL, 1,
+VALUES (1, 'admin', 'admin', 'Administrador', 'Administrador', NULL, 0,
     0, 0, 'pt', 0, 0,
     NOW(), 1, 1, 0)$$

@@ -151,6 +151,7 @@ namespace Torsavex.CES.API.Core.Services.Notifications
                 notificationUsers.Add(new NotificationUser
                 {
                     FkCreatedBy = userFrom.PkUserId,
+                    FkSourceUserId = userFrom.PkUserId,
                     FkTargetUserId = u.PkUserId,
                     NotificationSystem = u.NotificationSystem,
                     NotificationEmail = u.NotificationEmail
@@ -189,7 +190,7 @@ namespace Torsavex.CES.API.Core.Services.Notifications
                 {
                     // Only recipients who opted in to email are addressed, and all of them go in a
                     // single send with the sender's username.
-                    List<string> destinations = usersTo.Where(u => notificationUsers.Where(u => u.NotificationEmail ?? false).Select(nu => nu.FkTargetUserId).Contains(u.PkUserId)).Select(u => u.Email).ToList();
+                    List<string> destinations = usersTo.AsEnumerable().Where(u => notificationUsers.Where(u => u.NotificationEmail ?? false).Select(nu => nu.FkTargetUserId).Contains(u.PkUserId)).Select(u => u.Email).ToList();
                     mailSender.SendDefaultMail(destinations, userFrom.Username, Title, Message);
                 }
             }

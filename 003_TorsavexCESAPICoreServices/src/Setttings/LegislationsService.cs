@@ -169,6 +169,7 @@ public class LegislationsService : ILegislationsService
         var entity = await legislationRepository
             .Get()
             .Include(x => x.LegislationTexts)
+            .Include(x => x.FkDocumentAttachment)
             .FirstOrDefaultAsync(e => e.PkLegislationId == model.LegislationId && !e.Deleted && e.Active);
         if (entity == null)
         {

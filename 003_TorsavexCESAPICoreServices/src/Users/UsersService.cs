@@ -59,7 +59,7 @@ namespace Torsavex.CES.API.Core.Services.Users
                 {
                     // Matches users that have at least one of the requested profiles, in any
                     // organization.
-                    q = q.Where(e => model.ProfileIds.Intersect(e.UsersProfiles.Select(p => p.FkProfileId)).Any());
+                    q = q.Where(e => e.UsersProfiles.Any(p => model.ProfileIds.Contains(p.FkProfileId)));
                 }
 
                 if (!string.IsNullOrEmpty(model.Username))

@@ -19,7 +19,7 @@ namespace Torsavex.CES.API.Core.Domain.Extensions
                 Id = int.Parse(nameidentifierClaim.Value),
                 Username = claims.SingleOrDefault(i => i.Type == "username")?.Value,
                 Name = claims.SingleOrDefault(i => i.Type == ClaimTypes.GivenName)?.Value,
-                DisplayName = claims.SingleOrDefault(i => i.Type == "displayName")?.Value,
+                DisplayName = claims.SingleOrDefault(i => i.Type == "displayname")?.Value,
                 Email = claims.Single(i => i.Type == ClaimTypes.Email).Value,
                 Language = claims.Single(i => i.Type == "language").Value,
                 Profiles = JsonSerializer.Deserialize<IEnumerable<ProfileModel>>(claims.Single(i => i.Type == "profiles").Value)
