@@ -213,7 +213,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             findParent = tourists.AddNew(new Object
                             {
                                 Name = servico,
-                                IdVersion = new IdVersion(id.Id, id.Version),
+                                IdVersion = new IdVersion(id.ServiceId, id.ServiceVersion),
                                 ParentName = entidadeTutelar,
                                 ParentIdVersion = tourists.GetParent(entidadeTutelar).ParentIdVersion
                             });
@@ -289,7 +289,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         if (ret.Data != null)
                         {
                             var id = ret.Data;
-                            findParent.IdVersion = new IdVersion(id.Id, id.Version);
+                            findParent.IdVersion = new IdVersion(id.ServiceId, id.ServiceVersion);
 
                         }
 

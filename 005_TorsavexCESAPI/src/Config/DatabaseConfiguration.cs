@@ -514,7 +514,7 @@ public static class DatabaseConfiguration
         }
         if (!await parameterRepository.AnyAsync(p => p.Name.Equals(ParameterEnum.ProjectStartDate.ToString())))
         {
-            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.ProjectStartDate, "2020/01/01 00:00:00", 3));
+            await parameterRepository.AddAsync(CreateParameter(ParameterEnum.ProjectStartDate, DateTime.Now.ToString("yyyy/MM/dd 00:00:00"), 3));
         }
 
         // Add default client

@@ -45,9 +45,9 @@ public class ImportStatus
 	[NotMapped]
 	public string Serialized {
 		get {
-			// Errors are kept as one CRLF-separated text; blank entries are dropped, and a null
+			// Errors are kept as one text of lines (AppendLine); blank entries are dropped, and a null
 			// Errors gives errors: null. "a\r\n\r\nb" becomes ["a","b"].
-			var errors = Errors?.Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
+			var errors = Errors?.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 			return JsonSerializer.Serialize(new
 			{
 				PKImportStatusId,
