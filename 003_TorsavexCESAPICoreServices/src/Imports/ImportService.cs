@@ -243,7 +243,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
             {
                 return defaultValue;
             }
-            return (T)Convert.ChangeType(cellValue, typeof(T));
+            return (T)Convert.ChangeType(cellValue, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         }
 
         private static string GetValue(ExcelRange cell, string defaultValue = null)

@@ -151,6 +151,7 @@ namespace Torsavex.CES.API.Core.Services.Notifications
                 notificationUsers.Add(new NotificationUser
                 {
                     FkCreatedBy = userFrom.PkUserId,
+                    FkSourceUserId = userFrom.PkUserId,
                     FkTargetUserId = u.PkUserId,
                     NotificationSystem = u.NotificationSystem,
                     NotificationEmail = u.NotificationEmail
