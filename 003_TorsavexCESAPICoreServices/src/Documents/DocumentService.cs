@@ -790,8 +790,9 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
             if (newObj)
             {
-                newDocument.PkDocumentId = 0;
+                newDocument.PkDocumentId = await fnSequenceRepository.GetNextValueAsync("document_sequence");
                 newDocument.PkDocumentVersion = 1;
+                newDocument.Code = await GenerateNewCode();
             }
             else
             {

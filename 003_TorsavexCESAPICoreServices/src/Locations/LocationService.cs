@@ -688,8 +688,9 @@ namespace Torsavex.CES.API.Core.Services.Locations
 
             if (newObj)
             {
-                newLocation.PkLocationId = 0;
+                newLocation.PkLocationId = await fnSequenceRepository.GetNextValueAsync($"location_sequence");
                 newLocation.PkLocationVersion = 1;
+                newLocation.Code = await GenerateNewCode();
             }
             else
                 newLocation.PkLocationVersion = await locationRepository.Select().Where(x => x.PkLocationId == location.Id).MaxAsync(x => x.PkLocationVersion) + 1;

@@ -67,10 +67,11 @@ public partial class ServiceService: IServiceService
         Data.Entities.Services.Service? newService = await serviceRepository.CloneAsync(oldService);
         if (newObj)
         {
-            // A key of 0 lets the store assign a new service id, and a new service always starts
+            // A new service takes the next id of its sequence and a new code, and always starts
             // at version 1.
-            newService.PkServiceId = 0;
+            newService.PkServiceId = await fnSequenceRepository.GetNextValueAsync("service_sequence");
             newService.PkServiceVersion = 1;
+            newService.Code = await GenerateNewCode();
         }
         else
         {

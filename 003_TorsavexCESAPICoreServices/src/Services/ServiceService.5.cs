@@ -290,6 +290,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                             }
 
                             service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
+                            service.EndDate = model.EndDate;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
                             await serviceRepository.UpdateAsync(service);
