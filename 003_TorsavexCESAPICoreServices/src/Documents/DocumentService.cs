@@ -434,6 +434,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
             {
                 Document? document = await documentRepository.Get()
                     .Include(x => x.DocumentTexts)
+                    .Include(x => x.FkDocumentType)
                     .Include(x => x.FkOrganizationParent)
                     .Include(x => x.DocumentsOrganizations)
                     .ThenInclude(x => x.FkOrganizationParent)

@@ -437,6 +437,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
                 var location = await locationRepository.Get()
                                                         .Include(x => x.FkOrganizationParent)
                                                         .Include(x => x.LocationTexts)
+                                                        .Include(x => x.FkLocationType).Include(x => x.FkIsland).Include(x => x.FkCounty).Include(x => x.FkParish)
                                                         .Include(x => x.LocationsOrganizations)
                                                         .ThenInclude(x => x.FkOrganizationParent)
                                                         .FirstOrDefaultAsync(x => x.PkLocationId == model.LocationId && x.PkLocationVersion == model.LocationVersion && !x.Deleted && x.Active && !x.InHistory);

@@ -30,7 +30,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                     .Include(x => x.DocumentsServices)
                     .Include(x => x.ServiceRelateds)
                     .Include(x => x.Recipients)
-                    .Include(x => x.ServicesLegislations)
+                    .Include(x => x.ServicesLegislations).ThenInclude(x => x.FkLegislation).ThenInclude(x => x.LegislationTexts)
                     .Include(x => x.Requirements)
                     .Include(x => x.ServiceVirtual)
                     .Include(x => x.ServiceSupport)
