@@ -434,6 +434,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
             {
                 Document? document = await documentRepository.Get()
                     .Include(x => x.DocumentTexts)
+                    .Include(x => x.FkDocumentType)
                     .Include(x => x.FkOrganizationParent)
                     .Include(x => x.DocumentsOrganizations)
                     .ThenInclude(x => x.FkOrganizationParent)
@@ -790,8 +791,9 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
             if (newObj)
             {
-                newDocument.PkDocumentId = 0;
+                newDocument.PkDocumentId = await fnSequenceRepository.GetNextValueAsync("document_sequence");
                 newDocument.PkDocumentVersion = 1;
+                newDocument.Code = await GenerateNewCode();
             }
             else
             {

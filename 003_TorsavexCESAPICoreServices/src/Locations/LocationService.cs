@@ -437,6 +437,7 @@ namespace Torsavex.CES.API.Core.Services.Locations
                 var location = await locationRepository.Get()
                                                         .Include(x => x.FkOrganizationParent)
                                                         .Include(x => x.LocationTexts)
+                                                        .Include(x => x.FkLocationType).Include(x => x.FkIsland).Include(x => x.FkCounty).Include(x => x.FkParish)
                                                         .Include(x => x.LocationsOrganizations)
                                                         .ThenInclude(x => x.FkOrganizationParent)
                                                         .FirstOrDefaultAsync(x => x.PkLocationId == model.LocationId && x.PkLocationVersion == model.LocationVersion && !x.Deleted && x.Active && !x.InHistory);
@@ -688,8 +689,9 @@ namespace Torsavex.CES.API.Core.Services.Locations
 
             if (newObj)
             {
-                newLocation.PkLocationId = 0;
+                newLocation.PkLocationId = await fnSequenceRepository.GetNextValueAsync($"location_sequence");
                 newLocation.PkLocationVersion = 1;
+                newLocation.Code = await GenerateNewCode();
             }
             else
                 newLocation.PkLocationVersion = await locationRepository.Select().Where(x => x.PkLocationId == location.Id).MaxAsync(x => x.PkLocationVersion) + 1;

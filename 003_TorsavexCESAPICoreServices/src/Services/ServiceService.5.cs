@@ -30,7 +30,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                     .Include(x => x.DocumentsServices)
                     .Include(x => x.ServiceRelateds)
                     .Include(x => x.Recipients)
-                    .Include(x => x.ServicesLegislations)
+                    .Include(x => x.ServicesLegislations).ThenInclude(x => x.FkLegislation).ThenInclude(x => x.LegislationTexts)
                     .Include(x => x.Requirements)
                     .Include(x => x.ServiceVirtual)
                     .Include(x => x.ServiceSupport)
@@ -290,6 +290,7 @@ namespace Torsavex.CES.API.Core.Services.Services
                             }
 
                             service.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
+                            service.EndDate = model.EndDate;
                             service.Updated = dtNow;
                             service.FkUpdatedBy = model.UserIdentity.Id;
                             await serviceRepository.UpdateAsync(service);
