@@ -45,6 +45,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                 .ThenInclude(x => x.FkOrganizationRelated).ThenInclude(x => x.OrganizationTexts)
                 .Include(x => x.OrganizationRelateds)
                 .ThenInclude(x => x.FkOrganizationRelatedType).ThenInclude(x => x.OrganizationRelatedTypeTexts)
+                .Include(x => x.OrganizationExternalSystems)
                 .Include(x => x.FkIconAttachment)
                 .Include(x => x.FkOrganizationParent)
                 .Include(x => x.FkApprovedByNavigation)

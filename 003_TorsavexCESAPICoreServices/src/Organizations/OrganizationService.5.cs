@@ -91,8 +91,8 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             foreach (var contact in oldOrganization.Contacts)
             {
                 // Zeroing the key lets the database assign a new identity, so the row is inserted
-                // for the new version instead of re-pointing the source row. Texts and external
-                // systems are handled the same way.
+                // for the new version instead of re-pointing the source row. Texts and related
+                // organizations are handled the same way.
                 contact.PkContactId = 0;
                 contact.FkOrganizationVersion = newOrganization.PkOrganizationVersion;
                 newOrganization.Contacts.Add(contact);
@@ -105,13 +105,12 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             }
             foreach (var orgRelated in oldOrganization.OrganizationRelateds)
             {
-                // Only the version reference changes here; the existing key values are kept.
+                orgRelated.PkOrganizationRelatedId = 0;
                 orgRelated.FkOrganizationVersion = newOrganization.PkOrganizationVersion;
                 newOrganization.OrganizationRelateds.Add(orgRelated);
             }
             foreach (var orgExternal in oldOrganization.OrganizationExternalSystems)
             {
-                orgExternal.PkOrganizationExternalId = 0;
                 orgExternal.FkOrganizationVersion = newOrganization.PkOrganizationVersion;
                 newOrganization.OrganizationExternalSystems.Add(orgExternal);
             }

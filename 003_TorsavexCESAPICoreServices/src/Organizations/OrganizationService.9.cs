@@ -33,7 +33,7 @@ public partial class OrganizationService : IOrganizationService
         {
             // Only the live row of the exact id and version is loaded, meaning not deleted, active
             // and not in history. The includes load the link collections that the approval branch
-            // stamps.
+            // stamps and what the index document reads.
             var organization = await organizationRepository.Get()
                 .Include(x => x.FkOrganizationParent)
                 .Include(x => x.FkAddress.FkCounty)
@@ -47,6 +47,13 @@ public partial class OrganizationService : IOrganizationService
                 .ThenInclude(x => x.FkOrganizationParent)
                 .Include(x => x.OrganizationsOrganizationFkOrganizationParents)
                 .Include(x => x.OrganizationTexts)
+                .Include(x => x.Contacts).ThenInclude(x => x.FkContactScope)
+                .Include(x => x.Contacts).ThenInclude(x => x.FkContactType)
+                .Include(x => x.OrganizationRelateds).ThenInclude(x => x.FkOrganizationRelatedType)
+                .Include(x => x.FkOrganizationType)
+                .Include(x => x.FkEconomicActivity)
+                .Include(x => x.FkDivision)
+                .Include(x => x.FkDivisionType)
                 .FirstOrDefaultAsync(x => x.PkOrganizationId == model.OrganizationId &&
                                           x.PkOrganizationVersion == model.OrganizationVersion && !x.Deleted &&
                                           x.Active && !x.InHistory);
