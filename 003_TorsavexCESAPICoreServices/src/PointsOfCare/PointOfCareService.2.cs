@@ -51,6 +51,10 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             .ThenInclude(x => x.FkChannelType)
             .ThenInclude(x => x.ChannelTypeTexts)
 
+            .Include(x => x.PointOfCareExternalSystems)
+            .Include(x => x.Requirements).ThenInclude(x => x.RequirementTexts)
+            .Include(x => x.Requirements).ThenInclude(x => x.FkDocumentAttachment)
+            .Include(x => x.Requirements).ThenInclude(x => x.FkDocumentRelatedAttachment)
             .Include(x => x.FkApprovedByNavigation)
             .Include(x => x.PointOfCareRefusals)
             .Include(x => x.FkCreatedByNavigation)

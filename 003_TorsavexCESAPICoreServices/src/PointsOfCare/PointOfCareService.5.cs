@@ -54,6 +54,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 var poc = await pointOfCareRepository.Get()
                     .Include(x => x.ServicesPointsOfCares).ThenInclude(x => x.FkService)
                     .Include(x => x.Contacts).ThenInclude(x => x.FkContactType)
+                    .Include(x => x.Contacts).ThenInclude(x => x.FkContactScope)
                     .Include(x => x.PointsOfCareOrganizations).ThenInclude(x => x.FkOrganizationParent)
                     .Include(x => x.FkAddress.FkCounty).Include(x => x.FkAddress.FkIsland).Include(x => x.FkAddress.FkParish)
                     .Include(x => x.FkChannel)

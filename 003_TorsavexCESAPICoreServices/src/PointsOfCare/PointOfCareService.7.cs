@@ -58,6 +58,8 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 .Include(x => x.ServicesPointsOfCares)
                     .ThenInclude(y => y.FkService)
                 .Include(x => x.PointsOfCareOrganizations)
+                .Include(x => x.PointOfCareExternalSystems)
+                .Include(x => x.Requirements)
                 .FirstOrDefaultAsync(x =>
                     x.PkPointOfCareId == model.PointOfCareId &&
                     x.PkPointOfCareVersion == model.PointOfCareVersion &&
