@@ -433,7 +433,7 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                     if (updateMessage.Code != ErrorCodes.Success)
                         return updateMessage;
 
-                    IdVersion newPoc = new IdVersion(updateMessage.Data.PointOfCareId, updateMessage.Data.PointOfCareVersion);
+                    IdVersion newPoc = new IdVersion(updateMessage.Data.PkPointOfCareId, updateMessage.Data.PkPointOfCareVersion);
 
                     poc = await pointOfCareRepository
                         .Get()
