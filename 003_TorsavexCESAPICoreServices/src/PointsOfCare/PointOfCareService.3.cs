@@ -105,6 +105,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 .Include(x => x.FkAddress)
                 .Include(x => x.Contacts)
                 .Include(x => x.FkOrganizationParent)
+                .Include(x => x.Requirements)
                 .FirstOrDefaultAsync(x => x.PkPointOfCareId == model.PointOfCareId
                 && x.PkPointOfCareVersion == model.PointOfCareVersion && !x.Deleted && x.Active && !x.InHistory);
 
