@@ -1,0 +1,61 @@
+using Hangfire;
+using Hangfire.Storage;
+using MySql.Data.MySqlClient;
+using Torsavex.CES.API.Core.Data.Misc;
+using Xunit;
+
+namespace Torsavex.CES.API.Tests;
+
+/// <summary>Users and profiles, mail, notifications, parameters and the timers, through the running API.</summary>
+[Collection("Api")]
+public class AdministrationJobTests(ApiFixture api)
+{
+    private async Task<(int Id, string Email)> CreateUserAsync(int profileId)
+    {
+        var email = $"{Guid.NewGuid():N}@mail.example";
+        var id = await api.CallAsync(HttpMethod.Post, "/users", new { name = email, email, language = "pt", active = true, profiles = new[] { new { profileId, organizationId = 1 } } });
+        return (id.GetInt32(), email);
+    }
+
+    [Fact]
+    public async Task AUserWithANewProfileIsFoundBySearchingThatProfile()
+    {
+        var profile = (await api.CallAsync(HttpMethod.Post, "/profiles", new { name = ApiFixture.Unique("Profile"), permissions = new[] { 11 } })).GetInt32();
+        var (_, email) = await CreateUserAsync(profile);
+        var found = await api.CallAsync(HttpMethod.Post, "/users/search", new { profileIds = new[] { profile } });
+        Assert.Equal(email, found.GetProperty("pageResult").GetProperty("$values").EnumerateArray().Single().GetProperty("email").GetString());
+    }
+
+    [Fact]
+    public async Task AGeneratedPasswordIsMailedToTheUser()
+    {
+        var (id, email) = await CreateUserAsync(3);
+        await api.CallAsync(HttpMethod.Put, "/users/generatepassword", new { userId = id });
+
+        // The SMTP debugging server that test.sh starts prints each mail it receives to this log.
+        for (var i = 0; i < 50 && !File.ReadAllText("/tmp/ces-smtp.log").Contains($"To: {email}"); i++) await Task.Delay(100);
+        Assert.Contains($"To: {email}", File.ReadAllText("/tmp/ces-smtp.log"));
+    }
+
+    [Fact]
+    public async Task TheSignedInUserHasANotificationCount() =>
+        Assert.True((await api.CallAsync(HttpMethod.Post, "/notifications/count", new { })).GetInt32() >= 0);
+
+    [Fact]
+    public async Task TheParameterSearchFindsTheSeededTokenTimeout()
+    {
+        var page = await api.CallAsync(HttpMethod.Post, "/parameter/search", new { name = "TokenTimeout" });
+        Assert.Equal("TokenTimeout", page.GetProperty("pageResult").GetProperty("$values")[0].GetProperty("name").GetString());
+    }
+
+    [Fact]
+    public void TheMaintenanceTimerIsRegisteredAtStart()
+    {
+        using (var connection = JobStorage.Current.GetConnection())
+            Assert.Contains(connection.GetRecurringJobs(), j => j.Id == "Maintenance");
+
+        using var db = new MySqlConnection(DataSettings.ConnectionString);
+        db.Open();
+        Assert.Equal(1L, new MySqlCommand("SELECT COUNT(*) FROM timer_jobs WHERE PK_Timer_Job_Id = 'Maintenance'", db).ExecuteScalar());
+    }
+}
