@@ -59,7 +59,7 @@ if [ ! -s /tmp/ces-kafka.bootstrap ] || ! answers "$(cut -d: -f2 /tmp/ces-kafka.
   for _ in $(seq 1 30); do [ -s /tmp/ces-kafka.bootstrap ] && break; sleep 1; done
 fi
 if ! answers 2525; then
-  (nohup setsid python3 -m smtpd -n -c DebuggingServer 127.0.0.1:2525 >/tmp/ces-smtp.log 2>&1 &)
+  (nohup setsid python3 -u -m smtpd -n -c DebuggingServer 127.0.0.1:2525 >/tmp/ces-smtp.log 2>&1 &)
   for _ in $(seq 1 10); do answers 2525 && break; sleep 1; done
 fi
 echo "services: reCAPTCHA 127.0.0.1:5601, Kafka $(cat /tmp/ces-kafka.bootstrap), SMTP 127.0.0.1:2525 up"
