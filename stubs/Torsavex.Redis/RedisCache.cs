@@ -30,24 +30,13 @@ namespace Torsavex.Redis
         public async Task<string> GetDeleteAsync(string key) => await Database.StringGetDeleteAsync(Key(key));
 
         /// <summary>
-        /// Returns the cached value, or runs create, stores its result as JSON and returns it.
+        /// Returns the cached value, or runs create, stores its result as JSON and returns it; with
+        /// refresh true the value is created and stored anew even when it is cached.
         /// </summary>
-        public async Task<T> GetIfNotCreateAsync<T>(string key, Func<Task<T>> create)
+        public async Task<T> GetIfNotCreateAsync<T>(string key, Func<Task<T>> create, bool refresh = false)
         {
-            var cached = await GetAsync(key);
+            var cached = refresh ? null : await GetAsync(key);
             if (cached != null) return JsonSerializer.Deserialize<T>(cached);
-
-            var value = await create();
-            await SetAsync(key, JsonSerializer.Serialize(value));
-            return value;
-        }
-
-        /// <summary>
-        /// As above; with refresh true the value is created and stored anew even when it is cached.
-        /// </summary>
-        public async Task<T> GetIfNotCreateAsync<T>(string key, Func<Task<T>> create, bool refresh)
-        {
-            if (!refresh) return await GetIfNotCreateAsync(key, create);
 
             var value = await create();
             await SetAsync(key, JsonSerializer.Serialize(value));
