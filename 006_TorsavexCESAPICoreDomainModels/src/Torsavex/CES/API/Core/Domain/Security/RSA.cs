@@ -20,16 +20,16 @@ namespace Torsavex.CES.API.Core.Domain.Security
         public static string Decrypt(string encryptedText) =>
             Encoding.UTF8.GetString(privateKey.Value.Decrypt(Convert.FromBase64String(encryptedText), RSAEncryptionPadding.Pkcs1));
 
+        private static readonly Lazy<IConfiguration> configuration = new(() => new ConfigurationBuilder()
+            .SetBasePath(AppContext.BaseDirectory)
+            .AddJsonFile("appsettings.json", optional: true)
+            .AddEnvironmentVariables()
+            .Build());
+
         private static System.Security.Cryptography.RSA Load(string key)
         {
-            var configuration = new ConfigurationBuilder()
-                .SetBasePath(AppContext.BaseDirectory)
-                .AddJsonFile("appsettings.json", optional: true)
-                .AddEnvironmentVariables()
-                .Build();
-
             var rsa = System.Security.Cryptography.RSA.Create();
-            rsa.ImportFromPem(configuration[key] ?? throw new InvalidOperationException($"Setting {key} is missing."));
+            rsa.ImportFromPem(configuration.Value[key] ?? throw new InvalidOperationException($"Setting {key} is missing."));
             return rsa;
         }
     }
