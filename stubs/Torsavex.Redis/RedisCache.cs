@@ -30,16 +30,19 @@ namespace Torsavex.Redis
         public async Task<string> GetDeleteAsync(string key) => await Database.StringGetDeleteAsync(Key(key));
 
         /// <summary>
-        /// Returns the cached value, or runs create, stores its result as JSON and returns it; with
-        /// refresh true the value is created and stored anew even when it is cached.
+        /// Returns the cached value, or runs create, stores its result and returns it; with
+        /// refresh true the value is created and stored anew even when it is cached. A number,
+        /// date or text is kept as plain text, as SetAsync stores it, and read back with Convert;
+        /// any other value is kept as JSON.
         /// </summary>
         public async Task<T> GetIfNotCreateAsync<T>(string key, Func<Task<T>> create, bool refresh = false)
         {
+            var plain = typeof(IConvertible).IsAssignableFrom(typeof(T));
             var cached = refresh ? null : await GetAsync(key);
-            if (cached != null) return JsonSerializer.Deserialize<T>(cached);
+            if (cached != null) return plain ? (T)Convert.ChangeType(cached, typeof(T)) : JsonSerializer.Deserialize<T>(cached);
 
             var value = await create();
-            await SetAsync(key, JsonSerializer.Serialize(value));
+            await SetAsync(key, plain ? Convert.ToString(value) : JsonSerializer.Serialize(value));
             return value;
         }
 
