@@ -1,9 +1,11 @@
 using System.Text;
+using System.Text.Json;
+using OfficeOpenXml;
 using Xunit;
 
 namespace Torsavex.CES.API.Tests;
 
-/// <summary>Organizations, the tree view, the reports and the integration search, through HTTP.</summary>
+/// <summary>Organizations, their import, the tree view, the reports and the integration search, through HTTP.</summary>
 [Collection("Api")]
 public class OrganizationJobTests(ApiFixture api)
 {
@@ -26,6 +28,34 @@ public class OrganizationJobTests(ApiFixture api)
 
         var found = (await api.CallAsync(HttpMethod.Post, "/organizations/organization/search", new { name })).GetProperty("pageResult").GetProperty("$values");
         Assert.Equal(5, found.EnumerateArray().Single(o => o.GetProperty("organizationId").GetInt32() == id).GetProperty("recordStateTypeId").GetInt32());
+    }
+
+    [Fact]
+    public async Task TheImportPublishesAPossibleDuplicateAndReadsTheSavedProjectStartDate()
+    {
+        // Saving the project start date as it is leaves its text in the cache that the import reads.
+        var parameter = (await api.CallAsync(HttpMethod.Post, "/parameter/search", new { name = "ProjectStartDate" })).GetProperty("pageResult").GetProperty("$values")[0];
+        await api.CallAsync(HttpMethod.Put, "/parameter", await api.CallAsync(HttpMethod.Get, $"/parameter/{parameter.GetProperty("parameterId").GetInt32()}"));
+
+        // Columns 5 and 6 of "Entidades" hold the name and the parent; "Alfa Norte 2" is a possible duplicate of "Alfa Norte".
+        var prefix = ApiFixture.Unique("Import");
+        using var package = new ExcelPackage();
+        var sheet = package.Workbook.Worksheets.Add("Entidades");
+        sheet.Cells[1, 5].Value = "Entidade";
+        string[][] rows = [[$"{prefix} Sede", "Açores"], [$"{prefix} Alfa Norte", $"{prefix} Sede"], [$"{prefix} Alfa Norte 2", $"{prefix} Sede"]];
+        for (var i = 0; i < rows.Length; i++) (sheet.Cells[i + 2, 5].Value, sheet.Cells[i + 2, 6].Value) = (rows[i][0], rows[i][1]);
+        foreach (var name in new[] { "Entidades.Grupos", "Entidades.Tipos", "ListaAtividades_Económicas", "Divisões.Tipos", "Divisões.Ilha", "Divisões.Concelho", "Divisões.Freguesia" })
+            package.Workbook.Worksheets.Add(name).Cells[1, 1].Value = "Id";
+
+        var id = (await api.CallAsync(HttpMethod.Put, "/import/organization", new { name = "orgs.xlsx", data = Convert.ToBase64String(package.GetAsByteArray()) })).GetString();
+        var status = default(JsonElement);
+        for (var i = 0; i < 150 && !(status.ValueKind == JsonValueKind.Object && status.GetProperty("status").GetInt32() == 100); i++, await Task.Delay(200))
+            status = (await api.CallAsync(HttpMethod.Get, "/import")).GetProperty("$values").EnumerateArray().FirstOrDefault(s => s.GetProperty("id").GetString() == id);
+
+        Assert.Equal(100, status.GetProperty("status").GetInt32());
+        Assert.DoesNotContain(prefix, status.GetRawText());
+        var found = (await api.CallAsync(HttpMethod.Post, "/organizations/organization/search", new { name = prefix })).GetProperty("pageResult").GetProperty("$values");
+        Assert.Equal(rows.Select(r => (r[0], 5)).ToHashSet(), found.EnumerateArray().Select(o => (o.GetProperty("name").GetString(), o.GetProperty("recordStateTypeId").GetInt32())).ToHashSet());
     }
 
     [Fact]
