@@ -12,6 +12,7 @@ using Torsavex.CES.API.Core.Services.Notifications;
 using Torsavex.CES.API.ElasticSearch;
 using Torsavex.CES.API.Middlewares;
 using Torsavex.CES.API.TimerManager;
+using CorrelationId;
 using CorrelationId.DependencyInjection;
 using Hangfire;
 using Hangfire.MySql;
@@ -228,6 +229,7 @@ namespace Torsavex.CES.API
 
             app.UseSwagger();
             app.UseSwaggerUI(c => { c.SwaggerEndpoint("v1/swagger.json", "CES.API v1"); });
+            app.UseCorrelationId();
             app.UseExceptionMiddleware();
             app.UseDateTimeMiddleware();
             app.UseHttpsRedirection();

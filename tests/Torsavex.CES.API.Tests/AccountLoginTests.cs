@@ -12,12 +12,17 @@ public class AccountLoginTests(ApiFixture api)
     {
         var refresh = new HttpRequestMessage(HttpMethod.Get, "/account/refreshtoken");
         refresh.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await api.SignInAsync());
+        var correlationId = Guid.NewGuid().ToString();
+        refresh.Headers.Add("X-Correlation-ID", correlationId);
         var refreshed = await api.Client.SendAsync(refresh);
         Assert.Equal(HttpStatusCode.OK, refreshed.StatusCode);
         Assert.Equal(0, ApiFixture.Json(await refreshed.Content.ReadAsStringAsync()).GetProperty("code").GetInt32());
+        Assert.Equal(correlationId, refreshed.Headers.GetValues("X-Correlation-ID").Single());
 
+        // A call without a correlation id is given one.
         var withoutToken = await api.Client.GetAsync("/account/refreshtoken");
         Assert.NotEqual(HttpStatusCode.OK, withoutToken.StatusCode);
+        Assert.True(Guid.TryParse(withoutToken.Headers.GetValues("X-Correlation-ID").Single(), out _));
     }
 
     [Fact]
