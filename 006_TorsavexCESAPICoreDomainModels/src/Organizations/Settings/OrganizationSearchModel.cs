@@ -5,7 +5,6 @@ namespace Torsavex.CES.API.Core.Domain.Models.Organizations.Settings
     /// </summary>
     public class OrganizationSearchModel : BaseSearch
     {
-        public List<int?> Ids { get; set; }
         public string Code { get; set; }
         public string Name { get; set; }
         public string Abreviation { get; set; }
