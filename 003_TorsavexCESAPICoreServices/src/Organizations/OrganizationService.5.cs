@@ -49,6 +49,7 @@ namespace Torsavex.CES.API.Core.Services.Organizations
                 .Include(x => x.OrganizationTexts)
                 .Include(x => x.OrganizationRelateds)
                 .Include(x => x.OrganizationExternalSystems)
+                .Include(x => x.FkAddress)
                 .FirstOrDefaultAsync(o => o.PkOrganizationId == organization.Id && o.PkOrganizationVersion == organization.Version);
             
             if (oldOrganization == null)
@@ -85,6 +86,14 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             newOrganization.ApprovedVersion = null;
             newOrganization.InHistory = false;
             newOrganization.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
+            // The new version gets its own copy of the address, inserted with it and no longer
+            // listing the source.
+            if (oldOrganization.FkAddress != null)
+            {
+                oldOrganization.FkAddress.PkAddressId = 0;
+                oldOrganization.FkAddress.Organizations.Clear();
+                newOrganization.FkAddress = oldOrganization.FkAddress;
+            }
             // The new row is added before its children are attached, so the loops below set their
             // version from newOrganization.PkOrganizationVersion as assigned at this point.
             await this.organizationRepository.AddAsync(newOrganization, true);

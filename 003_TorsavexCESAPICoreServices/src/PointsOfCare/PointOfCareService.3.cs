@@ -342,6 +342,8 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 .Include(x => x.PointOfCareExternalSystems)
                 .Include(x => x.PointsOfCareOrganizations)
                 .Include(x => x.ServicesPointsOfCares)
+                .Include(x => x.FkChannel)
+                .Include(x => x.FkAddress)
                 .FirstOrDefaultAsync(o => o.PkPointOfCareId == pointOfCare.Id && o.PkPointOfCareVersion == pointOfCare.Version);
 
             if (oldPoc == null)
@@ -368,9 +370,23 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             newPoc.InHistory = false;
             newPoc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
 
+            // Zeroed identities make the database insert new rows for the new version: its own
+            // channel and address, no longer listing the source, then its children.
+            if (oldPoc.FkChannel != null)
+            {
+                oldPoc.FkChannel.PkChannelId = 0;
+                oldPoc.FkChannel.PointsOfCares.Clear();
+                newPoc.FkChannel = oldPoc.FkChannel;
+            }
+            if (oldPoc.FkAddress != null)
+            {
+                oldPoc.FkAddress.PkAddressId = 0;
+                oldPoc.FkAddress.PointsOfCares.Clear();
+                newPoc.FkAddress = oldPoc.FkAddress;
+            }
+
             await pointOfCareRepository.AddAsync(newPoc, true);
 
-            // Zeroed identities make the database insert new rows for the new version.
             foreach (var contact in oldPoc.Contacts)
             {
                 contact.PkContactId = 0;

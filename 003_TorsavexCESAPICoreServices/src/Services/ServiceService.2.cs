@@ -173,6 +173,23 @@ public partial class ServiceService: IServiceService
             newService.ServiceExternalRequirements.Add(sera);
         }
 
+        // Service Virtual and Service Support, one row each under the draft's id and version
+        if (oldService.ServiceVirtual != null)
+        {
+            oldService.ServiceVirtual.PkServiceId = newService.PkServiceId;
+            oldService.ServiceVirtual.PkServiceVersion = newService.PkServiceVersion;
+
+            newService.ServiceVirtual = oldService.ServiceVirtual;
+        }
+
+        if (oldService.ServiceSupport != null)
+        {
+            oldService.ServiceSupport.PkServiceId = newService.PkServiceId;
+            oldService.ServiceSupport.PkServiceVersion = newService.PkServiceVersion;
+
+            newService.ServiceSupport = oldService.ServiceSupport;
+        }
+
         // Services Organization
         if (!newObj)
         {
