@@ -58,4 +58,26 @@ public class AdministrationJobTests(ApiFixture api)
         db.Open();
         Assert.Equal(1L, new MySqlCommand("SELECT COUNT(*) FROM timer_jobs WHERE PK_Timer_Job_Id = 'Maintenance'", db).ExecuteScalar());
     }
+
+    [Fact]
+    public async Task TheMaintenanceTimerNotifiesEachOrganizationEndingIn30DaysOnItsOwn()
+    {
+        var parent = await api.CreateOrganizationAsync(ApiFixture.Unique("Ending parent"));
+        string[] names = [ApiFixture.Unique("Ending"), ApiFixture.Unique("Ending")];
+        using var db = new MySqlConnection(DataSettings.ConnectionString);
+        db.Open();
+        foreach (var name in names)
+            new MySqlCommand($"UPDATE organizations SET End_Date = DATE_ADD(CURDATE(), INTERVAL 30 DAY) WHERE PK_Organization_Id = {await api.CreateOrganizationAsync(name, parent)}", db).ExecuteNonQuery();
+
+        RecurringJob.TriggerJob("Maintenance");
+        var bodies = new List<string>();
+        for (var i = 0; i < 100 && bodies.Count < 2; i++, await Task.Delay(100))
+        {
+            bodies.Clear();
+            using var reader = new MySqlCommand($"SELECT Message_Body FROM notifications WHERE Message_Body LIKE '%{names[0]}%' OR Message_Body LIKE '%{names[1]}%'", db).ExecuteReader();
+            while (reader.Read()) bodies.Add(reader.GetString(0));
+        }
+        Assert.Equal(2, bodies.Count);
+        Assert.All(bodies, body => Assert.Single(names, body.Contains));
+    }
 }

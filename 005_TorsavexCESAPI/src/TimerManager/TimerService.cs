@@ -93,9 +93,9 @@ public class TimerService : ITimerService
 
         string title = "Entidades prestes a terminar a vigência";
                 
-        StringBuilder message = new StringBuilder();
         foreach (var rsp in rsps)
         {
+            StringBuilder message = new StringBuilder();
             message.AppendLine($"Entidade {rsp.Name} com o código {rsp.Code} em {(rsp.EndDate.Value.Date - DateTime.Now.Date).Days} dias;");
 
             IEnumerable<int> users = await usersService.GetEntityAdminUsersAsync(rsp.ParentIdVersion.Id.Value);
