@@ -1,3 +1,4 @@
+using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
 using OfficeOpenXml;
@@ -17,17 +18,31 @@ public class OrganizationJobTests(ApiFixture api)
         Assert.Equal(2, (await api.CallAsync(HttpMethod.Get, $"/organizations/organization/{id}/1")).GetProperty("recordStateTypeId").GetInt32());
 
         // What approval validates: NIPC, type, economic activity, division, group, address, the can-have flags.
-        await api.CallAsync(HttpMethod.Put, "/organizations/organization", new
+        object Fill(int version, string address) => new
         {
-            organizationId = id, organizationVersion = 1, nipc = "500000000", organizationTypeId = 1, economicActivityId = 1,
+            organizationId = id, organizationVersion = version, nipc = "500000000", organizationTypeId = 1, economicActivityId = 1,
             startDate = DateTime.Today, organizationActive = true, groupName = 1, canHaveServices = true, canHavePointsOfCare = true,
-            divisionTypeId = 1, divisionId = 1, parentOrganization = new { id = 1, version = 1 }, address = new { }, texts = ApiFixture.Texts(name)
-        });
+            divisionTypeId = 1, divisionId = 1, parentOrganization = new { id = 1, version = 1 }, address = new { address }, texts = ApiFixture.Texts(name),
+            organizationRelated = new[] { new { organizationId = new { id = 1, version = 1 }, organizationRelatedTypeId = 1 } }
+        };
+        await api.CallAsync(HttpMethod.Put, "/organizations/organization", Fill(1, "Rua A"));
         foreach (var state in new[] { 3, 4, 5 }) // submitted, pending approval, approved
             await api.CallAsync(HttpMethod.Put, "/organizations/organization/changestate", new { organizationId = id, organizationVersion = 1, recordStateId = state });
 
         var found = (await api.CallAsync(HttpMethod.Post, "/organizations/organization/search", new { name })).GetProperty("pageResult").GetProperty("$values");
         Assert.Equal(5, found.EnumerateArray().Single(o => o.GetProperty("organizationId").GetInt32() == id).GetProperty("recordStateTypeId").GetInt32());
+
+        // The approval indexes it, naming the organization it is related to.
+        using var index = new HttpClient();
+        var hits = "";
+        for (var i = 0; i < 50 && !hits.Contains("organizationRelateds"); i++, await Task.Delay(100))
+            hits = await (await index.PostAsync("http://127.0.0.1:9200/organization/_search", JsonContent.Create(new { query = new { term = new { id } } }))).Content.ReadAsStringAsync();
+        Assert.Equal("Açores", ApiFixture.Json(hits).GetProperty("hits").GetProperty("hits")[0].GetProperty("_source").GetProperty("organizationRelateds")[0].GetProperty("name").GetString());
+
+        // Editing the approved version makes version 2, whose own address changes without the approved one's.
+        Assert.Equal(2, (await api.CallAsync(HttpMethod.Put, "/organizations/organization", Fill(1, "Rua A"))).GetProperty("organizationVersion").GetInt32());
+        await api.CallAsync(HttpMethod.Put, "/organizations/organization", Fill(2, "Rua B"));
+        Assert.Equal("Rua A", (await api.CallAsync(HttpMethod.Get, $"/organizations/organization/{id}/1")).GetProperty("address").GetProperty("address").GetString());
     }
 
     [Fact]

@@ -50,6 +50,7 @@ public partial class OrganizationService : IOrganizationService
                 .Include(x => x.Contacts).ThenInclude(x => x.FkContactScope)
                 .Include(x => x.Contacts).ThenInclude(x => x.FkContactType)
                 .Include(x => x.OrganizationRelateds).ThenInclude(x => x.FkOrganizationRelatedType)
+                .Include(x => x.OrganizationRelateds).ThenInclude(x => x.FkOrganizationRelated)
                 .Include(x => x.FkOrganizationType)
                 .Include(x => x.FkEconomicActivity)
                 .Include(x => x.FkDivision)

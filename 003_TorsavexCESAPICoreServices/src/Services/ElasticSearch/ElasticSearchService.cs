@@ -85,7 +85,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     OrganizationRelateds = organization.OrganizationRelateds.Select(c => new
                     {
                         type = c.FkOrganizationRelatedType?.Name,
-                        name = c.FkOrganization?.Name
+                        name = c.FkOrganizationRelated?.Name
                     }).ToArray(),
                     Pt = new
                     {
@@ -373,7 +373,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                                                                  .Include(i => i.Contacts)
                                                                  .Include(i => i.FkAddress)
                                                                  .Include(i => i.FkEconomicActivity)
-                                                                 .Include(i => i.OrganizationRelateds)
+                                                                 .Include(i => i.OrganizationRelateds).ThenInclude(i => i.FkOrganizationRelated)
                                                                  .Include(i => i.OrganizationExternalSystems)
                                                                  .Include(i => i.OrganizationsOrganizationFkOrganizations)
                                                                  .ThenInclude(i => i.FkOrganizationParent)
