@@ -109,8 +109,7 @@ public abstract class ElasticSearchClient<TDocument> where TDocument : class
     }
 
     /// <summary>
-    /// Every failure, including the one thrown below, is logged and swallowed, so callers cannot
-    /// tell whether the write succeeded.
+    /// Every failure, including the one thrown below, is logged and then rethrown to the caller.
     /// </summary>
     public async Task CreateOrUpdateAsync(string id, TDocument document)
     {
@@ -130,11 +129,12 @@ public abstract class ElasticSearchClient<TDocument> where TDocument : class
         catch (Exception e)
         {
             LogEventViewer.OnError(e);
+            throw;
         }
     }
 
     /// <summary>
-    /// Deleting first means all indices of the same user are removed before the new cache is added.
+    /// Deleting first means the existing index of that name is removed before the new cache is added.
     /// </summary>
     protected async Task CreateCacheIndex(string indexName, IEnumerable<TDocument> documents)
     {
@@ -151,8 +151,7 @@ public abstract class ElasticSearchClient<TDocument> where TDocument : class
 
     /// <summary>
     /// The index name must have at least three parts separated by underscores, with the user id
-    /// third, or this throws. For "cache_org_42_x" every index containing "_42_" is deleted,
-    /// including other indices of that user.
+    /// third, or this throws. Only the index with exactly this name is deleted.
     /// </summary>
     protected async Task DeleteIfExistsAsync(string indexName, ElasticClient client)
     {
@@ -170,9 +169,8 @@ public abstract class ElasticSearchClient<TDocument> where TDocument : class
 
         foreach (string index in indexesNames)
         {
-            // Only the existing index name is lowercased, so a user id holding uppercase letters
-            // never matches.
-            if (index.ToLowerInvariant().Contains("_" + userId + "_"))
+            // Names are compared lowercased, since index names in the cluster are lowercase.
+            if (index.ToLowerInvariant() == indexName.ToLowerInvariant())
             {
                 await client.Indices.DeleteAsync(index);
             }
