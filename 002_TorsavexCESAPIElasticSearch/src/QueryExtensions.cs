@@ -23,7 +23,7 @@ public static class QueryExtensions
 
         string[] simpleWords = new string[] { "de", "do", "da", "a", "e", "no", "na", "em", "dos", "das", "com" };
 
-        string[] queryArray = query.Split(" ");
+        string[] queryArray = query.Split(" ", StringSplitOptions.RemoveEmptyEntries);
 
         List<string> queryList = new List<string>();
 
@@ -58,6 +58,11 @@ public static class QueryExtensions
 
         query = query.Trim();
 
+        if (query.Length == 0)
+        {
+            return query;
+        }
+
         string firstChar = query.Substring(0, 1);
         string lastChar = query.Substring(query.Length - 1, 1);
         int countDoubleQuotesMarks = query.ToCharArray().Count(i => i == '"');
@@ -90,7 +95,7 @@ public static class QueryExtensions
         {
             // firstChar and lastChar were taken before trimming and quote removal, so they can
             // differ from the current ends of the query.
-            string queryWithoutDoubleQuotesMarks = query.Substring(1, query.Length - 2);
+            string queryWithoutDoubleQuotesMarks = query.Trim('"', '“', '”');
 
             // Mixed typographic and straight quotes are normalised to straight quotes around the
             // inner text.
@@ -178,7 +183,7 @@ public static class QueryExtensions
                     queryListSwap[i] = $"[{format}";
                 }
             }
-            else if (tok.StartsWith("]") && tok.Length == 11)
+            else if (tok.EndsWith("]") && tok.Length == 11)
             {
                 DateTime.TryParse(tok.Replace("]", ""), out value);
 
