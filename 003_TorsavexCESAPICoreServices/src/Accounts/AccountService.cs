@@ -195,8 +195,12 @@ namespace Torsavex.CES.API.Core.Services.Accounts
 
         public async Task<GenericApiResponse> RefreshTokenAsync(UserIdentity userIdentity)
         {
-            // The user is not checked for null, blocked or deleted before a new token is created.
+            // The user is checked for null, blocked or deleted before a new token is created.
             var user = await userRepository.FirstOrDefaultAsync(u => u.PkUserId == userIdentity.Id);
+
+            if (user == null || user.Deleted) return new GenericApiResponse(ErrorCodes.TokenInvalid);
+
+            if (user.Blocked) return new GenericApiResponse(ErrorCodes.UserBlocked);
 
             var response = new GenericApiResponse(ErrorCodes.NoError)
             {
