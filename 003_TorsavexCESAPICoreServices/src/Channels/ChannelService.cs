@@ -69,6 +69,7 @@ namespace Torsavex.CES.API.Core.Services.Channels
                 paging.QueryAsync = query.AsQueryable()
                     .Select(e => new ChannelResultModel
                     {
+                        ChannelId = e.PkChannelId,
                         ChannelTypeId = e.FkChannelTypeId,
                         Texts = e.FkChannelType.ChannelTypeTexts.Select(t => new TextModel
                         {
