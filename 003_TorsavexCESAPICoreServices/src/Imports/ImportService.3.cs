@@ -382,6 +382,13 @@ namespace Torsavex.CES.API.Core.Services.Imports
 										OverrideDuplicate = aux.key,
 										UserIdentity = model.UserIdentity
 									});
+
+									if (poaPublishResult.Code != ErrorCodes.Successfull)
+									{
+										SetError(ws, i, messages, $"Erro ao passar para Published do pontoAtendimento com o nome {poaName} na linha {i}: {poaPublishResult.Description}");
+
+										continue;
+									}
 								}
 								else
 								{
