@@ -44,6 +44,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                 var counties = CreateMetadata(package.Workbook.Worksheets["Divisões.Concelho"]);
                 var parishes = CreateMetadata(package.Workbook.Worksheets["Divisões.Freguesia"]);
                 var createdObjects = new List<Object>();
+                var existingOrgs = new HashSet<Object>();
                 var sbErros = new StringBuilder();
                 // Row 1 holds headers, so the data row count is the last used row minus one. An
                 // empty sheet leaves Dimension null, and a header-only sheet makes this zero,
@@ -156,7 +157,8 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 {
                                     // The existing pair is still recorded so later rows naming it
                                     // as a parent can resolve it without a query, even though this
-                                    // row is reported as a duplicate.
+                                    // row, and any later row with the same pair, is reported as a
+                                    // duplicate.
                                     parentOrg = createdObjects.AddNew(new Object
                                     {
                                         Name = di.entidade,
@@ -164,10 +166,16 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                         ParentName = di.entidadeTutelar,
                                         ParentIdVersion = new Domain.Models.IdVersion(org2.FkOrganizationParentId, org2.FkOrganizationParentVersion),
                                     });
+                                    existingOrgs.Add(parentOrg);
 
                                     SetError(worksheetOrgs, row, sbErros, $"Já existe na base de dados uma entidade com o nome {di.entidade} com a entidade tutelar {di.entidadeTutelar} igual na linha {row}");
                                     continue;
                                 }
+                            }
+                            else if (existingOrgs.Contains(createdObjects.Get(di.entidade, di.entidadeTutelar)))
+                            {
+                                SetError(worksheetOrgs, row, sbErros, $"Já existe na base de dados uma entidade com o nome {di.entidade} com a entidade tutelar {di.entidadeTutelar} igual na linha {row}");
+                                continue;
                             }
                             
                             // se encontrar deve ser erro para já existente, se não encontrar deve dar erro de pai não existente, se encontrar deve preencher o nome
