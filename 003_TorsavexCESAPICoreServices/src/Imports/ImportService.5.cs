@@ -59,10 +59,11 @@ public partial class ImportService : Interfaces.Imports.IImportService
             var loadData = new Dictionary<string, string>();
             var organizations = new List<object>();
             var log = new StringBuilder();
+            ImportStatus importStatus = null;
 
             try
             {
-                var importStatus = new ImportStatus()
+                importStatus = new ImportStatus()
                 {
                     CreationDate = DateTime.UtcNow,
                     ImportType = model.ImportType,
@@ -162,18 +163,17 @@ public partial class ImportService : Interfaces.Imports.IImportService
                             throw new Exception(String.Format("Row[{0}] - No Name/Designacao", i));
                         }
 
-                        // The lookup uses the normalized entity name with parent ID 1, so the
-                        // location is matched by the institution's name, not by the "Concelho"
-                        // column.
+                        // The lookup uses the normalized "Concelho" value with parent ID 1, so the
+                        // location is matched by the region column, not by the institution's name.
                         var locationOut =
                             await _locationRepository.GetByDesignationAndParentID(
-                                designacao.ToString().NormalizeName(), 1);
+                                region.ToString().NormalizeName(), 1);
 
                         // An unmatched location is logged but not thrown, so it produces one log
                         // line and no stack trace.
                         if(locationOut == null)
                         {
-                            log.AppendLine($"Row[{i}] - Location {designacao} não encontrada");
+                            log.AppendLine($"Row[{i}] - Location {region} não encontrada");
                             continue;
                         }
 
@@ -220,11 +220,17 @@ public partial class ImportService : Interfaces.Imports.IImportService
             }
             catch(Exception ex)
             {
-                // Errors caught here are appended to the log, but the status is not updated, so a
-                // status saved as Running stays Running.
+                // Errors caught here are appended to the log, and a status record that exists is
+                // marked as Error.
                 log.AppendLine("Exception while opening a file");
                 log.AppendLine(ex.Message);
                 log.AppendLine(ex.StackTrace);
+                if (importStatus != null)
+                {
+                    importStatus.Status = StatusEnum.Error;
+                    importStatus.Log = log.ToString();
+                    await _importStatusRepository.Save(importStatus);
+                }
             }
 
         }
