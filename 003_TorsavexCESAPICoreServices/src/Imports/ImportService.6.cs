@@ -54,6 +54,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                 CreateMetadata(package.Workbook.Worksheets["Divisões.Freguesia"]);
 
                 var objects = new List<Object>();
+                var existingSites = new HashSet<Object>();
                 var errors = new StringBuilder();
                 var total = worksheet.Dimension.End.Row - 1;
 
@@ -125,7 +126,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             if (existing != null)
                             {
                                 // A site that already exists is still recorded, so later rows with
-                                // the same name and organisation reuse it instead of querying
+                                // the same name and organisation are rejected without querying
                                 // again. This row itself is marked as an error and skipped.
                                 current = objects.AddNew(new Object()
                                 {
@@ -134,6 +135,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                     ParentName = entidadeTutelar,
                                     ParentIdVersion = new IdVersion(existing.FkOrganizationParentId, existing.FkOrganizationParentVersion)
                                 });
+                                existingSites.Add(current);
                                 SetError(worksheet, row, errors, $"Já existe na base de dados um patrimonio com o nome {patrimonio} com a entidade tutelar {entidadeTutelar} igual na linha {row}");
                                 continue;
                             }
@@ -211,7 +213,14 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             });
                         }
                         else
+                        {
                             current = objects.Get(patrimonio, entidadeTutelar);
+                            if (existingSites.Contains(current))
+                            {
+                                SetError(worksheet, row, errors, $"Já existe na base de dados um patrimonio com o nome {patrimonio} com a entidade tutelar {entidadeTutelar} igual na linha {row}");
+                                continue;
+                            }
+                        }
 
                         // The location is read back so that the update below can pass on its
                         // existing texts and so the record state can be checked after updating.
