@@ -53,6 +53,10 @@ namespace Torsavex.CES.API.Core.Services.Notifications
                             break;
                     }
                 }
+                else
+                {
+                    _notifications = _notifications.Where(n => n.FkTargetUserId == model.UserIdentity.Id || n.FkSourceUserId == model.UserIdentity.Id);
+                }
                 if (model.NotificationActionId.HasValue)
                 {
                     // Action 1 keeps unread rows and action 2 keeps read rows.
