@@ -77,7 +77,7 @@ public class ObjectTypeService : IObjectTypeService
 
             // A newly created attachment already holds the same name and size, so this block
             // leaves it as built.
-            if (model.Icon.Name.ToLower() != objectTypeEntity.FkIconAttachment.Name.ToLower() && model.Icon.Size != objectTypeEntity.FkIconAttachment.Size)
+            if (model.Icon.Name.ToLower() != objectTypeEntity.FkIconAttachment.Name.ToLower() || model.Icon.Size != objectTypeEntity.FkIconAttachment.Size)
             {
                 objectTypeEntity.FkIconAttachment.Name = model.Icon.Name;
                 objectTypeEntity.FkIconAttachment.Mime = model.Icon.Mime;
