@@ -196,8 +196,10 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             if (!organization.StartDate.HasValue)
                 return (false, "Organization StartDate is null");
 
-            // This assumes the parent has a StartDate; a published parent without one throws here
-            // instead of returning an error.
+            // The parent must have a StartDate; a published parent without one is reported as an
+            // error.
+            if (!organization.FkOrganizationParent.StartDate.HasValue)
+                return (false, "Organization Parent StartDate is null");
             if (organization.StartDate.Value < organization.FkOrganizationParent.StartDate.Value)
                 return (false, "Start Date cannot be inferior than Organization StartDate");
 
