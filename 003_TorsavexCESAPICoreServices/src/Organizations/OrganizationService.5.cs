@@ -206,14 +206,14 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             foreach (LanguagesEnum language in Enum.GetValues(typeof(LanguagesEnum)))
             {
                 if (oldOrganization.OrganizationTexts
-                        .FirstOrDefault(t => t.Language == language.ToString()).Abreviation !=
+                        .FirstOrDefault(t => t.Language == language.ToString())?.Abreviation !=
                     newOrganization.OrganizationTexts.FirstOrDefault(t => t.Language == language.ToString())
-                        .Abreviation
+                        ?.Abreviation
                     ||
                     oldOrganization.OrganizationTexts
-                        .FirstOrDefault(t => t.Language == language.ToString()).Name !=
+                        .FirstOrDefault(t => t.Language == language.ToString())?.Name !=
                     newOrganization.OrganizationTexts.FirstOrDefault(t => t.Language == language.ToString())
-                        .Name)
+                        ?.Name)
                 {
                     return true;
                 }
