@@ -19,17 +19,17 @@ namespace Torsavex.CES.API.Core.Services.Organizations
         public async Task<IEnumerable<OrganizationEndDateResultModel>>
             GetEndDateAuthorizationOrganizations(int days)
         {
-            // The results are loaded first, and the thirty-day filter then runs in memory against
+            // The results are loaded first, and the days filter then runs in memory against
             // the local clock.
             var ret = await _unitOfWork.OrganizationService
                 .GetEndDateAuthorizationOrganizations(days);
 
-            // Math.Abs makes both end dates thirty days ahead and thirty days past match.
+            // Math.Abs makes both end dates that many days ahead and that many days past match.
             // Comparing .Date values ignores time of day, so the difference is always a whole
             // number of days. EndDate.Value throws if any returned row has a null EndDate.
             var ret2 = ret.Where(o =>
                 (Math.Abs((o.EndDate.Value.Date - DateTime.Now.Date)
-                    .TotalDays) == 30)).ToList();
+                    .TotalDays) == days)).ToList();
 
             return ret2;
         }
