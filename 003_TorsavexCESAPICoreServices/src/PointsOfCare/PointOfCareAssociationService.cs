@@ -37,6 +37,11 @@ public class PointOfCareAssociationService : IPointOfCareAssociationService
         if (code != ErrorCodes.Ok)
             return new GenericApiResponse(ErrorCodes.UserProfileGetFailed);
 
+        var poc = await pointsOfCareRepository.Get()
+            .FirstOrDefaultAsync(x => x.PkPointOfCareId == model.PointOfCareId && x.PkPointOfCareVersion == model.PointOfCareVersion);
+        if (poc == null || !PermissionsHelper.HasPointOfCarePermission(poc, model.UserIdentity.Id, profiles))
+            return new GenericApiResponse(ErrorCodes.PointOfCareNotFound);
+
         var sortBy = model.SortBy;
         if (string.IsNullOrEmpty(model.SortBy))
             sortBy = "ServiceName";
