@@ -228,9 +228,10 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
             TreeViewIdResultModel lastNode = new() { Id = poc.PkPointOfCareId, Version = poc.PkPointOfCareVersion };
             // The point becomes a leaf under its own parent organization. With no organizations at
             // all, the point alone is the tree.
-            if(ids.Any())
+            TreeViewIdResultModel parentNode = ids.Any() ? TreeView.TreeViewService.FindId(ids, poc.FkOrganizationParentId, poc.FkOrganizationParentVersion) : null;
+            if(parentNode is not null)
             {
-                TreeView.TreeViewService.FindId(ids, poc.FkOrganizationParentId, poc.FkOrganizationParentVersion).Children.Add(lastNode);
+                parentNode.Children.Add(lastNode);
             }
             else
             {
