@@ -46,11 +46,11 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
 
         public async Task<GenericApiResponse> UpdatePointOfCare(PointOfCareUpdateModel model)
         {
-            // The name check covers every version of the same point of care in that language. A
+            // The name check covers every other point of care in that language. A
             // match returns the "exists" error before any workflow validation runs, so no state
             // change is attempted.
             if (this.pointOfCareRepository.Get().Where(o =>
-                        o.PkPointOfCareId == model.PkPointOfCareId &&
+                        o.PkPointOfCareId != model.PkPointOfCareId &&
                         o.PointOfCareTexts.Any(t => t.Language == model.LanguageType && t.Name == model.PointOfCareName))
                 .Any()
             )
@@ -470,15 +470,19 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                     if (historic is not null && historic.lastOrDefault() == null)
                         continue;
 
-                    var userId = int.Parse(item?.ChangedBy?.PkUserIdNavigation?.TorsavexId);
+                    var hasUserId = int.TryParse(item?.ChangedBy?.PkUserIdNavigation?.TorsavexId, out var userId);
                     // The user's first profile language is preferred. The request language is used
                     // only when there is no profile language.
-                    var langUser = item?.ChangedBy?.PkUserIdNavigation?.Languages.First().ToString() ?? lang;
+                    var langUser = item?.ChangedBy?.PkUserIdNavigation?.Languages?.Select(l => l.ToString()).FirstOrDefault() ?? lang;
                     // This is one remote user lookup per exported row. Its data, with the chosen
                     // language, produces the changedBy label.
-                    var bearerUserResp = await nextGenApiClient.UserGetUserAsync(userId);
+                    UserModel user = null;
+                    if (hasUserId)
+                    {
+                        var bearerUserResp = await nextGenApiClient.UserGetUserAsync(userId);
 
-                    var user = new UserModel(langUser, bearerUserResp.data);
+                        user = new UserModel(langUser, bearerUserResp.data);
+                    }
 
                     var newItem = new
                     {
@@ -490,7 +494,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         name = item.PointOfCareTexts?.Where(o => o.Language == lang).Select(o => o.Name).FirstOrDefault(),
                         recordState = states.Where(o => o.PkRecordStateTypeId == item?.FkRecordStateType?.PkRecordStateTypeId).Select(o => o.RecordStateTypeTexts.Where(o => o.Language == lang).Select(t => t.RecordStateName).FirstOrDefault()).FirstOrDefault(),
                         changedOn = item?.ChangedOn?.ToString("dd-MM-yyyy HH:mm:ss:fff"),
-                        changedBy = user.userType,
+                        changedBy = user?.userType,
                     };
 
                     output.Add(newItem);
