@@ -10,6 +10,7 @@ using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
 using Torsavex.CES.API.Core.Data.Interfaces.Services;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.ElasticSearch;
+using Torsavex.CES.API.Core.Logger;
 using Torsavex.CES.API.Core.Services.Interfaces.ElasticSearch;
 using Torsavex.CES.API.ElasticSearch;
 using Torsavex.CES.API.ElasticSearch.Documents;
@@ -52,6 +53,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // before the index write is done. Callers cannot await or observe the indexing result.
             new Thread(async () =>
             {
+                try
+                {
                 // First throws InvalidOperationException if there is no "pt" text, and the one
                 // below does the same for "en". The organization must therefore carry both texts,
                 // loaded before this call, because the lambda reads them later on another thread.
@@ -115,6 +118,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                 // The entity id is also the document id, so indexing the same entity again
                 // overwrites its document instead of adding a second one.
                 await organizationIndice.CreateOrUpdateAsync(id, document);
+                }
+                catch (Exception ex)
+                {
+                    Log.OnError(ex);
+                }
             })
             {
                 IsBackground = true
@@ -129,6 +137,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // completes before the point of care is indexed.
             new Thread(async () =>
             {
+                try
+                {
                 // Both "pt" and "en" texts are required, because First throws when either is
                 // missing.
                 PointOfCareText pt = pointsOfCare.PointOfCareTexts.First(i => i.Language == "pt");
@@ -160,6 +170,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     }).ToArray()
                 };
                 await pointOfCareIndice.CreateOrUpdateAsync(id, document);
+                }
+                catch (Exception ex)
+                {
+                    Log.OnError(ex);
+                }
             })
             {
                 IsBackground = true
@@ -193,6 +208,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // before the service is indexed.
             new Thread(async () =>
             {
+                try
+                {
                 // Both language texts must exist, because First throws otherwise.
                 ServiceText pt = service.ServiceTexts.First(i => i.Language == "pt");
                 ServiceText en = service.ServiceTexts.First(i => i.Language == "en");
@@ -234,6 +251,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     En = new { type = "Service", en.Abreviation, en.ServiceProcedure, en.Name, en.Description, en.Keywords, en.VersionComments },
                 };
                 await serviceIndice.CreateOrUpdateAsync(id, document);
+                }
+                catch (Exception ex)
+                {
+                    Log.OnError(ex);
+                }
             })
             {
                 IsBackground = true
@@ -276,6 +298,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // the address is built from fields on the location itself, not from a linked Address.
             new Thread(async () =>
             {
+                try
+                {
                 // Both "pt" and "en" texts are required.
                 LocationText pt = location.LocationTexts.First(i => i.Language == "pt");
                 LocationText en = location.LocationTexts.First(i => i.Language == "en");
@@ -307,6 +331,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     }
                 };
                 await locationIndice.CreateOrUpdateAsync(id, document);
+                }
+                catch (Exception ex)
+                {
+                    Log.OnError(ex);
+                }
             })
             {
                 IsBackground = true
@@ -320,6 +349,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // before the document is indexed.
             new Thread(async () =>
             {
+                try
+                {
                 // Both "pt" and "en" texts are required.
                 DocumentText pt = document.DocumentTexts.First(i => i.Language == "pt");
                 DocumentText en = document.DocumentTexts.First(i => i.Language == "en");
@@ -341,6 +372,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     En = new { type = "Document", en.Abreviation, en.Name, en.Description, en.Legislation, en.VersionComments }
                 };
                 await documentIndice.CreateOrUpdateAsync(id, d);
+                }
+                catch (Exception ex)
+                {
+                    Log.OnError(ex);
+                }
             })
             {
                 IsBackground = true
@@ -371,9 +407,17 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             List<Organization> operations = organizationRepository.Select()
                                                                  .Include(i => i.FkOrganizationParent)
                                                                  .Include(i => i.Contacts)
+                                                                 .ThenInclude(c => c.FkContactScope)
+                                                                 .Include(i => i.Contacts)
+                                                                 .ThenInclude(c => c.FkContactType)
                                                                  .Include(i => i.FkAddress)
                                                                  .Include(i => i.FkEconomicActivity)
-                                                                 .Include(i => i.OrganizationRelateds).ThenInclude(i => i.FkOrganizationRelated)
+                                                                 .Include(i => i.FkDivision)
+                                                                 .Include(i => i.FkDivisionType)
+                                                                 .Include(i => i.OrganizationRelateds)
+                                                                 .ThenInclude(r => r.FkOrganizationRelatedType)
+                                                                 .Include(i => i.OrganizationRelateds)
+                                                                 .ThenInclude(r => r.FkOrganizationRelated)
                                                                  .Include(i => i.OrganizationExternalSystems)
                                                                  .Include(i => i.OrganizationsOrganizationFkOrganizations)
                                                                  .ThenInclude(i => i.FkOrganizationParent)
