@@ -50,7 +50,7 @@ public class LocationService : ILocationService
 
             // A null filter value leaves that filter out. Filters that are set all apply together.
             if (model.Public != null)
-                query = query.Where(o => o.Active == model.Public);
+                query = query.Where(o => o.LocationActive == model.Public);
             if (model.Id != null)
                 query = query.Where(o => o.PkLocationId == model.Id);
             if (model.OrganizationId != null)
