@@ -38,9 +38,8 @@ public class ReportService : IReportService
         // Export model content 
         if(model.Export is not null && model.Export.Value)
         {
-            // The filter requires at least one text in the user's language, but the name below is
-            // taken from the first text of any language. When no organization matches,
-            // organization is null and dereferencing it throws.
+            // The filter requires at least one text in the user's language, and the name below is
+            // taken from that language. When no organization matches, an empty name is exported.
             var organization = await organizationRepository.Select()
                 .Include(x => x.OrganizationTexts)
                 .Where(o => o.PkOrganizationId == (int)model.Organization.Id
@@ -49,7 +48,7 @@ public class ReportService : IReportService
                         && o.OrganizationTexts.Any(e => e.Language == model.UserIdentity.Language))
                 .FirstOrDefaultAsync();
 
-            return await ExportOrganizationCountAsync(organization.OrganizationTexts.FirstOrDefault().Name, count);
+            return await ExportOrganizationCountAsync(organization?.OrganizationTexts?.FirstOrDefault(t => t.Language == model.UserIdentity.Language)?.Name ?? string.Empty, count);
         }
 
         return new GenericApiResponse
@@ -70,8 +69,7 @@ public class ReportService : IReportService
         if (model.FilterOnline != null)
         {
             // Keeps an organization when any one of its services matches the online flag. The
-            // included services are not narrowed, so the counts below still cover every service
-            // the organization has.
+            // counts below are narrowed to the active services that match the flag.
             query = query.Where(o => o.Services.Any(s => s.ServiceVirtual.Virtual == model.FilterOnline));
         }
             
@@ -81,7 +79,7 @@ public class ReportService : IReportService
             // Services are flattened across the filtered organizations and grouped by category id.
             // The category name is taken from the first service of each group in the user's
             // language, and it is null when no text exists in that language.
-            var categoryResult = await query.SelectMany(o => o.Services)
+            var categoryResult = await query.SelectMany(o => o.Services.Where(s => s.FkRecordStateTypeId == 5 && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline)))
                                    .GroupBy(s => s.FkServiceCategoryId)
                                    .Select(o => new
                                    {
@@ -110,7 +108,7 @@ public class ReportService : IReportService
             OrganizationId = o.PkOrganizationId,
             OrganizationVersion = o.PkOrganizationVersion,
             OrganizationName = o.OrganizationTexts.Where(t => t.Language == model.UserIdentity.Language).Select(t => t.Name).FirstOrDefault(),
-            ServicesCount = o.Services.Count
+            ServicesCount = o.Services.Count(s => s.FkRecordStateTypeId == 5 && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline))
         }).ToListAsync();
         
         if (model.Export != null && model.Export.Value)
