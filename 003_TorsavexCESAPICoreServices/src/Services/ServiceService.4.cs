@@ -142,8 +142,8 @@ namespace Torsavex.CES.API.Core.Services.Services
                 },
                 ServiceRelateds = [.. service.ServicesRelateds.Select(ser => new ServiceRelatedServicesModel()
                 {
-                    ServiceId = ser.FkServiceId,
-                    ServiceName = ser.FkService?.Name,
+                    ServiceId = ser.FkRelatedServiceId,
+                    ServiceName = _entities.Services.Find(ser.FkRelatedServiceId)?.Name,
                     ServiceRelatedTypeId = ser.FkServiceRelatedTypeId,
                     ServiceRelatedTypeName = ser.FkServiceRelatedType?.ServiceRelatedTypeTexts.FirstOrDefault(t => t.Language == model.UserIdentity.Language)?.Name,
                 })],
@@ -533,7 +533,7 @@ namespace Torsavex.CES.API.Core.Services.Services
 
 
                 // Failures in the index call or the save are caught here, logged, and returned
-                // with the full exception text as the message, without an explicit rollback; the
+                // with a generic message, without an explicit rollback; the
                 // transaction is only rolled back when it is disposed at the end of the using
                 // scope.
                 try
@@ -545,16 +545,16 @@ namespace Torsavex.CES.API.Core.Services.Services
                     else
                     {
                         await _elasticSearchClientService.Update(MappingProfiles.ToGenericModel(esmodel, "es_services"));
-                        await _entities.SaveChangesAsync();
                     }
 
+                    await _entities.SaveChangesAsync();
                     await transaction.CommitAsync();
                     result.ResultObject = true;
                 }
                 catch (Exception e)
                 {
                     await _logErrorRepository.SaveException(e);
-                    result.Message = e.ToString();
+                    result.Message = "Ocorreu um erro ao processar o pedido";
                     return result;
                 }
             }
