@@ -350,7 +350,7 @@ public partial class ServiceService : IServiceService
         // IsVirtual or IsStateSupport is missing, the flag becomes false.
         serv.ServiceVirtual = new ServiceVirtual
                               {
-                                  Virtual              = model.Virtual?.IsVirtual!.Value ?? false,
+                                  Virtual              = model.Virtual?.IsVirtual ?? false,
                                   Url                  = model.Virtual?.Url,
                                   ExternalSystemId     = model.Virtual?.ExternalSystemId,
                                   ProcessId            = model.Virtual?.ProcessId,
@@ -359,7 +359,7 @@ public partial class ServiceService : IServiceService
         
         serv.ServiceSupport = new ServiceSupport()
                               {
-                                  StateSupport     = model.StateSupport?.IsStateSupport!.Value ?? false,
+                                  StateSupport     = model.StateSupport?.IsStateSupport ?? false,
                                   Url              = model.StateSupport?.Url,
                                   ExternalSystemId = model.StateSupport?.ExternalSystemId,
                                   ProcessId        = model.StateSupport?.ProcessId
