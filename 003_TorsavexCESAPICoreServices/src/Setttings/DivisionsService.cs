@@ -199,9 +199,9 @@ namespace Torsavex.CES.API.Core.Services.Setttings
 		private async Task<List<FilterNode>> GetDivisionHierarchicalNodes(int? parentId)
 		{
 			List<FilterNode> childrenList = null;
-			// Comparing with a null parentId selects the root divisions; unlike the other queries
-			// this one does not filter on Deleted or Active.
-			var dbChildren = divisionRepository.Select().Where(d => d.FkDivisionId == parentId);
+			// Comparing with a null parentId selects the root divisions; like the other queries
+			// this one skips deleted and inactive divisions.
+			var dbChildren = divisionRepository.Select().Where(d => d.FkDivisionId == parentId && !d.Deleted && d.Active);
 			foreach (var child in dbChildren)
 			{
 				// The list is created only when a first child is found, so a leaf division gets
