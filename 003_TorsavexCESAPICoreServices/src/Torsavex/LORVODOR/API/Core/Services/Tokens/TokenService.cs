@@ -141,7 +141,7 @@ public class TokenService : Interfaces.Tokens.ITokenService
             new(
                 "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname", (user.Name ?? "").Trim()),
             new(
-                "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/emailaddress", (user.Email + " " + user.Name).Trim()),
+                "http://schemas.xmlsoap.org/ws/2005/05/identity/claims/emailaddress", (user.Email ?? "").Trim()),
             new("profiles", JsonSerializer.Serialize(profiles)),
             new("language", lang),
             new("jti", jti)
