@@ -507,7 +507,7 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                 }
                 else
                 {
-                    await serviceAssociationService.AddAsync(new Domain.Models.Services.ServiceAssociation.ServiceAssociationAddModel
+                    var addMessage = await serviceAssociationService.AddAsync(new Domain.Models.Services.ServiceAssociation.ServiceAssociationAddModel
                     {
                         PointOfCareId = model.Target.Id,
                         PointOfCareVersion = model.Target.Version,
@@ -515,6 +515,9 @@ namespace Torsavex.CES.API.Core.Services.TreeView
                         ServiceVersion = service.PkServiceVersion,
                         UserIdentity = model.UserIdentity
                     });
+
+                    if (addMessage.Code != ErrorCodes.Success)
+                        return addMessage;
                 }
 
                 service.Updated = DateTime.Now;
