@@ -66,6 +66,8 @@ public class AdministrationJobTests(ApiFixture api)
         string[] names = [ApiFixture.Unique("Ending"), ApiFixture.Unique("Ending")];
         using var db = new MySqlConnection(DataSettings.ConnectionString);
         db.Open();
+        // the parent's own administrator is the one told
+        new MySqlCommand($"INSERT INTO users_profiles (FK_User_Id, FK_Profile_Id, Organization_Id, Created, FK_Created_By) VALUES (1, 1, {parent}, NOW(), 1)", db).ExecuteNonQuery();
         foreach (var name in names)
             new MySqlCommand($"UPDATE organizations SET End_Date = DATE_ADD(CURDATE(), INTERVAL 30 DAY) WHERE PK_Organization_Id = {await api.CreateOrganizationAsync(name, parent)}", db).ExecuteNonQuery();
 

@@ -286,7 +286,7 @@ namespace Torsavex.CES.API.Core.Services.Users
             }
 
             /* Verificar se o novo email ja existe */
-            var q = await userRepository.FirstOrDefaultAsync(x => x.PkUserId != user.PkUserId && (x.Username.ToLower().Equals(model.Email) || x.Email.ToLower().Equals(model.Email)));
+            var q = await userRepository.FirstOrDefaultAsync(x => x.PkUserId != user.PkUserId && (x.Username.ToLower().Equals(model.Email.ToLower()) || x.Email.ToLower().Equals(model.Email.ToLower())));
             if (q != null)
             {
                 return q.Deleted ? new GenericApiResponse(ErrorCodes.UsernameAlreadyInUseButWasDeleted) : new GenericApiResponse(ErrorCodes.UserAlreadyExists);
@@ -498,7 +498,7 @@ namespace Torsavex.CES.API.Core.Services.Users
                 .Include(x => x.UsersProfiles)
                     .ThenInclude(x => x.FkProfile)
                         .ThenInclude(x => x.ProfilesPermissions)
-                .Where(u => u.UsersProfiles.Any(up => up.FkProfile != null && (up.OrganizationId == EntityId || up.FkProfile.ProfilesPermissions.Any(pp => pp.FkPermissionId == (int)PermissionsEnum.ManageUsers))))
+                .Where(u => u.UsersProfiles.Any(up => up.FkProfile != null && (up.OrganizationId == EntityId && up.FkProfile.ProfilesPermissions.Any(pp => pp.FkPermissionId == (int)PermissionsEnum.ManageUsers))))
                 .Select(u => u.PkUserId);
 
             return q.ToList();
@@ -522,8 +522,8 @@ namespace Torsavex.CES.API.Core.Services.Users
             }
 
             // The new password is saved before the mail is sent. If sending fails the error is
-            // only logged and the call still returns Ok, leaving a password the user was never
-            // told.
+            // logged, the previous password is restored and the error is passed on to the caller.
+            var oldPassword = user.Password;
             string pass = PasswordExtensions.GenerateRandomPassword();
             user.Password = RSA.Encrypt(PBKDF2.Generate(pass));
 
@@ -536,6 +536,9 @@ namespace Torsavex.CES.API.Core.Services.Users
             catch (Exception ex)
             {
                 Log.OnError(ex);
+                user.Password = oldPassword;
+                await userRepository.UpdateAsync(user);
+                throw;
             }
 
             return GenericApiResponse.Ok;
