@@ -182,11 +182,12 @@ public static class DatabaseConfiguration
         }
         catch (Exception e)
         {
-            // The failure is logged and swallowed, so startup continues and InitializeDatabase
-            // then runs against whatever schema exists.
+            // The failure is logged and rethrown, so startup stops instead of running
+            // InitializeDatabase against a partial schema.
             transaction.Rollback();
             Log.OnError("Error populating database!");
             Log.OnError($"Error: {e.Message}");
+            throw;
         }
     }
 
