@@ -7,10 +7,11 @@ using Serilog.Context;
 
 namespace Torsavex.CES.API.Controllers
 {
-    public class ApiControllerBase : ControllerBase
+    public class ApiControllerBase : ControllerBase, IDisposable
     {
         UserIdentity userIdentity;
         SystemIdentity systemIdentity;
+        IDisposable requestPathProperty;
 
         private readonly IHttpContextAccessor httpContextAccessor;
         private readonly ICorrelationContextAccessor correlationContextAccessor;
@@ -25,8 +26,10 @@ namespace Torsavex.CES.API.Controllers
 
         void ConfigureSerilogProperties()
         {
-            GlobalLogContext.PushProperty("RequestPath", httpContextAccessor.HttpContext.Request.Path, false);
+            requestPathProperty = LogContext.PushProperty("RequestPath", httpContextAccessor.HttpContext.Request.Path, false);
         }
+
+        public void Dispose() => requestPathProperty?.Dispose();
 
         public Guid CorrelationId => Guid.Parse(correlationContextAccessor.CorrelationContext.CorrelationId);
 
