@@ -13,7 +13,6 @@ namespace Torsavex.CES.API.Controllers
     /// 
     /// </summary>
     [Route("es")]
-    [AllowAnonymous]
     [ApiController]
     public class ElasticSearchController : ApiControllerBase
     {
@@ -41,6 +40,7 @@ namespace Torsavex.CES.API.Controllers
         /// <param name="model"></param>
         /// <returns></returns>
         [HttpPost("search")]
+        [AllowAnonymous]
         public async Task<IActionResult> SearchAsync([FromBody] ElasticSearchSearchModel model)
         {
             return await elasticSearchService.SearchAsync(model);
@@ -51,6 +51,7 @@ namespace Torsavex.CES.API.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpGet("filters")]
+        [AllowAnonymous]
         public async Task<IActionResult> FiltersAsync()
         {
             return await elasticSearchService.GetFiltersAsync();
@@ -61,6 +62,7 @@ namespace Torsavex.CES.API.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpGet("import")]
+        [AuthorizeAPIBearer]
         public async Task ImportAsync()
         {
             await elasticSearchService.ImportAsync();
