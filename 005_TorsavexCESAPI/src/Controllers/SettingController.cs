@@ -424,7 +424,7 @@ namespace Torsavex.CES.API.Controllers
         /// <returns></returns>
         [HttpGet("divisions")]
         [HasPermission(PermissionsEnum.ManagingPlatformView, PermissionsEnum.ManagingPlatformDlete)]
-        public async Task<IActionResult> DivisionsListAsync([FromBody] ListModel model)
+        public async Task<IActionResult> DivisionsListAsync([FromQuery] ListModel model)
         {
             // The five lookups are awaited one after another, never in parallel, so every call to
             // divisionsService finishes before the next starts. Only the type list depends on the
