@@ -12,7 +12,7 @@ using Torsavex.CES.API.Core.Services.Interfaces.Objects;
 namespace Torsavex.CES.API.Controllers
 {
     /// <summary>
-    /// Only updateOrder carries a permission check; the other tree actions rely on the class-level
+    /// Only update and updateOrder carry a permission check; the other tree actions rely on the class-level
     /// bearer check alone.
     /// </summary>
     [Route("treeview")]
@@ -41,6 +41,7 @@ namespace Torsavex.CES.API.Controllers
         }
 
         [HttpPut("update")]
+        [HasPermission(PermissionsEnum.TREEVIEWMODIFY)]
         public async Task<IActionResult> UpdateNodeAsync([FromBody] TreeViewNodeUpdateModel model)
         {
             // The identity from the token replaces any value in the body, so updates are always
@@ -58,8 +59,7 @@ namespace Torsavex.CES.API.Controllers
         }
 
         /// <summary>
-        /// Reordering requires TREEVIEWMODIFY, while the plain node update above has no permission
-        /// attribute.
+        /// Reordering requires TREEVIEWMODIFY, as does the plain node update above.
         /// </summary>
         [HttpPut("updateOrder")]
         [HasPermission(PermissionsEnum.TREEVIEWMODIFY)]
