@@ -17,10 +17,10 @@ namespace Torsavex.CES.API.Core.Domain.Models.Account
         [RequiredIf("IsValid", false, AllowEmptyStrings = false)]
         public string RecaptchaToken { get; set; }
         /// <summary>
-        /// True when either username or password is non-empty. Example: both empty gives false, so
+        /// True only when GraUserInfo is set. Otherwise it is false, so
         /// all three fields become required.
         /// </summary>
-        public bool IsValid => !string.IsNullOrEmpty(Username) || !string.IsNullOrEmpty(Password);
+        public bool IsValid => GraUserInfo != null;
 
         /// <summary>
         /// Kept out of System.Text.Json serialization and out of request binding.
