@@ -9,9 +9,11 @@ namespace Torsavex.CES.API.Core.Domain.Models.Contacts
     public class ContactModel
     {
         [Required]
+        [Range(1, int.MaxValue)]
         public int ContactTypeId { get; set; }
         public string ContactTypeName { get; set; }
         [Required]
+        [Range(1, int.MaxValue)]
         public int ContactScopeId { get; set; }
         public string ContactScopeName { get; set; }
         [Required]
