@@ -99,7 +99,7 @@ namespace Torsavex.CES.API.Core.Domain.Helper
                     }
                 }
             }
-            else if (currentType.IsGenericType && typeof(IEnumerable).IsAssignableFrom(currentType))
+            else if ((currentType.IsGenericType || currentType.IsArray) && typeof(IEnumerable).IsAssignableFrom(currentType))
             {   //Verifique se o tipo é uma coleção
                 var enumerable1 = ConvertCollectionToObjects(obj1);
                 var enumerable2 = ConvertCollectionToObjects(obj2);
