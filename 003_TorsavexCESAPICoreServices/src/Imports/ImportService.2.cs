@@ -55,6 +55,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                 var metadataSubcategory = CreateMetadata(package.Workbook.Worksheets["SubCategoria"]);
 
                 var tourists = new List<Object>();
+                var existingServices = new HashSet<Object>();
                 var sb = new StringBuilder();
 
                 Service entity = null;
@@ -120,7 +121,8 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         // A name pair counts as already handled once it is in tourists, either
                         // because it was found in the database earlier in this run or because an
                         // earlier row created it. For a pair already seen, the database lookup is
-                        // skipped and the row goes on to update the same service.
+                        // skipped: a pair found in the database is rejected again, and one created
+                        // by an earlier row goes on to update the same service.
                         if (!tourists.ContainsName(servico, entidadeTutelar))
                         {
                             entity = await serviceRepository.Select()
@@ -133,8 +135,8 @@ namespace Torsavex.CES.API.Core.Services.Imports
 
                             // A service that already exists in the database with the same name and
                             // parent is recorded in tourists and then rejected for this row. A
-                            // later row with the same pair skips this lookup and reaches the
-                            // update path for that existing service.
+                            // later row with the same pair skips this lookup and is rejected as
+                            // well.
                             if (entity != null)
                             {
                                 findParent = tourists.AddNew(new Object
@@ -144,9 +146,15 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                     ParentName = entidadeTutelar,
                                     ParentIdVersion = new IdVersion(entity.FkOrganizationParentId, entity.FkOrganizationParentVersion)
                                 }); ;//já existe
+                                existingServices.Add(findParent);
                                 SetError(worksheet, row, sb, $"Já existe na base de dados um serviço com o nome {servico} com a entidade tutelar {entidadeTutelar} igual na linha {row}");
                                 continue;
                             }
+                        }
+                        else if (existingServices.Contains(tourists.Get(servico, entidadeTutelar)))
+                        {
+                            SetError(worksheet, row, sb, $"Já existe na base de dados um serviço com o nome {servico} com a entidade tutelar {entidadeTutelar} igual na linha {row}");
+                            continue;
                         }
 
                         // The parent organisation is looked up once per distinct name and then
