@@ -78,6 +78,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 
 				// List for the control of pontosAtendimento and entidadesTutelares
 				var poaAndEt = new List<Object>();
+				var existingPointsOfCare = new HashSet<Object>();
 
 				var messages = new StringBuilder();
 
@@ -162,12 +163,18 @@ namespace Torsavex.CES.API.Core.Services.Imports
 								});
 
 								// An existing record is still added to poaAndEt before the row is
-								// marked, so later rows with the same pair go to the update path
-								// instead of being rejected.
+								// marked, so later rows with the same pair are rejected too.
+								existingPointsOfCare.Add(parentModel);
 								SetError(ws, i, messages, $"Já existe na base de dados um pontoAtendimento com o nome {poaName} com a entidade tutelar {etName} igual na linha {i}");
 
 								continue;
 							}
+						}
+						else if (existingPointsOfCare.Contains(poaAndEt.Get(poaName, etName)))
+						{
+							SetError(ws, i, messages, $"Já existe na base de dados um pontoAtendimento com o nome {poaName} com a entidade tutelar {etName} igual na linha {i}");
+
+							continue;
 						}
 
 						// Verify if the entidade tutelar exists in the database
