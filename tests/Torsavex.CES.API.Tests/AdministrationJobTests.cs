@@ -38,8 +38,23 @@ public class AdministrationJobTests(ApiFixture api)
     }
 
     [Fact]
-    public async Task TheSignedInUserHasANotificationCount() =>
+    public async Task TheSignedInUserCountsAndSearchesOnlyTheirOwnNotifications()
+    {
         Assert.True((await api.CallAsync(HttpMethod.Post, "/notifications/count", new { })).GetInt32() >= 0);
+
+        // A notification between other users stays out of a search that names no type.
+        var body = ApiFixture.Unique("Not yours");
+        using var db = new MySqlConnection(DataSettings.ConnectionString);
+        db.Open();
+        new MySqlCommand($"INSERT INTO notifications (Message_Title, Message_Body, Created, FK_Created_By, Active, Deleted) VALUES ('Other', '{body}', NOW(), 1, 1, 0); " +
+            "INSERT INTO notification_users (FK_Notification_Id, FK_Source_User_Id, FK_Target_User_Id, Notification_Readed, Created, FK_Created_By, Active, Deleted) VALUES (LAST_INSERT_ID(), 1, 1, 0, NOW(), 1, 1, 0)", db).ExecuteNonQuery();
+        var found = await api.CallAsync(HttpMethod.Post, "/notifications/search", new { });
+        Assert.DoesNotContain(found.GetProperty("pageResult").GetProperty("$values").EnumerateArray(), n => n.GetProperty("messageBody").GetString() == body);
+    }
+
+    [Fact]
+    public async Task TheDivisionListsAnswerAPlainGet() =>
+        Assert.NotEmpty((await api.CallAsync(HttpMethod.Get, "/settings/divisions?lang=pt")).GetProperty("divisionTypeList").GetProperty("$values").EnumerateArray());
 
     [Fact]
     public async Task TheParameterSearchFindsTheSeededTokenTimeout()

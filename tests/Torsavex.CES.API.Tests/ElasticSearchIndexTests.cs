@@ -31,10 +31,13 @@ public class ElasticSearchIndexTests
         var alias = new AliasIndice(settings);
         var found = await alias.SearchAsync(new ElasticSearchSearchModel { Query = word });
         var missing = await alias.SearchAsync(new ElasticSearchSearchModel { Query = word, Index = ["pointofcare"] });
+        // Two spaces between words leave no empty word in the query.
+        var spaced = await alias.SearchAsync(new ElasticSearchSearchModel { Query = word + "  " + word });
 
         Assert.Equal(2, found.Total);
         Assert.Equal(new[] { "organization", "service" }, found.Items.Select(i => i.Index).OrderBy(i => i));
         Assert.Contains(found.Items, i => i.Code == "SRV-" + word && i.Id == word);
         Assert.Equal(0, missing.Total);
+        Assert.Equal(2, spaced.Total);
     }
 }

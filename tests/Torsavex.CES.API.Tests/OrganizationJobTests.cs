@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
@@ -53,11 +55,14 @@ public class OrganizationJobTests(ApiFixture api)
         await api.CallAsync(HttpMethod.Put, "/parameter", await api.CallAsync(HttpMethod.Get, $"/parameter/{parameter.GetProperty("parameterId").GetInt32()}"));
 
         // Columns 5 and 6 of "Entidades" hold the name and the parent; "Alfa Norte 2" is a possible duplicate of "Alfa Norte".
+        // An organization already in the database, named on two more rows, is refused on both.
         var prefix = ApiFixture.Unique("Import");
+        var existing = ApiFixture.Unique("Existing");
+        await api.CreateOrganizationAsync(existing);
         using var package = new ExcelPackage();
         var sheet = package.Workbook.Worksheets.Add("Entidades");
         sheet.Cells[1, 5].Value = "Entidade";
-        string[][] rows = [[$"{prefix} Sede", "Açores"], [$"{prefix} Alfa Norte", $"{prefix} Sede"], [$"{prefix} Alfa Norte 2", $"{prefix} Sede"]];
+        string[][] rows = [[$"{prefix} Sede", "Açores"], [$"{prefix} Alfa Norte", $"{prefix} Sede"], [$"{prefix} Alfa Norte 2", $"{prefix} Sede"], [existing, "Açores"], [existing, "Açores"]];
         for (var i = 0; i < rows.Length; i++) (sheet.Cells[i + 2, 5].Value, sheet.Cells[i + 2, 6].Value) = (rows[i][0], rows[i][1]);
         foreach (var name in new[] { "Entidades.Grupos", "Entidades.Tipos", "ListaAtividades_Económicas", "Divisões.Tipos", "Divisões.Ilha", "Divisões.Concelho", "Divisões.Freguesia" })
             package.Workbook.Worksheets.Add(name).Cells[1, 1].Value = "Id";
@@ -69,8 +74,19 @@ public class OrganizationJobTests(ApiFixture api)
 
         Assert.Equal(100, status.GetProperty("status").GetInt32());
         Assert.DoesNotContain(prefix, status.GetRawText());
+        foreach (var row in new[] { 5, 6 })
+            Assert.Contains(status.GetProperty("errors").GetProperty("$values").EnumerateArray(), e => e.GetString().Contains($"{existing} com a entidade tutelar Açores igual na linha {row}"));
         var found = (await api.CallAsync(HttpMethod.Post, "/organizations/organization/search", new { name = prefix })).GetProperty("pageResult").GetProperty("$values");
-        Assert.Equal(rows.Select(r => (r[0], 5)).ToHashSet(), found.EnumerateArray().Select(o => (o.GetProperty("name").GetString(), o.GetProperty("recordStateTypeId").GetInt32())).ToHashSet());
+        Assert.Equal(rows[..3].Select(r => (r[0], 5)).ToHashSet(), found.EnumerateArray().Select(o => (o.GetProperty("name").GetString(), o.GetProperty("recordStateTypeId").GetInt32())).ToHashSet());
+    }
+
+    [Fact]
+    public async Task TheReindexNeedsASignedInCaller()
+    {
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.Client.GetAsync("/es/import")).StatusCode);
+        var import = new HttpRequestMessage(HttpMethod.Get, "/es/import");
+        import.Headers.Authorization = new AuthenticationHeaderValue("Bearer", await api.SignInAsync());
+        Assert.Equal(HttpStatusCode.OK, (await api.Client.SendAsync(import)).StatusCode);
     }
 
     [Fact]
