@@ -5,5 +5,5 @@ set -euo pipefail
 cd "$(dirname "$0")"
 ./scripts/services.sh
 export KafkaProducerSettings__BootstrapServers="$(cat /tmp/ces-kafka.bootstrap)"
-cd 005_TorsavexCESAPI
+cd Torsavex.CES.API
 exec dotnet run --project Torsavex.CES.API.csproj --urls http://127.0.0.1:5000
