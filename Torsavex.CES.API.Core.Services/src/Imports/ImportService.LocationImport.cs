@@ -284,7 +284,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 
                         // The record state was read before the update, so it decides whether a
                         // publish is attempted. The publish sets record state 5.
-                        if (location.RecordStateTypeId == 2)
+                        if (location.RecordStateTypeId == (int)RecordStateTypeEnum.Draft)
                         {
                             var changeStateResult = await locationService.ChangeStateAsync(new LocationChangeStateModel()
                             {

@@ -111,7 +111,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         if (string.IsNullOrEmpty(di.entidadeTutelar))
                         {
                             var org0 = await organizationRepository.Select()
-                                .Where(o => o.FkOrganizationParentId == null && o.FkOrganizationParentVersion == null && o.FkRecordStateTypeId == 5)
+                                .Where(o => o.FkOrganizationParentId == null && o.FkOrganizationParentVersion == null && o.FkRecordStateTypeId == (int)Domain.Enums.RecordStateTypeEnum.Approved)
                                 .FirstOrDefaultAsync();
 
                             if (org0 != null)
@@ -339,7 +339,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         // State ids follow 2 Draft, 3 Submitted, 4 Approval, 5 Published. The
                         // three blocks run in sequence, each setting the local state so the next
                         // step fires, which moves a draft all the way to published in one pass.
-                        if (org.RecordStateTypeId == 2) // Draft -> Submitted
+                        if (org.RecordStateTypeId == (int)Domain.Enums.RecordStateTypeEnum.Draft) // Draft -> Submitted
                         {
                             var resultChange = await organizationService.ChangeStateAsync(new Domain.Models.Organizations.OrganizationChangeStateModel()
                             {
@@ -355,10 +355,10 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 continue;
                             }
 
-                            org.RecordStateTypeId = 3;
+                            org.RecordStateTypeId = (int)Domain.Enums.RecordStateTypeEnum.Submitted;
                         }
 
-                        if (org.RecordStateTypeId == 3) // Submitted -> Approval
+                        if (org.RecordStateTypeId == (int)Domain.Enums.RecordStateTypeEnum.Submitted) // Submitted -> Approval
                         {
                             var resultChange = await organizationService.ChangeStateAsync(new Domain.Models.Organizations.OrganizationChangeStateModel()
                             {
@@ -374,10 +374,10 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 continue;
                             }
 
-                            org.RecordStateTypeId = 4;
+                            org.RecordStateTypeId = (int)Domain.Enums.RecordStateTypeEnum.PendingApproval;
                         }
 
-                        if (org.RecordStateTypeId == 4) // Approval -> Published
+                        if (org.RecordStateTypeId == (int)Domain.Enums.RecordStateTypeEnum.PendingApproval) // Approval -> Published
                         {
                             var resultChange = await organizationService.ChangeStateAsync(new Domain.Models.Organizations.OrganizationChangeStateModel()
                             {

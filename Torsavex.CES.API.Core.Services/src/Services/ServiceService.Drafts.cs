@@ -94,7 +94,7 @@ public partial class ServiceService: IServiceService
         newService.ApprovedVersion = null;
         newService.InHistory = false;
         // A state of 2 marks the row as a draft, as the inline note says.
-        newService.FkRecordStateTypeId = 2; // Draft
+        newService.FkRecordStateTypeId = (int)RecordStateTypeEnum.Draft;
 
         // The draft header is added before any child rows. Each child below takes its version from
         // newService.PkServiceVersion.

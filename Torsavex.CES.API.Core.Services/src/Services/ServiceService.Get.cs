@@ -175,10 +175,10 @@ namespace Torsavex.CES.API.Core.Services.Services
                 Legislations = service.ServicesLegislations?.Select(GetLegislations),
                 Requirements = service.Requirements?.Select(GetRequirements),
                 HaveAlreadyDraft = await serviceRepository.AnyAsync(l => l.PkServiceId == service.PkServiceId &&
-                    (l.FkRecordStateTypeId == 2
-                    || l.FkRecordStateTypeId == 3
-                    || l.FkRecordStateTypeId == 4
-                    || l.FkRecordStateTypeId == 6)),
+                    (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft
+                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted
+                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval
+                    || l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)),
                 CreatedDate = service.Created,
                 CreatedBy = service.FkCreatedByNavigation.Username,
                 UpdatedDate = service.Updated,

@@ -68,25 +68,25 @@ public partial class ServiceService : IServiceService
 
         // Only states 2, 4 and 5 reach the update logic; any other state is rejected before
         // anything is changed.
-        if (serv.FkRecordStateTypeId != 2 &&
-            serv.FkRecordStateTypeId != 4 &&
-            serv.FkRecordStateTypeId != 5)
+        if (serv.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft &&
+            serv.FkRecordStateTypeId != (int)RecordStateTypeEnum.PendingApproval &&
+            serv.FkRecordStateTypeId != (int)RecordStateTypeEnum.Approved)
         {
             return new GenericApiResponse(ErrorCodes.ServiceCantBeUpdatedHasInvalidState);
         }
 
         // A state-5 entry is never edited in place: a new draft version is created from it and
         // none of the model's field values below are applied to it.
-        if (serv.FkRecordStateTypeId == 5)
+        if (serv.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
         {
             // Only one working version per service id is allowed; if any version is in state 2, 3,
             // 4 or 6, no further draft is created.
             if (await this.serviceRepository.AnyAsync(l =>
                                                           l.PkServiceId == serv.PkServiceId &&
-                                                          (l.FkRecordStateTypeId == 2 ||
-                                                          l.FkRecordStateTypeId == 3 ||
-                                                          l.FkRecordStateTypeId == 4 ||
-                                                          l.FkRecordStateTypeId == 6)
+                                                          (l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft ||
+                                                          l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Submitted ||
+                                                          l.FkRecordStateTypeId == (int)RecordStateTypeEnum.PendingApproval ||
+                                                          l.FkRecordStateTypeId == (int)RecordStateTypeEnum.Refused)
                                                      )
                                .ConfigureAwait(false))
             {
@@ -141,8 +141,8 @@ public partial class ServiceService : IServiceService
                     FkServiceVersion = serv.PkServiceVersion,
                     FkOrganizationParentId = model.Organization.Id.Value,
                     FkOrganizationParentVersion =  model.Organization.Version.Value,
-                    FkRecordStateTypeId = 5,
-                    FkParentRecordStateTypeId = 5,
+                    FkRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
+                    FkParentRecordStateTypeId = (int)RecordStateTypeEnum.Approved,
                     CreatedDate = DateTime.Now
                 });
             }

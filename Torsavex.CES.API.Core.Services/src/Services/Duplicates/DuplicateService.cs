@@ -67,7 +67,7 @@ public class DuplicateService : IDuplicateService
 
                 var list = organizationRepository
                     .Select()
-                    .Where(o => o.PkOrganizationId != organization.PkOrganizationId && o.FkRecordStateTypeId == 5)
+                    .Where(o => o.PkOrganizationId != organization.PkOrganizationId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(PredicateHelper.LikeInOrganizationName(words))
                     .Select(o => new TaskResultModel()
                     {
@@ -90,7 +90,7 @@ public class DuplicateService : IDuplicateService
 
                 var list = serviceRepository
                     .Select()
-                    .Where(o => o.PkServiceId != service.PkServiceId && o.FkRecordStateTypeId == 5)
+                    .Where(o => o.PkServiceId != service.PkServiceId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(PredicateHelper.LikeInServiceName(words))
                     .Select(o => new TaskResultModel()
                     {
@@ -112,7 +112,7 @@ public class DuplicateService : IDuplicateService
 
                 var list = pointOfCareRepository
                     .Select()
-                    .Where(o => o.PkPointOfCareId != poc.PkPointOfCareId && o.FkRecordStateTypeId == 5)
+                    .Where(o => o.PkPointOfCareId != poc.PkPointOfCareId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(PredicateHelper.LikeInPointsOfCareName(words))
                     .Select(o => new TaskResultModel()
                     {
@@ -135,7 +135,7 @@ public class DuplicateService : IDuplicateService
 
                 var list = documentRepository
                     .Select()
-                    .Where(o => o.PkDocumentId != document.PkDocumentId && o.FkRecordStateTypeId == 5)
+                    .Where(o => o.PkDocumentId != document.PkDocumentId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(PredicateHelper.LikeInDocumentName(words))
                     .Select(o => new TaskResultModel()
                     {
@@ -158,7 +158,7 @@ public class DuplicateService : IDuplicateService
 
                 var list = locationRepository
                     .Select()
-                    .Where(o => o.PkLocationId != location.PkLocationId && o.FkRecordStateTypeId == 5)
+                    .Where(o => o.PkLocationId != location.PkLocationId && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(PredicateHelper.LikeInLocationName(words))
                     .Select(o => new TaskResultModel()
                     {

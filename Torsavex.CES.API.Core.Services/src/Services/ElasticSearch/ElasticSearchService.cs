@@ -427,7 +427,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                                                                  .Include(i => i.FkOrganizationType)
                                                                  .ThenInclude(i => i.OrganizationTypeTexts)
                                                                  .Include(i => i.OrganizationTexts)
-                                                                 .Where(i => !i.Deleted && i.Active && i.OrganizationActive && i.FkRecordStateTypeId == 5).ToList();
+                                                                 .Where(i => !i.Deleted && i.Active && i.OrganizationActive && i.FkRecordStateTypeId == (int)Domain.Enums.RecordStateTypeEnum.Approved).ToList();
 
             // Each CreateOrUpdateAsync returns as soon as its thread has started. The loop
             // therefore launches one thread per organization almost at once, and ImportAsync

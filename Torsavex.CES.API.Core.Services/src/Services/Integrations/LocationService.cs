@@ -45,7 +45,7 @@ public class LocationService : ILocationService
                 .Include(x => x.FkLocationType).ThenInclude(x => x.LocationTypeTexts)
                 .Include(x => x.LocationsOrganizations).ThenInclude(x => x.FkOrganizationParent).ThenInclude(x => x.OrganizationTexts)
                 .Include(x => x.LocationTexts)
-                .Where(x => x.FkRecordStateTypeId == 5
+                .Where(x => x.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved
                 && !x.Deleted && x.Active);
 
             // A null filter value leaves that filter out. Filters that are set all apply together.

@@ -65,7 +65,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Integrations
                             .ThenInclude(x => x.OrganizationTexts)
                     .Include(x => x.ServiceTexts)
                     .Where(x => x.ServiceActive)
-                    .Where(x => x.FkRecordStateTypeId == 5)
+                    .Where(x => x.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                     .Where(x => !x.Deleted && x.Active);
 
                 // Id takes precedence over Code. When Id is supplied, Code is ignored even if it

@@ -2,6 +2,7 @@ using Torsavex.CES.API.Core.Data.Entities.Organizations;
 using Torsavex.CES.API.Core.Data.Entities.Services;
 using Torsavex.CES.API.Core.Data.Interfaces.Organizations;
 using Torsavex.CES.API.Core.Data.Procedures;
+using Torsavex.CES.API.Core.Domain.Enums;
 using Torsavex.CES.API.Core.Domain.Models;
 using Torsavex.CES.API.Core.Domain.Models.Attachments;
 using Torsavex.CES.API.Core.Domain.Models.Reports;
@@ -62,8 +63,8 @@ public class ReportService : IReportService
         var query = organizationRepository.Select()
                         .Include(x => x.Services).ThenInclude(x => x.ServiceVirtual)
                         .Include(x => x.Services).ThenInclude(x => x.FkServiceCategory).ThenInclude(x => x.ServiceCategoryTexts)
-                        .Where(o => o.FkRecordStateTypeId == 5)
-                        .Where(o => o.Services.Any(s => s.FkRecordStateTypeId == 5));
+                        .Where(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
+                        .Where(o => o.Services.Any(s => s.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved));
 
         // Filter services online
         if (model.FilterOnline != null)
@@ -79,7 +80,7 @@ public class ReportService : IReportService
             // Services are flattened across the filtered organizations and grouped by category id.
             // The category name is taken from the first service of each group in the user's
             // language, and it is null when no text exists in that language.
-            var categoryResult = await query.SelectMany(o => o.Services.Where(s => s.FkRecordStateTypeId == 5 && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline)))
+            var categoryResult = await query.SelectMany(o => o.Services.Where(s => s.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline)))
                                    .GroupBy(s => s.FkServiceCategoryId)
                                    .Select(o => new
                                    {
@@ -108,7 +109,7 @@ public class ReportService : IReportService
             OrganizationId = o.PkOrganizationId,
             OrganizationVersion = o.PkOrganizationVersion,
             OrganizationName = o.OrganizationTexts.Where(t => t.Language == model.UserIdentity.Language).Select(t => t.Name).FirstOrDefault(),
-            ServicesCount = o.Services.Count(s => s.FkRecordStateTypeId == 5 && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline))
+            ServicesCount = o.Services.Count(s => s.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved && (model.FilterOnline == null || s.ServiceVirtual.Virtual == model.FilterOnline))
         }).ToListAsync();
         
         if (model.Export != null && model.Export.Value)

@@ -155,7 +155,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
             // server's local time. Rows with a null EndDate never satisfy the comparison.
             var organizationsResult = organizationRepository.Select()
                 .Where(o => !o.InHistory)
-                .Where(o => o.FkRecordStateTypeId == 5)
+                .Where(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
                 .Where(PermissionsHelper.HasOrganizationPermission(userIdentity.Id, profiles))
                 .Where(o => o.EndDate < DateTime.Now)
                 .GroupBy(o => o.FkRecordStateTypeId)
@@ -163,7 +163,7 @@ namespace Torsavex.CES.API.Core.Services.Services.Tasks
 
             var servicesResult = serviceRepository.Select()
               .Where(o => !o.InHistory)
-              .Where(o => o.FkRecordStateTypeId == 5)
+              .Where(o => o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
               .Where(PermissionsHelper.HasServicePermission(userIdentity.Id, profiles))
               .Where(o => o.EndDate < DateTime.Now)
               .GroupBy(o => o.FkRecordStateTypeId)
