@@ -54,7 +54,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                 var metadataCategory = CreateMetadata(package.Workbook.Worksheets["Categoria"]);
                 var metadataSubcategory = CreateMetadata(package.Workbook.Worksheets["SubCategoria"]);
 
-                var tourists = new List<Object>();
+                var servicesAndParents = new List<Object>();
                 var existingServices = new HashSet<Object>();
                 var sb = new StringBuilder();
 
@@ -118,12 +118,12 @@ namespace Torsavex.CES.API.Core.Services.Imports
                             SetError(worksheet, row, sb, $"Necessário preencher nome da entidade tutelar na linha {row}");
                             continue; //Nao tem entidadeTutelar
                         }
-                        // A name pair counts as already handled once it is in tourists, either
+                        // A name pair counts as already handled once it is in servicesAndParents, either
                         // because it was found in the database earlier in this run or because an
                         // earlier row created it. For a pair already seen, the database lookup is
                         // skipped: a pair found in the database is rejected again, and one created
                         // by an earlier row goes on to update the same service.
-                        if (!tourists.ContainsName(servico, entidadeTutelar))
+                        if (!servicesAndParents.ContainsName(servico, entidadeTutelar))
                         {
                             entity = await serviceRepository.Select()
                                     .Include(x => x.ServiceTexts)
@@ -134,12 +134,12 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                     .FirstOrDefaultAsync();
 
                             // A service that already exists in the database with the same name and
-                            // parent is recorded in tourists and then rejected for this row. A
+                            // parent is recorded in servicesAndParents and then rejected for this row. A
                             // later row with the same pair skips this lookup and is rejected as
                             // well.
                             if (entity != null)
                             {
-                                findParent = tourists.AddNew(new Object
+                                findParent = servicesAndParents.AddNew(new Object
                                 {
                                     Name = servico,
                                     IdVersion = new IdVersion(entity.PkServiceId, entity.PkServiceVersion),
@@ -151,16 +151,16 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 continue;
                             }
                         }
-                        else if (existingServices.Contains(tourists.Get(servico, entidadeTutelar)))
+                        else if (existingServices.Contains(servicesAndParents.Get(servico, entidadeTutelar)))
                         {
                             SetError(worksheet, row, sb, $"Já existe na base de dados um serviço com o nome {servico} com a entidade tutelar {entidadeTutelar} igual na linha {row}");
                             continue;
                         }
 
                         // The parent organisation is looked up once per distinct name and then
-                        // served from tourists. An unknown parent rejects the row before anything
+                        // served from servicesAndParents. An unknown parent rejects the row before anything
                         // is created.
-                        if (!tourists.ContainsParentName(entidadeTutelar))
+                        if (!servicesAndParents.ContainsParentName(entidadeTutelar))
                         {
                             var parentEntity = await organizationRepository.Select()
                                     .Include(x => x.OrganizationTexts)
@@ -171,7 +171,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 SetError(worksheet, row, sb, $"Ainda não existe esta entidade tutelar com o nome {entidadeTutelar} na linha {row}");
                                 continue; //não existe a entidade tutelar
                             }
-                            tourists.Add(new Object
+                            servicesAndParents.Add(new Object
                             {
                                 ParentName = entidadeTutelar,
                                 ParentIdVersion = new IdVersion(parentEntity.PkOrganizationId, parentEntity.PkOrganizationVersion)
@@ -183,9 +183,9 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         #endregion
 
                         // This is the same check as above, but a pair first found in the database
-                        // has been added to tourists by now, so only pairs that have never been
+                        // has been added to servicesAndParents by now, so only pairs that have never been
                         // seen reach the create branch.
-                        if (!tourists.ContainsName(servico, entidadeTutelar))
+                        if (!servicesAndParents.ContainsName(servico, entidadeTutelar))
                         {
                             //criar novo
                             var createModel = new ServiceCreateModel
@@ -218,17 +218,17 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                 continue; //nao criou a entidade e como tal nao importa o resto
                             }
                             var id = ret.Data;
-                            findParent = tourists.AddNew(new Object
+                            findParent = servicesAndParents.AddNew(new Object
                             {
                                 Name = servico,
                                 IdVersion = new IdVersion(id.ServiceId, id.ServiceVersion),
                                 ParentName = entidadeTutelar,
-                                ParentIdVersion = tourists.GetParent(entidadeTutelar).ParentIdVersion
+                                ParentIdVersion = servicesAndParents.GetParent(entidadeTutelar).ParentIdVersion
                             });
                         }
                         else //existente
                         {
-                            findParent = tourists.Get(servico, entidadeTutelar);
+                            findParent = servicesAndParents.Get(servico, entidadeTutelar);
                         }
 
                         //obter a versao atual da base de dados
