@@ -48,13 +48,11 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             // inside the thread, so related collections and references must already be loaded and
             // must not change in the meantime.
             string id = organization.PkOrganizationId.ToString();
-            // The lambda is passed as a ThreadStart, so it runs as async void: the thread ends at
-            // the first await that does not finish at once, and the Task returned here completes
-            // before the index write is done. Callers cannot await or observe the indexing result.
-            new Thread(async () =>
+            // IndexInBackground runs the lambda on its own thread, so the Task returned here
+            // completes before the index write is done. Callers cannot await or observe the
+            // indexing result.
+            IndexInBackground(async () =>
             {
-                try
-                {
                 // First throws InvalidOperationException if there is no "pt" text, and the one
                 // below does the same for "en". The organization must therefore carry both texts,
                 // loaded before this call, because the lambda reads them later on another thread.
@@ -118,15 +116,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                 // The entity id is also the document id, so indexing the same entity again
                 // overwrites its document instead of adding a second one.
                 await organizationIndice.CreateOrUpdateAsync(id, document);
-                }
-                catch (Exception ex)
-                {
-                    Log.OnError(ex);
-                }
-            })
-            {
-                IsBackground = true
-            }.Start();
+            });
         }
 
         public async Task CreateOrUpdateAsync(Data.Entities.PointsOfCare.PointsOfCare pointsOfCare)
@@ -135,10 +125,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
 
             // This runs in the background like the organization overload. The returned Task
             // completes before the point of care is indexed.
-            new Thread(async () =>
+            IndexInBackground(async () =>
             {
-                try
-                {
                 // Both "pt" and "en" texts are required, because First throws when either is
                 // missing.
                 PointOfCareText pt = pointsOfCare.PointOfCareTexts.First(i => i.Language == "pt");
@@ -170,6 +158,21 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     }).ToArray()
                 };
                 await pointOfCareIndice.CreateOrUpdateAsync(id, document);
+            });
+        }
+
+        /// <summary>
+        /// Runs the indexing on a background thread as async void: the thread ends at the first
+        /// await that does not finish at once. A failure, such as a missing "pt" or "en" text or
+        /// a refused index write, is logged there instead of ending the process.
+        /// </summary>
+        private static void IndexInBackground(Func<Task> index)
+        {
+            new Thread(async () =>
+            {
+                try
+                {
+                    await index();
                 }
                 catch (Exception ex)
                 {
@@ -206,10 +209,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             string id = service.PkServiceId.ToString();
             // This runs in the background like the other overloads. The returned Task completes
             // before the service is indexed.
-            new Thread(async () =>
+            IndexInBackground(async () =>
             {
-                try
-                {
                 // Both language texts must exist, because First throws otherwise.
                 ServiceText pt = service.ServiceTexts.First(i => i.Language == "pt");
                 ServiceText en = service.ServiceTexts.First(i => i.Language == "en");
@@ -251,15 +252,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     En = new { type = "Service", en.Abreviation, en.ServiceProcedure, en.Name, en.Description, en.Keywords, en.VersionComments },
                 };
                 await serviceIndice.CreateOrUpdateAsync(id, document);
-                }
-                catch (Exception ex)
-                {
-                    Log.OnError(ex);
-                }
-            })
-            {
-                IsBackground = true
-            }.Start();
+            });
         }
 
         /// <summary>
@@ -296,10 +289,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             string id = location.PkLocationId.ToString();
             // This runs in the background like the other overloads. Unlike the other entity types,
             // the address is built from fields on the location itself, not from a linked Address.
-            new Thread(async () =>
+            IndexInBackground(async () =>
             {
-                try
-                {
                 // Both "pt" and "en" texts are required.
                 LocationText pt = location.LocationTexts.First(i => i.Language == "pt");
                 LocationText en = location.LocationTexts.First(i => i.Language == "en");
@@ -331,15 +322,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     }
                 };
                 await locationIndice.CreateOrUpdateAsync(id, document);
-                }
-                catch (Exception ex)
-                {
-                    Log.OnError(ex);
-                }
-            })
-            {
-                IsBackground = true
-            }.Start();
+            });
         }
 
         public async Task CreateOrUpdateAsync(Data.Entities.Documents.Document document)
@@ -347,10 +330,8 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
             string id = document.PkDocumentId.ToString();
             // This runs in the background like the other overloads. The returned Task completes
             // before the document is indexed.
-            new Thread(async () =>
+            IndexInBackground(async () =>
             {
-                try
-                {
                 // Both "pt" and "en" texts are required.
                 DocumentText pt = document.DocumentTexts.First(i => i.Language == "pt");
                 DocumentText en = document.DocumentTexts.First(i => i.Language == "en");
@@ -372,15 +353,7 @@ namespace Torsavex.CES.API.Core.Services.Services.ElasticSearch
                     En = new { type = "Document", en.Abreviation, en.Name, en.Description, en.Legislation, en.VersionComments }
                 };
                 await documentIndice.CreateOrUpdateAsync(id, d);
-                }
-                catch (Exception ex)
-                {
-                    Log.OnError(ex);
-                }
-            })
-            {
-                IsBackground = true
-            }.Start();
+            });
         }
 
         public async Task<GenericApiResponse> SearchAsync(ElasticSearchSearchModel model)
