@@ -238,8 +238,8 @@ namespace Torsavex.CES.API
             
             app.UseCors(policyName);
 
-            app.UseAuthorization();
             app.UseAuthentication();
+            app.UseAuthorization();
 
             app.UseEndpoints(endpoints =>
             {

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http.Headers;
+using System.Net.Http.Json;
 using Xunit;
 
 namespace Torsavex.CES.API.Tests;
@@ -31,5 +32,9 @@ public class AccountLoginTests(ApiFixture api)
         var login = ApiFixture.Json(await api.Client.GetStringAsync($"/account/login?clientId={Guid.NewGuid()}"));
         Assert.NotEqual(0, login.GetProperty("code").GetInt32());
         Assert.Equal("ClientNotFound", login.GetProperty("description").GetString());
+
+        // The seeded front end's secret is its own, not a well-known one.
+        var system = await api.Client.PostAsJsonAsync("/system/login", new { clientId = "00000000-0000-0000-0000-000000000001", clientSecret = "00000000-0000-0000-0000-000000000002" });
+        Assert.Equal("ClientNotFound", ApiFixture.Json(await system.Content.ReadAsStringAsync()).GetProperty("description").GetString());
     }
 }

@@ -1,6 +1,10 @@
 using Hangfire;
 using Hangfire.Storage;
+using System.Text.Json;
+using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR.Client;
 using MySql.Data.MySqlClient;
+using Torsavex.CES.API.Core.Domain.Helpers;
 using Torsavex.CES.API.Core.Data.Misc;
 using Xunit;
 
@@ -53,14 +57,39 @@ public class AdministrationJobTests(ApiFixture api)
     }
 
     [Fact]
+    public async Task ClosingAnOlderConnectionLeavesTheNewerOneToBeNotified()
+    {
+        var token = await api.SignInAsync();
+        HubConnection Connect() => new HubConnectionBuilder().WithUrl(new Uri(api.Client.BaseAddress, "/notificationsHub"), o =>
+        {
+            o.HttpMessageHandlerFactory = _ => api.Server.CreateHandler();
+            o.Transports = HttpTransportType.LongPolling;
+            o.AccessTokenProvider = () => Task.FromResult(token);
+        }).Build();
+        await using var older = Connect();
+        await using var newer = Connect();
+        await older.StartAsync();
+        await newer.StartAsync();
+        await older.StopAsync();
+        await Task.Delay(500);
+        // user01 is user 3; the hub keeps one connection per user id and username.
+        Assert.Equal(newer.ConnectionId, await CacheManager.SignalRSessions.GetAsync("3user01@mail.example"));
+    }
+
+    [Fact]
     public async Task TheDivisionListsAnswerAPlainGet() =>
         Assert.NotEmpty((await api.CallAsync(HttpMethod.Get, "/settings/divisions?lang=pt")).GetProperty("divisionTypeList").GetProperty("$values").EnumerateArray());
 
     [Fact]
-    public async Task TheParameterSearchFindsTheSeededTokenTimeout()
+    public async Task TheParameterSearchFindsTheSeededTokenTimeoutWhoseValueStaysAnInt()
     {
         var page = await api.CallAsync(HttpMethod.Post, "/parameter/search", new { name = "TokenTimeout" });
-        Assert.Equal("TokenTimeout", page.GetProperty("pageResult").GetProperty("$values")[0].GetProperty("name").GetString());
+        var found = page.GetProperty("pageResult").GetProperty("$values")[0];
+        Assert.Equal("TokenTimeout", found.GetProperty("name").GetString());
+        var parameter = await api.CallAsync(HttpMethod.Get, $"/parameter/{found.GetProperty("parameterId").GetInt32()}");
+        var update = parameter.Deserialize<Dictionary<string, JsonElement>>();
+        update["value"] = ApiFixture.Json("\"3000000000\"");
+        Assert.Equal("InvalidParameterValue", ApiFixture.Json((await api.SendAsync(HttpMethod.Put, "/parameter", update)).Text).GetProperty("description").GetString());
     }
 
     [Fact]

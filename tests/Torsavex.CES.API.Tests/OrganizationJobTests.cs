@@ -64,20 +64,21 @@ public class OrganizationJobTests(ApiFixture api)
         sheet.Cells[1, 5].Value = "Entidade";
         string[][] rows = [[$"{prefix} Sede", "Açores"], [$"{prefix} Alfa Norte", $"{prefix} Sede"], [$"{prefix} Alfa Norte 2", $"{prefix} Sede"], [existing, "Açores"], [existing, "Açores"]];
         for (var i = 0; i < rows.Length; i++) (sheet.Cells[i + 2, 5].Value, sheet.Cells[i + 2, 6].Value) = (rows[i][0], rows[i][1]);
+        // Column 23 is the longitude and column 24 the version comments.
+        (sheet.Cells[2, 23].Value, sheet.Cells[2, 24].Value) = ("-25.67", "Imported");
         foreach (var name in new[] { "Entidades.Grupos", "Entidades.Tipos", "ListaAtividades_Económicas", "Divisões.Tipos", "Divisões.Ilha", "Divisões.Concelho", "Divisões.Freguesia" })
             package.Workbook.Worksheets.Add(name).Cells[1, 1].Value = "Id";
 
-        var id = (await api.CallAsync(HttpMethod.Put, "/import/organization", new { name = "orgs.xlsx", data = Convert.ToBase64String(package.GetAsByteArray()) })).GetString();
-        var status = default(JsonElement);
-        for (var i = 0; i < 150 && !(status.ValueKind == JsonValueKind.Object && status.GetProperty("status").GetInt32() == 100); i++, await Task.Delay(200))
-            status = (await api.CallAsync(HttpMethod.Get, "/import")).GetProperty("$values").EnumerateArray().FirstOrDefault(s => s.GetProperty("id").GetString() == id);
-
-        Assert.Equal(100, status.GetProperty("status").GetInt32());
+        var status = await api.ImportAsync("organization", package);
         Assert.DoesNotContain(prefix, status.GetRawText());
         foreach (var row in new[] { 5, 6 })
             Assert.Contains(status.GetProperty("errors").GetProperty("$values").EnumerateArray(), e => e.GetString().Contains($"{existing} com a entidade tutelar Açores igual na linha {row}"));
         var found = (await api.CallAsync(HttpMethod.Post, "/organizations/organization/search", new { name = prefix })).GetProperty("pageResult").GetProperty("$values");
         Assert.Equal(rows[..3].Select(r => (r[0], 5)).ToHashSet(), found.EnumerateArray().Select(o => (o.GetProperty("name").GetString(), o.GetProperty("recordStateTypeId").GetInt32())).ToHashSet());
+        var seat = found.EnumerateArray().Single(o => o.GetProperty("name").GetString() == rows[0][0]);
+        var imported = await api.CallAsync(HttpMethod.Get, $"/organizations/organization/{seat.GetProperty("organizationId")}/{seat.GetProperty("organizationVersion")}");
+        Assert.Equal("-25.67", imported.GetProperty("address").GetProperty("longitude").GetString());
+        Assert.Equal("Imported", imported.GetProperty("texts").GetProperty("$values").EnumerateArray().Single(t => t.GetProperty("language").GetString() == "pt").GetProperty("versionComments").GetString());
     }
 
     [Fact]

@@ -13,8 +13,10 @@ namespace Torsavex.CES.API.Core.Domain.Models.PointsOfCare
     public class PointOfCareCreateModel : UserRequester
     {
         /// <summary>
-        /// Starts null, so a request that omits it yields null and not an empty list.
+        /// Starts null, so a request that omits it yields null and not an empty list. A request
+        /// must hold one text in each language.
         /// </summary>
+        [LanguageArray(true)]
         public IEnumerable<PointOfCareTextsModel> Texts { get; set; } = null;
 
         public IdVersion Organization { get; set; }

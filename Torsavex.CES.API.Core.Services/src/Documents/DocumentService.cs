@@ -418,6 +418,10 @@ namespace Torsavex.CES.API.Core.Services.Documents
             if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
+            GenericApiResponse perms = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 52);
+            if (perms.Code != ErrorCodes.Success)
+                return perms;
+
             await documentRepository.DeleteAsync(document);
 
             return GenericApiResponse.Ok;
@@ -451,6 +455,9 @@ namespace Torsavex.CES.API.Core.Services.Documents
                 switch (model.RecordStateId)
                 {
                     case (int)RecordStateTypeEnum.Draft:
+                        Torsavex.CES.API.Core.Domain.Models.GenericApiResponse perms6 = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 52);
+                        if (perms6.Code != ErrorCodes.Success)
+                            return perms6;
 
                         if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.DataSheet && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
@@ -538,6 +545,10 @@ namespace Torsavex.CES.API.Core.Services.Documents
                         await documentRepository.UpdateAsync(document);
                         break;
                     case (int)RecordStateTypeEnum.Cancelled:
+                        Torsavex.CES.API.Core.Domain.Models.GenericApiResponse perms7 = await PermissionsHelper.CheckPermission(model.UserIdentity, document.FkOrganizationParent?.PkOrganizationId ?? 0, 52);
+                        if (perms7.Code != ErrorCodes.Success)
+                            return perms7;
+
                         if (document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && document.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.InvalidRecordState);
 
@@ -717,7 +728,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
 
             IQueryable<Document> query = documentRepository.Get()
             .Include(x => x.DocumentTexts)
-            .Where(o => !o.Deleted && o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved)
+            .Where(o => !o.Deleted)
             .Where(o => model.OnlyPublishState ? o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved : o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Approved || o.FkRecordStateTypeId == (int)RecordStateTypeEnum.Draft);
 
             return await query.Select(o => new Filter
@@ -834,7 +845,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                 //alterar version do doc
                 foreach (Data.Entities.Documents.DocumentsDocument d in oldDocument.DocumentsDocumentFkDocumentParents)
                 {
-                    d.FkDocumentVersion = newDocument.PkDocumentVersion;
+                    d.FkDocumentParentVersion = newDocument.PkDocumentVersion;
                     d.CreatedDate = DateTime.Now;
                     d.ApprovedDate = null;
                     d.ObsoletedDate = null;
@@ -846,7 +857,7 @@ namespace Torsavex.CES.API.Core.Services.Documents
                     d.CreatedDate = DateTime.Now;
                     d.ApprovedDate = null;
                     d.ObsoletedDate = null;
-                    newDocument.DocumentsDocumentFkDocumentParents.Add(d);
+                    newDocument.DocumentsDocumentFkDocuments.Add(d);
                 }
                 foreach (DocumentsOrganization d in oldDocument.DocumentsOrganizations)
                 {

@@ -210,9 +210,8 @@ public partial class ImportService : Interfaces.Imports.IImportService
 
                 }
 
-                // Save is called without the built organizations. The list is filled per row but
-                // not passed to the repository here.
-                await _organizationRepository.Save();
+                // The organizations built from the rows are saved together.
+                await _organizationRepository.Save(organizations);
 
                 importStatus.Status = StatusEnum.Success;
                 importStatus.Log = log.ToString();

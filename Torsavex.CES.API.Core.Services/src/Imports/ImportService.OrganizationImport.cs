@@ -216,7 +216,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                         if (!createdObjects.ContainsName(di.entidade, di.entidadeTutelar))
                         {
                             // Create only sets the texts: Portuguese from columns 4, 5, 11, 12, 13
-                            // and 23, plus an empty English entry. All other fields are filled by
+                            // and 24, plus an empty English entry. All other fields are filled by
                             // the update that follows.
                             resultCreate = await organizationService.CreateAsync(new Domain.Models.Organizations.OrganizationCreateModel()
                             {
@@ -230,7 +230,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
                                         Description = GetValue(worksheetOrgs.Cells[row, 11], ""),
                                         Legislation = GetValue(worksheetOrgs.Cells[row, 12], ""),
                                         Mission = GetValue(worksheetOrgs.Cells[row, 13], ""),
-                                        VersionComments = GetValue(worksheetOrgs.Cells[row, 23], ""),
+                                        VersionComments = GetValue(worksheetOrgs.Cells[row, 24], ""),
                                     },
                                     new Domain.Models.Organizations.OrganizationTextsModel()
                                     {

@@ -217,7 +217,7 @@ namespace Torsavex.CES.API.Core.Services.Imports
 										Description = GetValue(ws.Cells[i, 8]),
 										VersionComments = GetValue(ws.Cells[i, 19]),
 										AttendanceRestrictions = GetValue(ws.Cells[i, 18]),
-										OpeningHours = GetValue(ws.Cells[i, 17]),
+										OpeningHours = GetValue(ws.Cells[i, 23]),
 										PreConditions = GetValue(ws.Cells[i, 9])
 									},
 									new PointOfCareTextsModel

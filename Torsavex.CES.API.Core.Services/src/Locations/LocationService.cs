@@ -420,6 +420,10 @@ namespace Torsavex.CES.API.Core.Services.Locations
             if (location.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new GenericApiResponse(ErrorCodes.LocationNotInCorrectStateToBeValidated);
 
+            var rstemp = await PermissionsHelper.CheckPermission(model.UserIdentity, location.FkOrganizationParent?.PkOrganizationId ?? 0, new int[] { (int)PermissionsEnum.ReadWrite });
+            if (rstemp.Code != ErrorCodes.Success)
+                return rstemp;
+
             await locationRepository.DeleteAsync(location);
 
             return GenericApiResponse.Ok;

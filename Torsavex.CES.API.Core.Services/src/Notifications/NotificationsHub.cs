@@ -22,13 +22,15 @@ namespace Torsavex.CES.API.Core.Services.Notifications
         }
 
         // Overriden onDisconnected event for removing the user connection Details from the session cache
-        public override Task OnDisconnectedAsync(Exception exception)
+        public override async Task OnDisconnectedAsync(Exception exception)
         {
             var username = Context.User.Claims.FirstOrDefault(c => c.Type == "username").Value;
             // The key is rebuilt from the same two values so it matches the entry written on
-            // connect.
-            var x = CacheManager.SignalRSessions.DeleteAsync(Context.UserIdentifier + username);
-            return base.OnDisconnectedAsync(exception);
+            // connect. It is removed only while it still holds this connection, so a later
+            // connection of the same user keeps its entry.
+            if (await CacheManager.SignalRSessions.GetAsync(Context.UserIdentifier + username) == Context.ConnectionId)
+                await CacheManager.SignalRSessions.DeleteAsync(Context.UserIdentifier + username);
+            await base.OnDisconnectedAsync(exception);
         }
     }
 }

@@ -66,6 +66,12 @@ namespace Torsavex.CES.API.Core.Services.Organizations
             if (dbModel.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft)
                 return new(ErrorCodes.OrganizationNotInDraft);
 
+            var resultPermission = await PermissionsHelper.CheckPermission(model.UserIdentity,
+                new List<int> { dbModel.PkOrganizationId, dbModel.FkOrganizationParent?.PkOrganizationId ?? 0 },
+                (int)PermissionsEnum.Organizations_Write);
+            if (resultPermission.Code != ErrorCodes.OK)
+                return resultPermission;
+
             await organizationRepository.DeleteAsync(dbModel);
             return GenericApiResponse.Ok;
         }

@@ -156,11 +156,10 @@ namespace Torsavex.CES.API.Core.Services.Parameters
             }
 
             // Only Int and DateTime units are checked; any other unit stores the value unchecked.
-            // Int is checked as long, so a value above int range passes here but will overflow the
-            // Convert.ToInt32 reads of the cached getters.
+            // Int is checked in int range, as the cached getters read it with Convert.ToInt32.
             switch (model.Unity)
             {
-                case (int)ParameterTypeEnum.Int when !long.TryParse(model.Value, out _):
+                case (int)ParameterTypeEnum.Int when !int.TryParse(model.Value, out _):
                 case (int)ParameterTypeEnum.DateTime when !DateTime.TryParse(model.Value, out _):
                     return new GenericApiResponse(ErrorCodes.InvalidParameterValue);
             }

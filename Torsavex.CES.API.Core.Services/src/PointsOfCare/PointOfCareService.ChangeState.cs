@@ -125,6 +125,11 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
                     case (int)RecordStateTypeEnum.Cancelled:
+                        if (!OverridePermission)
+                        {
+                            var cancelPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.Updating);
+                            if (cancelPermission.Code != ErrorCodes.NoErrors) return cancelPermission;
+                        }
                         if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
@@ -135,6 +140,11 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         await pointOfCareRepository.UpdateAsync(poc);
                         break;
                     case (int)RecordStateTypeEnum.Draft:
+                        if (!OverridePermission)
+                        {
+                            var draftPermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.Updating);
+                            if (draftPermission.Code != ErrorCodes.NoErrors) return draftPermission;
+                        }
                         if (poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted && poc.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             return new GenericApiResponse(ErrorCodes.ItemStateNotValid);
 
@@ -266,6 +276,7 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                         }
 
                         poc.FkRecordStateTypeId = (int)RecordStateTypeEnum.Extinct;
+                        poc.EndDate = model.EndDate;
                         poc.Updated = dtNow;
                         poc.FkUpdatedBy = model.UserIdentity.Id;
                         await pointOfCareRepository.UpdateAsync(poc);

@@ -121,6 +121,9 @@ namespace Torsavex.CES.API.Core.Services.PointsOfCare
                 return new GenericApiResponse(ErrorCodes.PointOfCare_OnlyDraftCanBeDeleted);
             }
 
+            var deletePermission = await PermissionsHelper.CheckPermission(model.UserIdentity, poc.FkOrganizationParent?.PkOrganizationId ?? 0, (int)PermissionsEnum.Creating);
+            if (deletePermission.Code != ErrorCodes.NoErrors) return deletePermission;
+
             await pointOfCareRepository.DeleteAsync(poc);
 
             return GenericApiResponse.Ok;

@@ -127,6 +127,12 @@ namespace Torsavex.CES.API.Core.Services.Services
                         }
                     case (int)RecordStateTypeEnum.Cancelled:
                         {
+                            if (!OverridePermission)
+                            {
+                                var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.Send);
+                                if (permResponse.Code != ErrorCodes.Ok) return permResponse;
+                            }
+
                             if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Draft
                                 && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             {
@@ -144,6 +150,12 @@ namespace Torsavex.CES.API.Core.Services.Services
                         }
                     case (int)RecordStateTypeEnum.Draft:
                         {
+                            if (!OverridePermission)
+                            {
+                                var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.Send);
+                                if (permResponse.Code != ErrorCodes.Ok) return permResponse;
+                            }
+
                             if (service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Submitted
                                 && service.FkRecordStateTypeId != (int)RecordStateTypeEnum.Refused)
                             {

@@ -158,6 +158,9 @@ public partial class ServiceService :
             return new GenericApiResponse(ErrorCodes.ServiceMustBeDraft);
         }
 
+        var permResponse = await PermissionsHelper.CheckPermission(model.UserIdentity, service.FkOrganizationParent?.PkOrganizationId ?? 0, (int)Domain.Enums.Action.Create);
+        if (permResponse.Code != ErrorCodes.Ok) return permResponse;
+
         await serviceRepository.DeleteAsync(service);
 
         return GenericApiResponse.Ok;

@@ -521,9 +521,9 @@ public static class DatabaseConfiguration
         // Add default client
 
         var clientId = new Guid("00000000-0000-0000-0000-000000000001");
-        // The client id and secret are fixed, so every installation gets the same front-end
-        // credentials unless the row is changed.
-        var clientSecret = new Guid("00000000-0000-0000-0000-000000000002");
+        // The client id is fixed for the front end; the secret is drawn anew for each
+        // installation and is read from the Auth_Clients row.
+        var clientSecret = Guid.NewGuid();
 
         if (!await authClientRepository.AnyAsync(c => c.PkClientId.Equals(clientId)))
         {
