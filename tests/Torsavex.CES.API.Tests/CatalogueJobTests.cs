@@ -18,8 +18,7 @@ public class CatalogueJobTests(ApiFixture api)
     public async Task OneIsCreatedUnderAnOrganizationAndFound(string path, string createdId, string id)
     {
         var name = ApiFixture.Unique(path);
-        var created = (await api.CallAsync(HttpMethod.Post, $"/{path}", new { texts = ApiFixture.Texts(name), organization = Acores, startDate = DateTime.Today }))
-            .GetProperty(createdId).GetInt32();
+        var created = await CreateAsync(path, createdId, ApiFixture.Texts(name));
         var found = await api.CallAsync(HttpMethod.Get, $"/{path}/{created}/1");
         Assert.Equal(created, found.GetProperty(id).GetInt32());
         Assert.Equal(1, found.GetProperty("organization").GetProperty("id").GetInt32());
@@ -30,7 +29,7 @@ public class CatalogueJobTests(ApiFixture api)
     public async Task AServiceIsCreatedFilledInAndSubmitted()
     {
         var texts = ApiFixture.Texts(ApiFixture.Unique("Service"));
-        var id = (await api.CallAsync(HttpMethod.Post, "/service", new { texts, organization = Acores, startDate = DateTime.Today })).GetProperty("serviceId").GetInt32();
+        var id = await CreateAsync("service", "serviceId", texts);
         Assert.Equal(2, (await api.CallAsync(HttpMethod.Get, $"/service/{id}/1")).GetProperty("recordStateTypeId").GetInt32());
 
         // Submitting validates the service type.
@@ -138,7 +137,7 @@ public class CatalogueJobTests(ApiFixture api)
         var texts = ApiFixture.Texts(ApiFixture.Unique("Poc"));
         // A point of care is created with a text in each language.
         Assert.Equal(System.Net.HttpStatusCode.BadRequest, (await api.SendAsync(HttpMethod.Post, "/poc", new { texts = texts[..1], organization = Acores, startDate = DateTime.Today })).Status);
-        var id = (await api.CallAsync(HttpMethod.Post, "/poc", new { texts, organization = Acores, startDate = DateTime.Today })).GetProperty("pkPointOfCareId").GetInt32();
+        var id = await CreateAsync("poc", "pkPointOfCareId", texts);
         object Fill(int pointOfCareId, int channelTypeId, string address) =>
             new { pointOfCareId, pointOfCareVersion = 1, organization = Acores, startDate = DateTime.Today, pointOfCareActive = true, texts, channel = new { channelTypeId }, address = new { address } };
         await api.CallAsync(HttpMethod.Put, "/poc", Fill(id, 1, "Rua A"));
