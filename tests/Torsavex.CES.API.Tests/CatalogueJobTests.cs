@@ -32,9 +32,11 @@ public class CatalogueJobTests(ApiFixture api)
         var id = await CreateAsync("service", "serviceId", texts);
         Assert.Equal(2, (await api.CallAsync(HttpMethod.Get, $"/service/{id}/1")).GetProperty("recordStateTypeId").GetInt32());
 
-        // Submitting validates the service type.
+        // Submitting validates the service type. The service links a legislation of the settings.
         var online = new { isVirtual = true, url = "https://svc.example/a" };
-        await api.CallAsync(HttpMethod.Put, "/service", new { serviceId = id, serviceVersion = 1, serviceTypeId = 1, organization = Acores, startDate = DateTime.Today, serviceActive = true, texts, @virtual = online });
+        var legislation = (await api.CallAsync(HttpMethod.Post, "/settings/legislation", new { code = ApiFixture.Unique("L"), texts })).GetInt32();
+        await api.CallAsync(HttpMethod.Put, "/service", new { serviceId = id, serviceVersion = 1, serviceTypeId = 1, organization = Acores, startDate = DateTime.Today, serviceActive = true, texts, @virtual = online, legislations = new[] { new { legislationId = legislation, texts } } });
+        Assert.Equal(legislation, (await api.CallAsync(HttpMethod.Get, $"/service/{id}/1")).GetProperty("legislations").GetProperty("$values")[0].GetProperty("legislationId").GetInt32());
 
         // A clone carries its online address.
         var clone = (await api.CallAsync(HttpMethod.Post, "/service/clone", new { serviceId = id, serviceVersion = 1 })).GetProperty("id").GetInt32();
@@ -42,6 +44,16 @@ public class CatalogueJobTests(ApiFixture api)
 
         await api.CallAsync(HttpMethod.Put, "/service/changestate", new { serviceId = id, serviceVersion = 1, recordStateId = 3 });
         Assert.Equal(3, (await api.CallAsync(HttpMethod.Get, $"/service/{id}/1")).GetProperty("recordStateTypeId").GetInt32());
+    }
+
+    [Fact]
+    public async Task AServiceWhoseOrganizationAwaitsApprovalHasATreeBranch()
+    {
+        var organization = await api.CreateOrganizationAsync(ApiFixture.Unique("Pending"));
+        var service = (await api.CallAsync(HttpMethod.Post, "/service", new { texts = ApiFixture.Texts(ApiFixture.Unique("Service")), organization = new { id = organization, version = 1 }, startDate = DateTime.Today })).GetProperty("serviceId").GetInt32();
+        Execute($"UPDATE organizations SET FK_Record_State_Type_Id = 4 WHERE PK_Organization_Id = {organization}");
+        // The organization awaiting approval is left out, so the branch shows Açores alone.
+        Assert.Equal(1, (await api.CallAsync(HttpMethod.Get, $"/service/treebranch/{service}/1")).GetProperty("id").GetInt32());
     }
 
     private async Task<int> CreateAsync(string path, string createdId, object[] texts = null) =>

@@ -308,21 +308,12 @@ public partial class ServiceService : IServiceService
                              );
                 }
 
-                // A new Legislation row is attached on every save, alongside the existing
-                // LegislationId.
+                // Only the key is set, so the link refers to the existing legislation by id; the
+                // document and texts read above are not stored with it.
                 serv.ServicesLegislations.Add(
                                               new ServicesLegislation
                                               {
-                                                  FkLegislationId = l.LegislationId!.Value,
-                                                  FkLegislation = new Legislation
-                                                                  {
-                                                                      Code               = l.Code,
-                                                                      Name               = l.Name,
-                                                                      LegislationTexts   = texts,
-                                                                      Created            = DateTime.Now,
-                                                                      FkCreatedBy        = model.UserIdentity.Id,
-                                                                      FkDocumentAttachment = doc
-                                                                  }
+                                                  FkLegislationId = l.LegislationId!.Value
                                               }
                                              );
             }

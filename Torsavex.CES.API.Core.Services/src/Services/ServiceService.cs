@@ -258,9 +258,10 @@ public partial class ServiceService :
             Version = serv.PkServiceVersion
         };
 
-        if (ids.Any())
+        var parentNode = TreeViewService.FindId(ids, serv.FkOrganizationParentId, serv.FkOrganizationParentVersion);
+        if (parentNode != null)
         {
-            TreeViewService.FindId(ids, serv.FkOrganizationParentId, serv.FkOrganizationParentVersion).Children.Add(node);
+            parentNode.Children.Add(node);
         }
         else
         {

@@ -4,6 +4,11 @@ using System.Collections;
 
 namespace Torsavex.CES.API.Core.Services.Interfaces.Reports;
 
+/// <summary>
+/// Reports service. The count methods take typed models. The export methods take already
+/// computed values: a name and a count, or a title and a non-generic IEnumerable. An export
+/// therefore never reruns the query and writes out exactly the data it is given.
+/// </summary>
 public interface IReportService
 {
     /// <summary>
