@@ -50,14 +50,14 @@ public class CatalogueJobTests(ApiFixture api)
     public async Task AServiceWhoseOrganizationAwaitsApprovalHasATreeBranch()
     {
         var organization = await api.CreateOrganizationAsync(ApiFixture.Unique("Pending"));
-        var service = (await api.CallAsync(HttpMethod.Post, "/service", new { texts = ApiFixture.Texts(ApiFixture.Unique("Service")), organization = new { id = organization, version = 1 }, startDate = DateTime.Today })).GetProperty("serviceId").GetInt32();
+        var service = await CreateAsync("service", "serviceId", organization: new { id = organization, version = 1 });
         Execute($"UPDATE organizations SET FK_Record_State_Type_Id = 4 WHERE PK_Organization_Id = {organization}");
         // The organization awaiting approval is left out, so the branch shows Açores alone.
         Assert.Equal(1, (await api.CallAsync(HttpMethod.Get, $"/service/treebranch/{service}/1")).GetProperty("id").GetInt32());
     }
 
-    private async Task<int> CreateAsync(string path, string createdId, object[] texts = null) =>
-        (await api.CallAsync(HttpMethod.Post, $"/{path}", new { texts = texts ?? ApiFixture.Texts(ApiFixture.Unique(path)), organization = Acores, startDate = DateTime.Today })).GetProperty(createdId).GetInt32();
+    private async Task<int> CreateAsync(string path, string createdId, object[] texts = null, object organization = null) =>
+        (await api.CallAsync(HttpMethod.Post, $"/{path}", new { texts = texts ?? ApiFixture.Texts(ApiFixture.Unique(path)), organization = organization ?? Acores, startDate = DateTime.Today })).GetProperty(createdId).GetInt32();
 
     private static void Execute(string sql)
     {
